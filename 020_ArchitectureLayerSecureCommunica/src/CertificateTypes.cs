@@ -1,0 +1,11 @@
+namespace ArchitectureLayer.SecureCommunication
+{
+    /// <summary>
+    /// Names the two certificate formats an ICertificateInfo can hold.
+    /// </summary>
+    public enum CertificateTypes
+    {
+        Bcert,
+        X509
+    }
+}

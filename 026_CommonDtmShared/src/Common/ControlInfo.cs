@@ -1,0 +1,11 @@
+namespace CommonDtmShared.Common
+{
+    public class ControlInfo
+    {
+        public string ControlID { get; set; }
+
+        public string ControlText { get; set; }
+
+        public string ControlTag { get; set; }
+    }
+}

@@ -1,0 +1,38 @@
+using KernelInterfaces.Techno;
+using GUIManager.Presenters;
+using CommonParametersManager.Business.Facility.Assistant;
+using GUILibraryInterfaces;
+using FilesManager.Business.XmlResolver;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using CommonParametersManager.Business;
+using GUIDeviceLibrary.SketchView;
+
+namespace OpalSketchViewBusiness
+{
+    /// <summary>
+    /// Borehole pump panel; requests, setup and teardown are all forwarded unchanged to
+    /// SketchViewBaseBusinessPresenter.
+    /// </summary>
+    public class BoreholePumpBusinessPresenter : SketchViewBaseBusinessPresenter
+    {
+        public override UiResponseMessage TreatCurrentRequest(UiRequestMessage request)
+        {
+            return base.TreatCurrentRequest(request);
+        }
+
+        /// <summary>
+        /// The panel id is handed to the base as is, and its success flag comes back unaltered.
+        /// </summary>
+        public override bool InitializePresenter(string boreHolePumpPanelId)
+        {
+            return base.InitializePresenter(boreHolePumpPanelId);
+        }
+
+
+        public override bool ReleasePresenter()
+        {
+            return base.ReleasePresenter();
+        }
+    }
+}
