@@ -1,6 +1,6 @@
 using System;
 
-namespace RENLAVO.ProtMgr.src.CommunicationData.DTS
+namespace RENLAVO.ProtMgr.CommunicationData.DTS
 {
     /// <summary>
     /// Request to write raw bytes into the device parameter at ADLAddress.

@@ -1,4 +1,4 @@
-namespace RENLAVO.SysDev.src.System
+namespace RENLAVO.SysDev.System
 {
     public class CheckTopologyResponse
     {

@@ -1,9 +1,4 @@
 using System;
-using CommonDtmShared.Constants;
-using ParametersManager.Valorizations.Notifications;
-using ParametersManager.Valorizations;
-using ParametersManager.Valorizations.Protocols;
-using UIMessagesLibrary.UIBaseMessages;
 using CommonDtmShared.PanelBuilder;
 
 namespace CommonDtmShared.Ethernet

@@ -1,15 +1,6 @@
 using System;
 using System.Linq;
-using SystemDevice;
 using CommonDtmShared.Common;
-using ProtocolsManager.SetupOrganizations.ConnectionSetups;
-using ProtocolsManager.SetupOrganizations.Connections;
-using ProtocolsManager.SetupOrganizations.Connections.Pages;
-using ProtocolsManager.SetupOrganizations.Connections.Parameters;
-using ParametersManager.Valorizations.Protocols;
-using UIMessagesLibrary.UIBaseMessages;
-using UIMessagesLibrary.UIDtmMessages;
-using DriveTransportServices.DriveTransportTypes;
 
 namespace CommonDtmShared.Ethernet
 {

@@ -1,7 +1,6 @@
 namespace CommonDtmShared.Ethernet
 {
 	using System;
-	using Connector;
 	using System.Collections.ObjectModel;
 
 	/// <summary>

@@ -5,8 +5,7 @@ namespace CommonDtmShared.Ethernet
 {
     /// <summary>
     /// Dotted address with its four parameter codes and byte values. IP and IpValues are kept in
-    /// step: setting either one rebuilds the other. The single-string constructor sets only the
-    /// string, so the byte list stays empty until IP is assigned.
+    /// step: setting either one rebuilds the other.
     /// </summary>
     [Serializable]
     public class IpAddress
@@ -82,7 +81,7 @@ namespace CommonDtmShared.Ethernet
         /// <param name="addr"></param>
         public IpAddress(string addr)
         {
-            ipValue = addr;
+            IP = addr;
         }
 
         /// <summary>

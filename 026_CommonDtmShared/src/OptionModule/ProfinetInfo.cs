@@ -1,12 +1,3 @@
-using ParametersManager.Valorizations.Protocols;
-using ProtocolsManager.SetupOrganizations.Connections;
-using ProtocolsManager.SetupOrganizations.Connections.Pages;
-using ProtocolsManager.SetupOrganizations.Connections.Parameters;
-using SystemDevice;
-using ProtocolsManager.SetupOrganizations.ConnectionSetups;
-using UIMessagesLibrary.UIBaseMessages;
-using UIMessagesLibrary.UIDtmMessages;
-using DriveTransportServices.DriveTransportTypes;
 
 namespace CommonDtmShared.OptionModule
 {

@@ -1,10 +1,3 @@
-using SystemDevice;
-using ProtocolsManager.SetupOrganizations.ConnectionSetups;
-using CommonParameterTemplates;
-using ParametersManager.Valorizations.Protocols;
-using UIMessagesLibrary.UIBaseMessages;
-using UIMessagesLibrary.UIDtmMessages;
-using DriveTransportServices.DriveTransportTypes;
 
 namespace CommonDtmShared.OptionModule
 {

@@ -1,6 +1,4 @@
 using System;
-using CommonParameterTemplates;
-using ParametersManager.Valorizations.Protocols;
 
 namespace CommonDtmShared.PanelBuilder
 {
