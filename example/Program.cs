@@ -1,14 +1,99 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using ArchitectureLayer.Services;
+using Drive;
+using Host;
+using ParametersManager.Valorizations.Attributes;
 
 namespace OpalDtm.Example
 {
-    // The host's part: filled by the host stand-in issue.
+    /// <summary>
+    /// The host's part: builds the DTM from data/'s device description, loads the simulated drive (--drive FILE),
+    /// queues dialog answers (--answer VALUE), then runs the commands given as arguments or typed on standard
+    /// input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;, set &lt;path&gt; &lt;value&gt;.
+    /// </summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
-            Console.WriteLine("OpalDtm example host");
-            return 0;
+            string data = DtmHost.DefaultDataFolder;
+            SimulatedDrive drive = null;
+            var answers = new List<string>();
+            var commands = new List<string>();
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (args[i] == "--drive" && i + 1 < args.Length) drive = SimulatedDrive.Load(args[++i]);
+                else if (args[i] == "--answer" && i + 1 < args.Length) answers.Add(args[++i]);
+                else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+                else commands.Add(args[i]);
+            }
+            if (drive != null) drive.Log += text => Console.WriteLine("  drive: " + text);
+            DtmHost host = DtmHost.Start(data, drive);
+            answers.ForEach(host.Kernel.DialogAnswers.Enqueue);
+            host.Kernel.ServicesManager.Notified += (name, content) => Console.WriteLine("  event " + name + ": " + content);
+
+            IEnumerable<string> lines = commands.Count > 0 ? commands : ReadLines(Console.In);
+            int failures = 0;
+            foreach (string line in lines)
+            {
+                if (string.IsNullOrWhiteSpace(line)) continue;
+                Console.WriteLine("> " + line);
+                try
+                {
+                    Console.WriteLine(Run(host, line));
+                }
+                catch (Exception e)
+                {
+                    failures++;
+                    Console.WriteLine("error: " + (e.InnerException ?? e).Message);
+                }
+            }
+            return failures == 0 ? 0 : 1;
+        }
+
+        private static IEnumerable<string> ReadLines(TextReader reader)
+        {
+            string line;
+            while ((line = reader.ReadLine()) != null) yield return line;
+        }
+
+        private static string Run(DtmHost host, string line)
+        {
+            string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+            switch (words[0])
+            {
+                case "service":
+                    var device = host.Device(words[1]) ?? throw new ArgumentException("no device " + words[1]);
+                    var launcher = new PrintingLauncher();
+                    return Show(host.RunService(device, words[2], words.Skip(3).Cast<object>().ToArray(), launcher));
+                case "get":
+                    return Show(host.Element(words[1]) is IAttribute read ? read.AsString() : host.Element(words[1]));
+                case "set":
+                    var written = host.Element(words[1]) as IAttribute ?? throw new ArgumentException("no attribute " + words[1]);
+                    written.ChangeFromString(null, string.Join(" ", words.Skip(2)), true);
+                    return Show(written.AsString());
+                default:
+                    throw new ArgumentException("unknown command " + words[0]);
+            }
+        }
+
+        private static string Show(object value)
+        {
+            if (value == null) return "null";
+            if (value is string text) return text;
+            if (value is IEnumerable items) return "{ " + string.Join(", ", items.Cast<object>().Select(Show)) + " }";
+            return value.ToString();
+        }
+
+        private class PrintingLauncher : IAsynchronousServiceLauncher
+        {
+            public void NotifyAsynchronousServiceExecutionFinished(string serviceId, IServiceOwner serviceOwner, object[] result)
+            {
+                Console.WriteLine("  " + serviceId + " finished: " + Show(result));
+            }
         }
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Architecture.ElementsProvider;
 using ArchitectureLayer.Services;
 using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.Architecture;

@@ -1,5 +1,4 @@
 using ArchitectureLayer.Architecture;
-using ArchitectureLayer.Architecture.ElementsProvider;
 using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.Architecture;
 

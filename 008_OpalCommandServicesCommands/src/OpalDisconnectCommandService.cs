@@ -69,8 +69,8 @@ namespace OpalCommandServices.Commands
             {
                 string.Format(CultureInfo.InvariantCulture, _ErrorMsgCanNotGetProtocolManager, GetType().FullName, _FunctionNameDoExecute);
             }
-            // Reports true even when the unlock was skipped or failed.
-            return new object[] { true };
+            // A skipped or failed unlock reports false.
+            return new object[] { false };
         }
     }
 }

@@ -1,0 +1,76 @@
+// Stand-in for the frame's protocols manager: the port through which the parts reach the drive.
+using System;
+using System.Threading;
+using Drive;
+
+namespace RENLAVO.ProtMgr.Architecture
+{
+    public interface IProtocolsManagerPort
+    {
+        bool IsInTimeout();
+        object[] ExecuteCommunicationService(string serviceName, object[] arguments);
+        bool Connect(params object[] arguments);
+        bool Disconnect(params object[] arguments);
+        object GetActiveProtocol();
+        bool LockProtocol();
+        void ReleaseProtocolLock();
+    }
+
+    /// <summary>Sends every request to the simulated drive; connected between Connect and Disconnect.</summary>
+    public class ProtocolsManagerPort : IProtocolsManagerPort
+    {
+        private readonly object protocolLock = new object();
+
+        public ProtocolsManagerPort(SimulatedDrive drive, string protocolName)
+        {
+            Drive = drive;
+            ProtocolName = protocolName;
+        }
+
+        public SimulatedDrive Drive { get; set; }
+
+        public string ProtocolName { get; private set; }
+
+        public bool Connected { get; private set; }
+
+        public bool IsInTimeout()
+        {
+            return Drive == null || Drive.InTimeout;
+        }
+
+        public object[] ExecuteCommunicationService(string serviceName, object[] arguments)
+        {
+            return Drive?.Execute(serviceName, arguments);
+        }
+
+        public bool Connect(params object[] arguments)
+        {
+            Connected = Drive != null && !Drive.InTimeout;
+            Drive?.Trace(Connected ? "connected" : "connect failed");
+            return Connected;
+        }
+
+        public bool Disconnect(params object[] arguments)
+        {
+            if (Connected) Drive?.Trace("disconnected");
+            Connected = false;
+            return true;
+        }
+
+        /// <summary>The protocol in use while connected, else null.</summary>
+        public object GetActiveProtocol()
+        {
+            return Connected ? ProtocolName : null;
+        }
+
+        public bool LockProtocol()
+        {
+            return Monitor.TryEnter(protocolLock, 10000);
+        }
+
+        public void ReleaseProtocolLock()
+        {
+            if (Monitor.IsEntered(protocolLock)) Monitor.Exit(protocolLock);
+        }
+    }
+}
