@@ -20,7 +20,7 @@ namespace ArchitectureLayer.Architecture
     {
     }
 
-    public interface IKernel
+    public partial interface IKernel
     {
         string DomainId { get; }
         DtmMode DtmMode { get; set; }
@@ -35,7 +35,7 @@ namespace ArchitectureLayer.Architecture
     }
 
     /// <summary>The kernel: domain, mode, the elements by id, the internal services and the data files.</summary>
-    public class Kernel : IKernel
+    public partial class Kernel : IKernel
     {
         public Kernel(string domainId, string dataFolder)
         {
@@ -89,7 +89,7 @@ namespace ArchitectureLayer.Architecture
     }
 
     /// <summary>Elements (bricks, ports, tools) by id; a path "brickId|MDL#…" is resolved inside the brick.</summary>
-    public class ElementsProvider
+    public partial class ElementsProvider
     {
         private readonly Dictionary<string, object> elements = new Dictionary<string, object>();
 
@@ -147,7 +147,7 @@ namespace ArchitectureLayer.Architecture
     }
 
     /// <summary>Data files of the DTM: the data/ folder.</summary>
-    public class FilesManager
+    public partial class FilesManager
     {
         public FilesManager(string dataFolder)
         {

@@ -30,7 +30,7 @@ namespace ArchitectureLayer.Services
     }
 
     /// <summary>Base of all services: an id and the element that owns it.</summary>
-    public abstract class Service
+    public abstract partial class Service
     {
         protected IKernel kernel;
 
@@ -47,7 +47,7 @@ namespace ArchitectureLayer.Services
     }
 
     /// <summary>A service run in one call: BeforeExecute, DoExecute, then EndExecute.</summary>
-    public abstract class SynchronousService : Service
+    public abstract partial class SynchronousService : Service
     {
         protected SynchronousService(string serviceId, IServiceOwner serviceOwner)
             : base(serviceId, serviceOwner)
@@ -75,7 +75,7 @@ namespace ArchitectureLayer.Services
     }
 
     /// <summary>A service run on its own thread: BeforeRun, OnRun, AfterRun, then the launcher is told.</summary>
-    public abstract class AsynchronousService : Service
+    public abstract partial class AsynchronousService : Service
     {
         private Thread thread;
         private volatile bool stopRequired;
@@ -157,7 +157,7 @@ namespace ArchitectureLayer.Services
     }
 
     /// <summary>An asynchronous service that runs DoOneStep every wait time until it is asked to stop.</summary>
-    public abstract class AsynchronousServiceLoop : AsynchronousService
+    public abstract partial class AsynchronousServiceLoop : AsynchronousService
     {
         private int waitTime = 1000;
         private readonly ManualResetEvent wake = new ManualResetEvent(false);
@@ -215,7 +215,7 @@ namespace ArchitectureLayer.Services
     }
 
     /// <summary>The kernel's internal services (by id), its events and its error notices.</summary>
-    public class ServicesManager
+    public partial class ServicesManager
     {
         private readonly IKernel kernel;
         private readonly Dictionary<string, SynchronousService> services = new Dictionary<string, SynchronousService>();

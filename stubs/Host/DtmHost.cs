@@ -15,7 +15,7 @@ using RENLAVO.SysDev.Architecture;
 
 namespace Host
 {
-    public class DtmHost
+    public partial class DtmHost
     {
         public const string DescriptionFile = "DeviceDescription.xml";
 

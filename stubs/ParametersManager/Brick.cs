@@ -17,7 +17,7 @@ using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
 
 namespace ParametersManager.Architecture
 {
-    public interface IParametersManagerPort
+    public partial interface IParametersManagerPort
     {
         IExtendedAttribute GetAttribute(string path);
         IModel GetModel(string modelId);
@@ -26,7 +26,7 @@ namespace ParametersManager.Architecture
     }
 
     /// <summary>The port the parts use to reach a parameters manager brick.</summary>
-    public class ParametersManagerPort : IParametersManagerPort
+    public partial class ParametersManagerPort : IParametersManagerPort
     {
         protected readonly ParametersManagerBrick parametersManagerBrick;
 
@@ -65,7 +65,7 @@ namespace ParametersManager.Architecture
     /// A parameters manager: its models, created by the host from a configuration document that names the
     /// model files; the host then calls the lifecycle in its order (load configuration, init, project data).
     /// </summary>
-    public class ParametersManagerBrick : IArchitectureElement, IAccessible, IPathResolver
+    public partial class ParametersManagerBrick : IArchitectureElement, IAccessible, IPathResolver
     {
         protected IKernel kernel;
         private readonly List<Model> models = new List<Model>();
@@ -189,7 +189,12 @@ namespace ParametersManager.Architecture
                 }
                 foreach (XmlElement child in modelElement.ChildNodes.OfType<XmlElement>())
                 {
-                    if (child.Name == "Configuration") model.AddConfiguration(ReadConfiguration(child));
+                    if (child.Name == "Configuration")
+                    {
+                        Configuration known = model.GetConfiguration(child.GetAttribute("id")) as Configuration;
+                        if (known == null) model.AddConfiguration(ReadConfiguration(child, null));
+                        else ReadConfiguration(child, known);
+                    }
                 }
                 foreach (XmlElement child in modelElement.ChildNodes.OfType<XmlElement>())
                 {
@@ -198,14 +203,19 @@ namespace ParametersManager.Architecture
             }
         }
 
-        private static Configuration ReadConfiguration(XmlElement element)
+        /// <summary>A configuration, or more content for one that an earlier model file gave (the files add up).</summary>
+        private static Configuration ReadConfiguration(XmlElement element, Configuration configuration)
         {
-            var configuration = new Configuration(element.GetAttribute("id"), null);
+            configuration = configuration ?? new Configuration(element.GetAttribute("id"), null);
             foreach (XmlElement child in element.ChildNodes.OfType<XmlElement>())
             {
                 switch (child.Name)
                 {
-                    case "Configuration": configuration.AddSubConfiguration(ReadConfiguration(child)); break;
+                    case "Configuration":
+                        Configuration known = configuration.GetSubConfiguration(child.GetAttribute("id")) as Configuration;
+                        if (known == null) configuration.AddSubConfiguration(ReadConfiguration(child, null));
+                        else ReadConfiguration(child, known);
+                        break;
                     case "Parameter": configuration.AddParameter(ReadParameter(child)); break;
                     case "Attribute": configuration.AddAttribute(ReadAttribute(child, null)); break;
                 }
@@ -213,11 +223,16 @@ namespace ParametersManager.Architecture
             return configuration;
         }
 
-        private static readonly string[] ParameterKeys = { "id", "type", "address", "dataType" };
+        private static readonly string[] ParameterKeys = { "id", "type", "address", "dataType", "class" };
 
+        /// <summary>A parameter of the class the XML names (a parameter template such as DeviceParameter), else Parameter.</summary>
         private static Parameter ReadParameter(XmlElement element)
         {
-            var parameter = new Parameter(element.GetAttribute("id"), null);
+            string className = element.GetAttribute("class");
+            Type parameterType = className.Length == 0 ? typeof(Parameter)
+                : AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null)
+                  ?? throw new InvalidDataException("Unknown parameter class " + className);
+            var parameter = (Parameter)Activator.CreateInstance(parameterType, element.GetAttribute("id"), null);
             string type = element.GetAttribute("type");
             foreach (XmlAttribute xmlAttribute in element.Attributes)
             {

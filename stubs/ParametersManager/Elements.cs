@@ -12,14 +12,14 @@ using ParametersManager.Valorizations.Parameters;
 namespace ParametersManager.Valorizations
 {
     /// <summary>Any element of a model: it has an id and a parent.</summary>
-    public interface IElement
+    public partial interface IElement
     {
         string Id { get; }
         IElement Parent { get; }
     }
 
     /// <summary>Common part of the elements: id, parent, and the element path that leads to it.</summary>
-    public abstract class Element : IElement
+    public abstract partial class Element : IElement
     {
         protected Element(string id, IElement parent)
         {
@@ -57,7 +57,7 @@ namespace ParametersManager.Valorizations.Attributes
 
     public delegate void IAttributeValueChangedHandler(object sender, IAttribute attribute);
 
-    public interface IAttribute : IElement
+    public partial interface IAttribute : IElement
     {
         string Name { get; }
         string DataType { get; }
@@ -72,14 +72,14 @@ namespace ParametersManager.Valorizations.Attributes
         bool ChangeFromString(object sender, string value, bool notify = true);
     }
 
-    public interface IExtendedAttribute : IAttribute
+    public partial interface IExtendedAttribute : IAttribute
     {
         string GetProperty(string propertyId);
         void SetProperty(string propertyId, string value);
     }
 
     /// <summary>An attribute whose value is one of a list of (code, label) pairs.</summary>
-    public interface IEnumerableAttribute : IExtendedAttribute
+    public partial interface IEnumerableAttribute : IExtendedAttribute
     {
         IDictionary<string, string> PossibleValues { get; }
     }
@@ -88,7 +88,7 @@ namespace ParametersManager.Valorizations.Attributes
     /// A typed value with properties (PPT#…). Setting a value converts it to the attribute's type and raises
     /// ValueChanged when it changes.
     /// </summary>
-    public class Attribute : Element, IEnumerableAttribute
+    public partial class Attribute : Element, IEnumerableAttribute
     {
         private readonly object sync = new object();
         private readonly Dictionary<string, string> properties = new Dictionary<string, string>();
@@ -356,7 +356,7 @@ namespace ParametersManager.Valorizations.Parameters
     using ParametersManager.Valorizations.Attributes;
     using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
 
-    public interface IParameter : IElement
+    public partial interface IParameter : IElement
     {
         string Name { get; }
         IExtendedAttribute GetAttribute(string attributeId);
@@ -367,7 +367,7 @@ namespace ParametersManager.Valorizations.Parameters
     }
 
     /// <summary>A parameter: its attributes by id and its properties (logical address, data type…).</summary>
-    public class Parameter : Element, IParameter
+    public partial class Parameter : Element, IParameter
     {
         private readonly List<Attribute> attributes = new List<Attribute>();
         private readonly Dictionary<string, string> properties = new Dictionary<string, string>();
@@ -422,7 +422,7 @@ namespace ParametersManager.Valorizations.Configurations
     using ParametersManager.Valorizations.Parameters;
     using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
 
-    public interface IConfiguration : IElement
+    public partial interface IConfiguration : IElement
     {
         string Name { get; }
         IParameter GetParameter(string parameterId);
@@ -433,7 +433,7 @@ namespace ParametersManager.Valorizations.Configurations
     }
 
     /// <summary>A configuration: parameters, sub-configurations and its own attributes.</summary>
-    public class Configuration : Element, IConfiguration
+    public partial class Configuration : Element, IConfiguration
     {
         private readonly List<Parameter> parameters = new List<Parameter>();
         private readonly Dictionary<string, Parameter> parametersById = new Dictionary<string, Parameter>();
@@ -444,9 +444,12 @@ namespace ParametersManager.Valorizations.Configurations
 
         protected override string PathPrefix { get { return "CFG#"; } }
 
+        /// <summary>Adds a parameter; one with the same id is replaced.</summary>
         public void AddParameter(Parameter parameter)
         {
             parameter.Parent = this;
+            Parameter known;
+            if (parametersById.TryGetValue(parameter.Id, out known)) parameters.Remove(known);
             parameters.Add(parameter);
             parametersById[parameter.Id] = parameter;
         }
@@ -497,7 +500,7 @@ namespace ParametersManager.Valorizations.Groups
     using ParametersManager.Valorizations.Parameters;
     using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
 
-    public interface IGroup : IElement
+    public partial interface IGroup : IElement
     {
         string Name { get; }
         List<IParameter> GetParameters();
@@ -516,7 +519,7 @@ namespace ParametersManager.Valorizations.Groups
     }
 
     /// <summary>A named list of parameters (of any configuration) with sub-groups and attributes.</summary>
-    public class Group : Element, IGroup
+    public partial class Group : Element, IGroup
     {
         private readonly List<IParameter> parameters = new List<IParameter>();
         private readonly List<IGroup> subGroups = new List<IGroup>();
@@ -603,7 +606,7 @@ namespace ParametersManager.Valorizations.Model
     using ParametersManager.Valorizations.Configurations;
     using ParametersManager.Valorizations.Groups;
 
-    public interface IModel : IElement
+    public partial interface IModel : IElement
     {
         string Name { get; }
         IConfiguration GetConfiguration(string configurationId);
@@ -613,7 +616,7 @@ namespace ParametersManager.Valorizations.Model
     }
 
     /// <summary>A model of a parameters manager: its configurations and groups.</summary>
-    public class Model : Element, IModel
+    public partial class Model : Element, IModel
     {
         private readonly List<Configuration> configurations = new List<Configuration>();
         private readonly List<Group> groups = new List<Group>();

@@ -9,7 +9,7 @@ using RENLAVO.ProtMgr.Architecture;
 
 namespace RENLAVO.SysDev.Architecture
 {
-    public interface IDeviceBrick : IServiceOwner
+    public partial interface IDeviceBrick : IServiceOwner
     {
         string Id { get; }
         IDeviceBrick ParentDevice { get; }
@@ -27,7 +27,7 @@ namespace RENLAVO.SysDev.Architecture
     }
 
     /// <summary>A device of the topology: created by the host from the device description.</summary>
-    public class DeviceBrick : IDeviceBrick, IAccessible
+    public partial class DeviceBrick : IDeviceBrick, IAccessible
     {
         protected IKernel kernel;
         public IParametersManagerPort parametersManager;
@@ -136,7 +136,7 @@ namespace RENLAVO.SysDev.Architecture
     }
 
     /// <summary>The system device: the root of the topology.</summary>
-    public class SystemDeviceBrick : DeviceBrick
+    public partial class SystemDeviceBrick : DeviceBrick
     {
         public SystemDeviceBrick(IKernel kernel, string id)
             : base(kernel, id, null)

@@ -5,7 +5,7 @@ using Drive;
 
 namespace RENLAVO.ProtMgr.Architecture
 {
-    public interface IProtocolsManagerPort
+    public partial interface IProtocolsManagerPort
     {
         bool IsInTimeout();
         object[] ExecuteCommunicationService(string serviceName, object[] arguments);
@@ -17,7 +17,7 @@ namespace RENLAVO.ProtMgr.Architecture
     }
 
     /// <summary>Sends every request to the simulated drive; connected between Connect and Disconnect.</summary>
-    public class ProtocolsManagerPort : IProtocolsManagerPort
+    public partial class ProtocolsManagerPort : IProtocolsManagerPort
     {
         private readonly object protocolLock = new object();
 
