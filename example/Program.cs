@@ -14,6 +14,7 @@ namespace OpalDtm.Example
     /// The host's part: builds the DTM from data/'s device description, loads the simulated drive (--drive FILE),
     /// queues dialog answers (--answer VALUE), then runs the commands given as arguments or typed on standard
     /// input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;, set &lt;path&gt; &lt;value&gt;.
+    /// A service argument "true"/"false" is a boolean; one starting with '&lt;' is XML to the end of the line.
     /// </summary>
     public static class Program
     {
@@ -68,7 +69,7 @@ namespace OpalDtm.Example
                 case "service":
                     var device = host.Device(words[1]) ?? throw new ArgumentException("no device " + words[1]);
                     var launcher = new PrintingLauncher();
-                    return Show(host.RunService(device, words[2], words.Skip(3).Cast<object>().ToArray(), launcher));
+                    return Show(host.RunService(device, words[2], ServiceArguments(line, words), launcher));
                 case "get":
                     return Show(host.Element(words[1]) is IAttribute read ? read.AsString() : host.Element(words[1]));
                 case "set":
@@ -78,6 +79,22 @@ namespace OpalDtm.Example
                 default:
                     throw new ArgumentException("unknown command " + words[0]);
             }
+        }
+
+        /// <summary>The words after the service id: "true"/"false" are booleans; one starting with '&lt;' is XML up to the end of the line.</summary>
+        private static object[] ServiceArguments(string line, string[] words)
+        {
+            var arguments = new List<object>();
+            for (int i = 3; i < words.Length; i++)
+            {
+                if (words[i].StartsWith("<"))
+                {
+                    arguments.Add(line.Substring(line.IndexOf('<')).Trim());
+                    break;
+                }
+                arguments.Add(words[i] == "true" || words[i] == "false" ? (object)(words[i] == "true") : words[i]);
+            }
+            return arguments.ToArray();
         }
 
         private static string Show(object value)

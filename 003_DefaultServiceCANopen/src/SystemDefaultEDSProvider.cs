@@ -30,22 +30,27 @@ namespace DefaultServiceCANopen
             deviceOwner = (SystemDeviceBrick)owner;
 
             var file = kernel.GetFullAbsoluteDataPath(deviceOwner, "./EDSProviderConfiguration.xml");
+            bool isPresent;
+            string absoluteFile = null;
 
             if (kernel.FilesManager.DataFolderZipped)
             {
-                kernel.FilesManager.IsFileExist(file);
+                isPresent = kernel.FilesManager.IsFileExist(file);
             }
             else
             {
-                File.Exists(file);
+                isPresent = File.Exists(file);
             }
 
+            if (isPresent)
+            {
             xmlReader = Tools.Xml.Reading.CreateXmlReaderFromFile(kernel.FilesManager, file, true);
             // Get the EDS file name from the configuration
             xmlReader.ReadToFollowing("EDSProviderServiceConfig");
             var edsFileName = xmlReader.GetAttribute("EDSFilePath");
             xmlReader.Close();
-            var absoluteFile = kernel.GetFullAbsoluteDataPath(deviceOwner, edsFileName);
+            absoluteFile = kernel.GetFullAbsoluteDataPath(deviceOwner, edsFileName);
+            }
 
 
             if (deviceOwner != null)
@@ -61,19 +66,22 @@ namespace DefaultServiceCANopen
                         file = kernel.GetFullAbsoluteDataPath(su, "./EDSProviderConfiguration.xml");
                         if (kernel.FilesManager.DataFolderZipped)
                         {
-                            kernel.FilesManager.IsFileExist(file);
+                            isPresent = kernel.FilesManager.IsFileExist(file);
                         }
                         else
                         {
-                            File.Exists(file);
+                            isPresent = File.Exists(file);
                         }
 
+                        if (isPresent)
+                        {
                         xmlReader = Tools.Xml.Reading.CreateXmlReaderFromFile(kernel.FilesManager, file, true);
                         // Get the EDS file name from the configuration
                         xmlReader.ReadToFollowing("EDSProviderServiceConfig");
-                        edsFileName = xmlReader.GetAttribute("EDSFilePath");
+                        var edsFileName = xmlReader.GetAttribute("EDSFilePath");
                         xmlReader.Close();
                         absoluteFile = kernel.GetFullAbsoluteDataPath(su, edsFileName);
+                        }
 
                         break;
                     }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using ArchitectureLayer.DiagnosticServices;
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
 using System.IO;
@@ -19,6 +18,7 @@ using ParametersManager.Valorizations.Attributes;
 using System.Net;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Parameters;
+using DeviceParam = EvbeTor.OB.Profinet.Service.Print.DeviceParam;
 
 
 
@@ -897,8 +897,8 @@ namespace EvbeTor.Emb.Ethernet.Service.Print
                 value = this.RstpConfiguration?.GetParameter(RstpCurrentState)?.GetAttribute(Value)?.AsDisplayedValue();
                 this.WriteParameter(xmlWriter, RstpCurrentState, Resources.Print_Rstp_current_State, value);
 
-                // 'RstpStatus'
-                value = this.RstpConfiguration?.GetParameter(RstpStatus)?.GetAttribute(Value)?.AsDisplayedValue();
+                // 'RstpReuestedState'
+                value = this.RstpConfiguration?.GetParameter(RstpReuestedState)?.GetAttribute(Value)?.AsDisplayedValue();
                 this.WriteParameter(xmlWriter, RstpReuestedState, Resources.Print_Rstp_Requested_State, value);
 
                 //If the drive is offline, the call to the server to return the RSTP state is potentially blocking, we cannot assume that the data is always
@@ -907,18 +907,18 @@ namespace EvbeTor.Emb.Ethernet.Service.Print
                 {
                     //'RstpServiceState'
                     value = this.RstpConfiguration?.GetParameter(RstpServiceState)?.GetAttribute(Value)?.AsDisplayedValue();
-                    this.WriteParameter(xmlWriter, RstpServiceState, Resources.Print_Rstp_Request_State, value);
+                    this.WriteParameter(xmlWriter, RstpServiceState, Resources.Print_Rstp_Service_State, value);
 
                     // 'RstpRequestStatus'
                     value = this.RstpConfiguration?.GetParameter(RstpRequestStatus)?.GetAttribute(Value)?.AsDisplayedValue();
-                    this.WriteParameter(xmlWriter, RstpRequestStatus, Resources.Print_Rstp_Service_State, value);
+                    this.WriteParameter(xmlWriter, RstpRequestStatus, Resources.Print_Rstp_Request_State, value);
                 }
                 else
                 {
                     // When the device is not synchronized, placeholder rows keep the table shape
                     // the same as in the online case.
-                    this.WriteParameter(xmlWriter, RstpServiceState, Resources.Print_Rstp_Request_State, Resources.Offline);
-                    this.WriteParameter(xmlWriter, RstpRequestStatus, Resources.Print_Rstp_Service_State, Resources.Offline);
+                    this.WriteParameter(xmlWriter, RstpServiceState, Resources.Print_Rstp_Service_State, Resources.Offline);
+                    this.WriteParameter(xmlWriter, RstpRequestStatus, Resources.Print_Rstp_Request_State, Resources.Offline);
                 }
             }
             else

@@ -12,6 +12,7 @@ using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
+using DeviceParam = EvbeTor.OB.Profinet.Service.Print.DeviceParam;
 using ArchitectureLayer.Services;
 
 namespace EvbeTor.Emb.Sercos.Service.Print

@@ -310,7 +310,7 @@ namespace ParametersManager.Valorizations.Attributes
         public Int16Attribute(string id, IElement parent) : base(id, parent, typeof(short)) { }
     }
 
-    public class UInt16Attribute : Attribute
+    public partial class UInt16Attribute : Attribute
     {
         public UInt16Attribute(string id, IElement parent) : base(id, parent, typeof(ushort)) { }
     }

@@ -13,7 +13,6 @@ namespace EvbeTor.OB.Profinet.v2.CAL.Service.Print
     using ArchitectureLayer.Services;
 
     using RENLAVO.SysDev.Architecture;
-    using RENLAVO.SysDev.Model;
     using ParametersManager.Architecture;
     using ParametersManager.Valorizations.Attributes;
     using ParametersManager.Valorizations.Configurations;

@@ -1,6 +1,5 @@
 using ArchitectureLayer.Services;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.Gui;
 using EvbeTor.OB.Profinet.Service.Properties;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
