@@ -69,7 +69,13 @@ namespace OpalDtm.Example
                 case "service":
                     var device = host.Device(words[1]) ?? throw new ArgumentException("no device " + words[1]);
                     var launcher = new PrintingLauncher();
-                    return Show(host.RunService(device, words[2], ServiceArguments(line, words), launcher));
+                    object[] result = host.RunService(device, words[2], ServiceArguments(line, words), launcher);
+                    // A one-shot asynchronous service (a function) ends before the next command; a loop goes on.
+                    if (device.GetService(words[2]) is AsynchronousService function && !(function is AsynchronousServiceLoop))
+                    {
+                        while (function.IsRunning) System.Threading.Thread.Sleep(10);
+                    }
+                    return Show(result);
                 case "get":
                     return Show(host.Element(words[1]) is IAttribute read ? read.AsString() : host.Element(words[1]));
                 case "set":
