@@ -63,9 +63,8 @@ namespace CommonDtmShared
                     if (readindexes != null)
                     {
                         byte[] configstatebuffer = readindexes[0].value;
-                        // The length check admits 9 bytes, yet index 9 is read below, so a buffer
-                        // of exactly 9 bytes throws IndexOutOfRangeException.
-                        if (deviceConfigStatusCfg != null && configstatebuffer != null && configstatebuffer.Length >= 9)
+                        // Bytes 0 to 9 are read below, so ten bytes is the minimum length.
+                        if (deviceConfigStatusCfg != null && configstatebuffer != null && configstatebuffer.Length > 9)
                         {
                             CommonParameterTemplates.DeviceConfigStateParameters deviceStatusParameter = deviceConfigStatusCfg.GetParameter("DeviceConfigStatePrm") as CommonParameterTemplates.DeviceConfigStateParameters;
                             byte[] buffer = new byte[6];
@@ -156,6 +155,27 @@ namespace CommonDtmShared
                             }
                             break;
                     }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Sets the multi-configuration state and the active configuration number of the device state
+        /// parameter offline; nothing changes when the configuration or the parameter is missing.
+        /// </summary>
+        public void UpdateMultiConfStatus(IDeviceBrick deviceBrick, string multiConf, string activeConf)
+        {
+            IModel deviceParModel = deviceBrick?.ParametersManager?.GetModel("DeviceParameters");
+            IConfiguration deviceConfigStatusCfg = deviceParModel?.GetConfiguration(DEVICE_STATE_MANAGEMENT_CONFIGURATION);
+
+            if (deviceConfigStatusCfg != null)
+            {
+                ParametersManager.Valorizations.Parameters.IParameter deviceConfstateParam = deviceConfigStatusCfg.GetParameter("DeviceConfigStatePrm");
+
+                if (deviceConfstateParam != null)
+                {
+                    deviceConfstateParam.SetAttributeValue("MultiConfState", multiConf, true);
+                    deviceConfstateParam.SetAttributeValue("ActiveConfNb", activeConf, true);
                 }
             }
         }
@@ -497,7 +517,7 @@ namespace CommonDtmShared
                     if (readindexes != null)
                     {
                         byte[] configstatebuffer = readindexes[0].value;
-                        if (deviceConfigStatusCfg != null && configstatebuffer != null && configstatebuffer.Length >= 9)
+                        if (deviceConfigStatusCfg != null && configstatebuffer != null && configstatebuffer.Length > 9)
                         {
                             CommonParameterTemplates.DeviceConfigStateParameters deviceStatusParameter = deviceConfigStatusCfg.GetParameter("DeviceConfigStatePrm") as CommonParameterTemplates.DeviceConfigStateParameters;
 

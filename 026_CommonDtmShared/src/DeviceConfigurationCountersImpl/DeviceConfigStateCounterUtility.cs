@@ -11,7 +11,6 @@ using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
-using ParametersManager.Valorizations.Protocols;
 
 namespace CommonDtmShared.DeviceConfigurationCountersImpl
 {

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Parameters;
-using SystemDevice.Model;
 using UIMessagesLibrary.UIBaseMessages;
 
 namespace CommonDtmShared.FactorySettings

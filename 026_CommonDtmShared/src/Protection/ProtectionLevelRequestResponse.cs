@@ -1,6 +1,5 @@
 using System;
 
-using UIMessagesLibrary.UIMessagesFactory;
 using UIMessagesLibrary.UIBaseMessages;
 
 using System.Runtime.Serialization;

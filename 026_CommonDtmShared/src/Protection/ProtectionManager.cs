@@ -2,10 +2,10 @@ namespace CommonDtmShared.Protection
 {
 	using System;
 	using System.Collections.Generic;
+	using System.Security;
 	using ParametersManager.Architecture;
-	using ParametersManager.ModelChecker;
 	using ParametersManager.Valorizations.Attributes;
-	using ParametersManager.Valorizations.Attributes.Enum;
+	using CommonDtmShared.Common;
 	using CommonDtmShared.DeviceConfigurationCountersImpl;
 	using ParametersManager.Services;
 	using DriveTransportServices.DriveTransportTypes;
@@ -35,6 +35,8 @@ namespace CommonDtmShared.Protection
 		public UInt32 DlrParameterAddress = 8118;
 
 		private const string ExtraDataPMFullId = "#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel";
+		private const string DataSourceDataSetPath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#DeviceConfigurationStatus|ATB#DataSourceDataSet.Value";
+		private const string DataSourceDevicePath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#DeviceConfigurationStatus|ATB#DataSourceDevice.Value";
 		private readonly IAttribute _synchronizedAttribute;
 		private readonly UInt16Attribute _parameterCODAAttribute;
 		private readonly UInt16Attribute _parameterCODBAttribute;
@@ -54,6 +56,37 @@ namespace CommonDtmShared.Protection
 
 		private readonly IAttribute _dataSourceDatatSet;
 		private readonly IAttribute _dataSourceDevice;
+
+		/// <summary>
+		/// Joins the manager to a device: the password, transfer-right and CGTY attributes of its parameters,
+		/// the root device through which the drive is reached, and the system extra data (Synchronized state and
+		/// data source).
+		/// </summary>
+		public ProtectionManager(RENLAVO.SysDev.Architecture.DeviceBrick deviceBrick)
+		{
+			_deviceBrick = deviceBrick;
+			_systemBrick = deviceBrick.GetRootDevice() as RENLAVO.SysDev.Architecture.DeviceBrick;
+			_parameterManager = deviceBrick.ParametersManager;
+			if (_parameterManager != null)
+			{
+				_parameterCODAAttribute = _parameterManager.GetAttribute(ProtectionUtilities.CODAPath) as UInt16Attribute;
+				_parameterCODBAttribute = _parameterManager.GetAttribute(ProtectionUtilities.CODBPath) as UInt16Attribute;
+				_parameterCODCAttribute = _parameterManager.GetAttribute(ProtectionUtilities.CODCPath) as UInt16Attribute;
+				_parameterUlrAttribute = _parameterManager.GetAttribute(ProtectionUtilities.UlrPath) as Int16EnumAttribute;
+				_parameterDlrAttribute = _parameterManager.GetAttribute(ProtectionUtilities.DlrPath) as Int16EnumAttribute;
+				_parameterUlrAddressAttribute = _parameterManager.GetAttribute(ProtectionUtilities.UlrPathAdress) as UInt16Attribute;
+				_parameterDlrAddressAttribute = _parameterManager.GetAttribute(ProtectionUtilities.DlrPathAdress) as UInt16Attribute;
+			}
+
+			var kernel = deviceBrick.Kernel;
+			_extraPMBrick = kernel?.ElementsProvider.GetElement<ParametersManagerBrick>(kernel.DomainId + ExtraDataPMFullId);
+			if (_extraPMBrick != null && _extraPMBrick.parameterManagerPort != null)
+			{
+				_synchronizedAttribute = _extraPMBrick.parameterManagerPort.GetAttribute(SynchronizedAttributeParametersManagerPath);
+				_dataSourceDatatSet = _extraPMBrick.parameterManagerPort.GetAttribute(DataSourceDataSetPath);
+				_dataSourceDevice = _extraPMBrick.parameterManagerPort.GetAttribute(DataSourceDevicePath);
+			}
+		}
 
 		public Boolean IsConnected()
 		{
@@ -75,13 +108,13 @@ namespace CommonDtmShared.Protection
 		{
 			Boolean result = false;
 			string checkPasswordPassword = (!String.IsNullOrEmpty(currentPassword)) ? currentPassword : newPassword;
-			if (IsValidPassword( checkPasswordPassword) || newPassword== "0")
+			if ((IsValidPassword( checkPasswordPassword) && (newPassword == null || newPassword.Length <= 6)) || newPassword== "0")
 			{
 				if (IsConnected())
 				{
 					result = WritePasswordOnLine(newPassword, currentPassword);
 				}
-				result = WritePasswordOffline(newPassword);
+				result = (result || !IsConnected()) && WritePasswordOffline(newPassword);
 			}
 		  
 
@@ -132,11 +165,11 @@ namespace CommonDtmShared.Protection
 
 					//Convert the 6 caracter password to three coda codb code cc
 					UInt16 code2 = BitConverter.ToUInt16(encryptPasswd, 2);
-					isPasswordWritten = _parameterCODBAttribute.ChangeFrom(this, code2);
+					isPasswordWritten &= _parameterCODBAttribute.ChangeFrom(this, code2);
 
 					//Convert the 6 caracter password to three coda codb code cc
 					UInt16 code3 = BitConverter.ToUInt16(encryptPasswd, 4);
-					isPasswordWritten = _parameterCODCAttribute.ChangeFrom(this, code3);
+					isPasswordWritten &= _parameterCODCAttribute.ChangeFrom(this, code3);
 
 					if (isPasswordWritten)
 					{
@@ -547,7 +580,7 @@ namespace CommonDtmShared.Protection
 			{
 				if (_systemBrick != null && _systemBrick.SynchronousServiceExists("ParametersManagerServices"))
 				{
-					object[] args = new object[] { PMServicesType.GetService, "UpdateSignatureFlag", true };
+					object[] args = new object[] { PMServicesType.DoSomethingElse, "UpdateSignatureFlag", true };
 					_systemBrick.ExecuteSynchronousDeviceService("ParametersManagerServices", args);
 				}
 			}
@@ -570,7 +603,7 @@ namespace CommonDtmShared.Protection
 
 			if (_parameterUlrAttribute != null)
 			{
-				isParameterWrited = _parameterUlrAttribute.ChangeFrom(this, transferRights.Ulr);
+				isParameterWrited &= _parameterUlrAttribute.ChangeFrom(this, transferRights.Ulr);
 			}
 			return isParameterWrited;
 		}
@@ -695,6 +728,22 @@ namespace CommonDtmShared.Protection
 			}
 		}
 		#endregion
+
+		/// <summary>
+		/// Write a password held as a SecureString in the Parameter manager and in the software memory
+		/// </summary>
+		public bool WritePasswordOffline(SecureString newPassword)
+		{
+			return WritePasswordOffline(ProtectionUtilities.ToUnsecureString(newPassword));
+		}
+
+		/// <summary>
+		/// Lock or unlock Drive with a password held as a SecureString
+		/// </summary>
+		public bool LockUnlockDrive(SecureString currentPassword)
+		{
+			return LockUnlockDrive(ProtectionUtilities.ToUnsecureString(currentPassword));
+		}
 
 		#region XmlModel related functions
 		/// <summary>

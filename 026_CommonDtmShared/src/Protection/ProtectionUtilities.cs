@@ -1,6 +1,8 @@
 namespace CommonDtmShared.Protection
 {
 	using System;
+	using System.Runtime.InteropServices;
+	using System.Security;
 
 	public class ProtectionUtilities
 	{
@@ -56,6 +58,40 @@ namespace CommonDtmShared.Protection
 				returnValue = returnValue + tChar;
 			}
 			return returnValue;
+		}
+
+		/// <summary>
+		/// The password as a read-only SecureString, the form in which the protocol services hand it on.
+		/// </summary>
+		public static SecureString ToSecureString(String password)
+		{
+			var securePassword = new SecureString();
+			foreach (char character in password ?? String.Empty)
+			{
+				securePassword.AppendChar(character);
+			}
+			securePassword.MakeReadOnly();
+			return securePassword;
+		}
+
+		/// <summary>
+		/// The text of a password held as a SecureString; empty for null.
+		/// </summary>
+		public static String ToUnsecureString(SecureString securePassword)
+		{
+			if (securePassword == null)
+			{
+				return String.Empty;
+			}
+			IntPtr text = Marshal.SecureStringToBSTR(securePassword);
+			try
+			{
+				return Marshal.PtrToStringBSTR(text);
+			}
+			finally
+			{
+				Marshal.ZeroFreeBSTR(text);
+			}
 		}
 
 		public static String GetFullLengthPassword(String password)
