@@ -38,9 +38,8 @@ namespace OpalSafetyParametersManagerBrick
 			if (paramManagerBrick?.GetElement(O3SV_PATH) is IAttribute attribute)
             {
                 ushort uVal = 1;
-                // On failure TryParse sets uVal to 0, so an empty or non-numeric O3SV is written
-                // as 0, not 1.
-                ushort.TryParse(attribute.AsString(), out uVal);
+                // An empty or non-numeric O3SV is written as 1.
+                if (!ushort.TryParse(attribute.AsString(), out uVal)) uVal = 1;
                 UpdateValueInModel("O3SV", uVal);
 				
 				UpdateValueInTopologyModel(systemDeviceBrick, uVal);

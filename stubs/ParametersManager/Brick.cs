@@ -114,6 +114,7 @@ namespace ParametersManager.Architecture
 
         protected virtual void DoInit()
         {
+            OnInitialize();
         }
 
         protected virtual void LoadingData(XmlElement dataElement)
@@ -149,7 +150,7 @@ namespace ParametersManager.Architecture
                 {
                     case "MDL": current = (current as ParametersManagerBrick)?.GetModel(id); break;
                     case "CFG":
-                        current = current is IModel model ? model.GetConfiguration(id) : (current as IConfiguration)?.GetSubConfiguration(id);
+                        current = FindConfiguration(current, id);
                         break;
                     case "GRP":
                         current = current is IModel groupModel ? groupModel.GetGroup(id) : (current as IGroup)?.GetSubgroup(id);
