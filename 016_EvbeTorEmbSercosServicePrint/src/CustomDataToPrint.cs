@@ -13,6 +13,7 @@ using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
 using DeviceParam = EvbeTor.OB.Profinet.Service.Print.DeviceParam;
+using Properties = EvbeTor.Emb.Ethernet.Service.Properties;
 using ArchitectureLayer.Services;
 
 namespace EvbeTor.Emb.Sercos.Service.Print
