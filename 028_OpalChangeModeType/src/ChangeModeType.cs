@@ -2,7 +2,6 @@ using ArchitectureLayer.Services;
 using CommonDtmShared.PleaseWaitDialogBox;
 using DD.FM.Architecture;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.Device;
 using GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.DialogBox;
 using System;
@@ -65,6 +64,8 @@ namespace OpalChangeModeType
                         isStandardModeEnabled = true;
                     }
 
+                    bool storedStandardMode = isStandardModeEnabled;
+
                     // Standard Mode is selected by default the first time the function runs
                     if (isFirstTime == true)
                     {
@@ -88,9 +89,8 @@ namespace OpalChangeModeType
                     {
                         ParametersManager.Valorizations.Attributes.IAttribute temporaryIsStandardModeAttribute = this.systemDevice.ParametersManager.GetModel("Topology").GetConfiguration("System_Temp").GetSubConfiguration("Drive_Temp").GetParameter("Drive_Identification").GetAttribute("Drive_IsStandardMode");
 
-                        // Compared with the value shown in the dialog. On the first run this is
-                        // the forced standard value, not the stored one.
-                        if (isStandardModeEnabled != (bool)result[0])
+                        // Compared with the stored mode, not the one the dialog proposed.
+                        if (storedStandardMode != (bool)result[0])
                         {
                             try
                             {

@@ -65,8 +65,8 @@ namespace OpalChangeModeType
 
             ((object[])this.Result)[0] = retVal;
 
-            // Returns the chosen mode, so choosing expert also returns false.
-            return retVal;
+            // Either choice is valid: the chosen mode goes back in Result.
+            return true;
         }
 
 
