@@ -35,7 +35,8 @@ namespace Host
             get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data"); }
         }
 
-        /// <summary>Creates everything the device description names, in the frame's order.</summary>
+        /// <summary>Creates everything the device description names, in the frame's order, then opens a new project
+        /// (LoadData on every parameters manager) and applies the topology.</summary>
         public static DtmHost Start(string dataFolder, SimulatedDrive drive)
         {
             var description = new XmlDocument();
@@ -46,9 +47,13 @@ namespace Host
             host.SystemDevice = new SystemDeviceBrick(host.Kernel, system.GetAttribute("id"));
             var bricks = new List<ParametersManagerBrick>();
             host.Build(host.SystemDevice, system, bricks);
+            foreach (XmlElement element in root.SelectNodes("ParametersManager"))
+            {
+                host.CreateBrick(element, null, bricks);
+            }
             foreach (XmlElement element in root.SelectNodes("Element"))
             {
-                host.Kernel.ElementsProvider.RegisterElement(host.Expand(element.GetAttribute("id")), host.Create(element.GetAttribute("class"), null));
+                host.Kernel.ElementsProvider.RegisterElement(host.Expand(element.GetAttribute("id")), host.Create(element.GetAttribute("class"), host.Kernel));
             }
             foreach (ParametersManagerBrick brick in bricks)
             {
@@ -59,6 +64,15 @@ namespace Host
             {
                 IDeviceBrick owner = host.Device(element.GetAttribute("owner"));
                 host.Kernel.ServicesManager.RegisterInternalService(element.GetAttribute("id"), (SynchronousService)host.Create(element.GetAttribute("class"), owner, element.GetAttribute("id")));
+            }
+            foreach (ParametersManagerBrick brick in bricks)
+            {
+                brick.LoadData(description.CreateElement("ProjectData"));
+            }
+            host.SystemDevice.IsTopologyInitialized = true;
+            foreach (ParametersManagerBrick brick in bricks)
+            {
+                brick.TopologyApplied();
             }
             return host;
         }

@@ -261,7 +261,7 @@ namespace ParametersManager.Architecture
             Attribute attribute = CreateAttribute(element.GetAttribute("id"), type);
             foreach (XmlElement value in element.SelectNodes("Value"))
             {
-                attribute.PossibleValues[value.GetAttribute("code")] = value.GetAttribute("label");
+                attribute.AddPossibleValue(value.GetAttribute("code"), value.GetAttribute("label"), value.GetAttribute("value"));
             }
             foreach (XmlElement property in element.SelectNodes("Property"))
             {
@@ -272,11 +272,11 @@ namespace ParametersManager.Architecture
             return attribute;
         }
 
-        /// <summary>An attribute of the class named by the type ("UInt16" gives UInt16Attribute); String by default.</summary>
+        /// <summary>An attribute of the class named by the type ("UInt16" gives UInt16Attribute, "UInt16Enum" the enumeration); String by default.</summary>
         public static Attribute CreateAttribute(string id, string type)
         {
             if (string.IsNullOrEmpty(type)) type = "String";
-            Type attributeType = typeof(Attribute).Assembly.GetType("ParametersManager.Valorizations.Attributes." + type + "Attribute");
+            Type attributeType = new[] { "", "Enum.", "Mixed." }.Select(space => typeof(Attribute).Assembly.GetType("ParametersManager.Valorizations.Attributes." + space + type + "Attribute")).FirstOrDefault(t => t != null);
             if (attributeType == null) throw new InvalidDataException("Unknown attribute type " + type);
             return (Attribute)Activator.CreateInstance(attributeType, id, null);
         }

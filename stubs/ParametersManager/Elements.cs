@@ -53,6 +53,7 @@ namespace ParametersManager.Valorizations
 
 namespace ParametersManager.Valorizations.Attributes
 {
+    using ParametersManager.Descriptors.DataTypes;
     using ParametersManager.Valorizations;
 
     public delegate void IAttributeValueChangedHandler(object sender, IAttribute attribute);
@@ -60,7 +61,7 @@ namespace ParametersManager.Valorizations.Attributes
     public partial interface IAttribute : IElement
     {
         string Name { get; }
-        string DataType { get; }
+        IDataType DataType { get; }
         bool Modified { get; set; }
         event IAttributeValueChangedHandler ValueChanged;
         string AsString();
@@ -74,24 +75,18 @@ namespace ParametersManager.Valorizations.Attributes
 
     public partial interface IExtendedAttribute : IAttribute
     {
-        string GetProperty(string propertyId);
+        IExtendedAttribute GetProperty(string propertyId);
         void SetProperty(string propertyId, string value);
-    }
-
-    /// <summary>An attribute whose value is one of a list of (code, label) pairs.</summary>
-    public partial interface IEnumerableAttribute : IExtendedAttribute
-    {
-        IDictionary<string, string> PossibleValues { get; }
     }
 
     /// <summary>
     /// A typed value with properties (PPT#…). Setting a value converts it to the attribute's type and raises
     /// ValueChanged when it changes.
     /// </summary>
-    public partial class Attribute : Element, IEnumerableAttribute
+    public partial class Attribute : Element, IExtendedAttribute
     {
         private readonly object sync = new object();
-        private readonly Dictionary<string, string> properties = new Dictionary<string, string>();
+        private readonly Dictionary<string, Attribute> properties = new Dictionary<string, Attribute>();
         private readonly Dictionary<string, string> possibleValues = new Dictionary<string, string>();
         private object value;
 
@@ -106,7 +101,7 @@ namespace ParametersManager.Valorizations.Attributes
 
         public Type ValueType { get; private set; }
 
-        public string DataType { get { return ValueType.Name; } }
+        public IDataType DataType { get { return GetDataType(); } }
 
         public bool Modified { get; set; }
 
@@ -114,15 +109,27 @@ namespace ParametersManager.Valorizations.Attributes
 
         public IDictionary<string, string> PossibleValues { get { return possibleValues; } }
 
-        public string GetProperty(string propertyId)
+        /// <summary>A property is itself an attribute (PPT#…), e.g. the ReadOnly or ModifiedFS flag of a value.</summary>
+        public IExtendedAttribute GetProperty(string propertyId)
         {
-            string result;
+            Attribute result;
             lock (sync) return properties.TryGetValue(propertyId, out result) ? result : null;
         }
 
+        /// <summary>Sets a property, creating it (Boolean for true/false, else String) when it is new.</summary>
         public void SetProperty(string propertyId, string propertyValue)
         {
-            lock (sync) properties[propertyId] = propertyValue;
+            Attribute property;
+            lock (sync)
+            {
+                if (!properties.TryGetValue(propertyId, out property))
+                {
+                    bool flag;
+                    property = bool.TryParse(propertyValue, out flag) ? (Attribute)new BooleanAttribute(propertyId, this) : new StringAttribute(propertyId, this);
+                    properties[propertyId] = property;
+                }
+            }
+            property.ChangeFrom(null, propertyValue, false);
         }
 
         public object AsObject()
@@ -130,7 +137,7 @@ namespace ParametersManager.Valorizations.Attributes
             lock (sync) return value;
         }
 
-        public string AsString()
+        public virtual string AsString()
         {
             return Format(AsObject());
         }
@@ -177,7 +184,8 @@ namespace ParametersManager.Valorizations.Attributes
 
         public bool ChangeFrom(object sender, object newValue, bool notify = true)
         {
-            object converted = Convert(newValue, ValueType);
+            object converted = Coerce(newValue);
+            if (!InRange(converted)) return false;
             bool changed;
             lock (sync)
             {
@@ -335,20 +343,6 @@ namespace ParametersManager.Valorizations.Attributes
         public BytesAttribute(string id, IElement parent) : base(id, parent, typeof(byte[])) { }
     }
 
-    public class Int16EnumAttribute : Attribute
-    {
-        public Int16EnumAttribute(string id, IElement parent) : base(id, parent, typeof(short)) { }
-    }
-
-    public class UInt16EnumAttribute : Attribute
-    {
-        public UInt16EnumAttribute(string id, IElement parent) : base(id, parent, typeof(ushort)) { }
-    }
-
-    public class UInt32EnumAttribute : Attribute
-    {
-        public UInt32EnumAttribute(string id, IElement parent) : base(id, parent, typeof(uint)) { }
-    }
 }
 
 namespace ParametersManager.Valorizations.Parameters
@@ -376,10 +370,13 @@ namespace ParametersManager.Valorizations.Parameters
 
         protected override string PathPrefix { get { return "PRM#"; } }
 
+        /// <summary>Adds an attribute; one with the same id is replaced.</summary>
         public void AddAttribute(Attribute attribute)
         {
             attribute.Parent = this;
+            attributes.RemoveAll(a => a.Id == attribute.Id);
             attributes.Add(attribute);
+            OnAttributeAdded(attribute);
         }
 
         public IExtendedAttribute GetAttribute(string attributeId)
@@ -554,22 +551,26 @@ namespace ParametersManager.Valorizations.Groups
         public void AddParameter(IParameter parameter)
         {
             lock (parameters) if (!parameters.Contains(parameter)) parameters.Add(parameter);
+            Raise(parameter, null, null, null, false);
         }
 
         public void RemoveParameter(IParameter parameter)
         {
             lock (parameters) parameters.Remove(parameter);
+            Raise(null, parameter, null, null, false);
         }
 
         public void AddSubGroup(IGroup group)
         {
             if (group is Group own) own.Parent = this;
             if (!subGroups.Contains(group)) subGroups.Add(group);
+            Raise(null, null, group, null, false);
         }
 
         public void RemoveSubGroup(IGroup group)
         {
             subGroups.Remove(group);
+            Raise(null, null, null, group, false);
         }
 
         public bool Contains(IParameter parameter)
@@ -581,6 +582,7 @@ namespace ParametersManager.Valorizations.Groups
         {
             ClearAllParams();
             subGroups.Clear();
+            Raise(null, null, null, null, true);
         }
 
         public void ClearAllParams()
