@@ -4,6 +4,7 @@ using System.Security.Cryptography;
 using CommonDtmShared;
 using CommonDtmShared.Common;
 using CommonDtmShared.Ethernet;
+using CommonDtmShared.Services.LEDStatus;
 using Newtonsoft.Json;
 using Xunit;
 
@@ -53,6 +54,55 @@ namespace OpalDtm.Tests.Shared
             Assert.False(ChecksumValidator.ValidateChecksum(path, new[] { new byte[16] }));
             Assert.False(ChecksumValidator.ValidateChecksum(path + ".missing", new[] { md5 }));
             File.Delete(path);
+        }
+        [Fact]
+        public void EveryDeviceLeadsToTheSystemDevice()
+        {
+            var host = TestHost.Start();
+
+            Assert.Same(host.SystemDevice, host.Device("Drive").GetRootDevice());
+            Assert.Same(host.SystemDevice, host.SystemDevice.GetRootDevice());
+        }
+
+        [Fact]
+        public void ImportStatusDataTellsOfStatusAndCompletionOnly()
+        {
+            var data = new ImportStatusData();
+            int changes = 0;
+            data.OnImportStatusDataChanged += (sender, e) => changes++;
+
+            data.Status = "Importing";
+            data.Status = "Importing";
+            data.CanbeImportedToDevice = true;
+            data.ImportCompleted = true;
+
+            Assert.Equal(3, changes);
+        }
+
+        [Fact]
+        public void EthernetInfoIsEqualByItsAddressesNotByItsModeLabel()
+        {
+            var info = new EthernetInfo { DeviceName = "ATV", IPMode = 1, IPModeLabel = "Fixed", IPAddess = "10.0.0.2", SubnetMask = "255.0.0.0", Gateway = "10.0.0.1" };
+            var relabelled = new EthernetInfo { DeviceName = "ATV", IPMode = 1, IPModeLabel = "Manual", IPAddess = "10.0.0.2", SubnetMask = "255.0.0.0", Gateway = "10.0.0.1" };
+            var moved = new EthernetInfo { DeviceName = "ATV", IPMode = 1, IPModeLabel = "Fixed", IPAddess = "10.0.0.3", SubnetMask = "255.0.0.0", Gateway = "10.0.0.1" };
+
+            Assert.Equal(info, relabelled);
+            Assert.Equal(info.GetHashCode(), relabelled.GetHashCode());
+            Assert.NotEqual(info, moved);
+        }
+
+        [Fact]
+        public void LedsTakeTheirStatusPictureAndLabelFromTheDriveCodes()
+        {
+            var fault = new LED202(202);
+            fault.UpdateLEDState((byte)LEDColor.Red, 0x01);
+            Assert.Equal(new object[] { LEDStatus.FixedOn, LEDImage.RedFixedOn, "Fault" }, new object[] { fault.Status, fault.Image, fault.Description });
+
+            fault.UpdateLEDState((byte)LEDColor.Yellow, 0x02);
+            Assert.Equal(new object[] { LEDStatus.SlowBlink, LEDImage.YellowSlowBlink, "Alarm" }, new object[] { fault.Status, fault.Image, fault.Description });
+
+            fault.UpdateLEDState((byte)LEDColor.Red, 0x00);
+            Assert.Equal(new object[] { LEDStatus.No, LEDImage.No, "Alarm" }, new object[] { fault.Status, fault.Image, fault.Description });
         }
     }
 }
