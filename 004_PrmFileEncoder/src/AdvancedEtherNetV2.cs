@@ -1,12 +1,10 @@
 using System.Collections.Generic;
-using ParametersManager.Collections;
-using ParametersManager.Framework.Instances;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Files;
-using PrmFileEncoder.EtherNet;
-using PrmFileEncoder.EtherNet.EtherNet;
-using PrmFileEncoder.EtherNet.AdvancedEtherNet;
-using PrmFileEncoder.EthetNet;
+using EtherNet;
+using EtherNet.EtherNet;
+using EtherNet.AdvancedEtherNet;
+using EthetNet;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Model;
 

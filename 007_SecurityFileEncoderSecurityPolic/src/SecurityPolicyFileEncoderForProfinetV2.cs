@@ -1,9 +1,5 @@
 using CommonParameterTemplates;
-using ParametersManager;
 using SecurityFileEncoder.SecurityPolicyFileEncoder;
-using ArchitectureLayer.SecureCommunication;
-using ArchitectureLayer.DeviceAccess;
-using ArchitectureLayer.Definitions;
 
 namespace SecurityFileEncoder.SecurityPolicyFileEncoderForProfinetV2
 {

@@ -1,5 +1,4 @@
 using OpalFilesEncoders;
-using OpalParameterFileEncoders;
 using OpalVarFileEncoder;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Files;

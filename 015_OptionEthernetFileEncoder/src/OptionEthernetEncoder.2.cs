@@ -2,7 +2,7 @@ using PrmFileEncoder;
 
 namespace OptionEthernetFileEncoder
 {
-    public class OptionEthernetEncoder : AdvancedEtherNet
+    public partial class OptionEthernetEncoder : AdvancedEtherNet
     {
         /// <summary>
         /// Only the config block size differs from AdvancedEtherNet's encoding.

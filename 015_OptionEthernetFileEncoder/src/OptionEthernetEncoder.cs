@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using PrmFileEncoder;
-using ParametersManager.Exceptions;
 
 namespace OptionEthernetFileEncoder
 {
@@ -8,7 +7,7 @@ namespace OptionEthernetFileEncoder
     /// Encoder for the optional Ethernet board file; the section list built in Initialize sets the
     /// order in which sections are written.
     /// </summary>
-    public class OptionEthernetEncoder : AdvancedEtherNet
+    public partial class OptionEthernetEncoder : AdvancedEtherNet
     {
         #region constants
 

@@ -9,7 +9,6 @@ using EtherNet;
 using EtherNet.AdvancedEtherNet;
 using FileHeader = EtherNet.EtherNet.FileHeader;
 using PrmFileEncoder;
-using ParametersManager.Controller.Applicative;
 using System.Diagnostics;
 
 namespace PrmFileEncoder
@@ -257,6 +256,7 @@ namespace PrmFileEncoder
         /// </summary>
         public override void WriteInFile(IFileContent fileToEncode, byte[] fileData, string confName, string currentUsecase)
         {
+            Initialize();
             try
             {
                 IList<FileContentElement> fileContent = fileToEncode.GetContent();
@@ -277,12 +277,13 @@ namespace PrmFileEncoder
 
                         foreach (EtherNetSection etherNetSection in listOfEtherNetSection)
                         {
-                            // FileHeader is decoded here and then again by the general call below,
-                            // so it runs twice.
+                            // FileHeader is decoded here, once; the general call below is for the
+                            // other sections.
                             if (etherNetSection is FileHeader)
                             {
                                 FileHeader fileHeader = etherNetSection as FileHeader;
                                 fileHeader.DecodeData(ref fileData, currentUsecase);
+                                continue;
                             }
 
                             etherNetSection.DecodeData(ref fileData, currentUsecase);
@@ -307,12 +308,11 @@ namespace PrmFileEncoder
         /// </summary>
         public override KernelInterfaces.Techno.TypeOfDatasetChange ValidateFileContent(IFileContent fileToEncode, byte[] fileData, string configName)
         {
+            Initialize();
             KernelInterfaces.Techno.TypeOfDatasetChange validationResult = KernelInterfaces.Techno.TypeOfDatasetChange.StartingParameter;
             IList<FileContentElement> fileContent = fileToEncode.GetContent();
             if (fileContent != null && fileContent.Count > 0)
             {
-                // Initialize is not called here, so the section list must already have been built
-                // by an earlier encode or write.
                 foreach (EtherNetSection etherNetSection in listOfEtherNetSection)
                 {
                     validationResult |= etherNetSection.ValidateDecodeData(ref fileData);

@@ -220,11 +220,12 @@ namespace OpalVarFileEncoder
                 {
                     // A longer or shorter value is rebuilt with its low-order end taken from the
                     // local bytes. For example, byteSize 2 and four local bytes copy local[1] then
-                    // local[0]; when byteSize exceeds the local length, the loop starts out of
-                    // range and copies nothing, leaving zeros.
-                    for (int targetByteCounter = 0, localByteCounter = byteSize - 1; targetByteCounter < byteSize && localByteCounter < localBytes.Length; targetByteCounter++, localByteCounter--)
+                    // local[0]; when byteSize exceeds the local length, the leading bytes the value
+                    // does not reach stay zero.
+                    for (int targetByteCounter = 0, localByteCounter = byteSize - 1; targetByteCounter < byteSize; targetByteCounter++, localByteCounter--)
                     {
-                        targetBytes[targetByteCounter] = localBytes[localByteCounter];
+                        if (localByteCounter < localBytes.Length)
+                            targetBytes[targetByteCounter] = localBytes[localByteCounter];
                     }
                 }
                 else // for big endian, or for itereation for char array in string we don't need reverse the sequence while copying

@@ -200,6 +200,7 @@ namespace ParametersManager.Architecture
                 {
                     if (child.Name == "Group") model.AddGroup(ReadGroup(child, model));
                 }
+                LoadFiles(model, modelElement);
             }
         }
 

@@ -60,7 +60,7 @@ namespace ParametersManager.Valorizations.Attributes
     public partial interface IAttribute : IElement
     {
         string Name { get; }
-        string DataType { get; }
+        ParametersManager.Descriptors.DataTypes.IDataType DataType { get; }
         bool Modified { get; set; }
         event IAttributeValueChangedHandler ValueChanged;
         string AsString();
@@ -106,7 +106,7 @@ namespace ParametersManager.Valorizations.Attributes
 
         public Type ValueType { get; private set; }
 
-        public string DataType { get { return ValueType.Name; } }
+        public ParametersManager.Descriptors.DataTypes.IDataType DataType { get { return GetDataType(); } }
 
         public bool Modified { get; set; }
 

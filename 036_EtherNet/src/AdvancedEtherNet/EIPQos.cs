@@ -69,8 +69,7 @@ namespace EtherNet.AdvancedEtherNet
             var lowPriorityData = new byte[2];
             var explicitpriorityData = new byte[2];
 
-            // The new image is built here. Fields whose parameter or attribute is missing keep the
-            // value left by the previous field, or zero for the first one.
+            // The new image is built here. Fields whose parameter or attribute is missing are zero.
             var tempdata = new byte[24];
 
             var dataStartIndex = 0;
@@ -126,8 +125,8 @@ namespace EtherNet.AdvancedEtherNet
 
 
 
-                // This one buffer is shared across all five fields, so a missing parameter repeats
-                // the previous field's bytes.
+                // This one buffer is shared across all five fields; it is cleared for each one, so
+                // a missing parameter gives zero.
                 var TempParamvalue = new byte[2];
                 // urgent Priority
 
@@ -171,17 +170,19 @@ namespace EtherNet.AdvancedEtherNet
         }
 
         /// <summary>
-        /// Replaces tempValue with the attribute's bytes. If the parameter or value is missing,
-        /// tempValue is left as it was.
+        /// Replaces tempValue with the attribute's bytes, big-endian as DecodeData reads them. If
+        /// the parameter or value is missing, tempValue is zero.
         /// </summary>
         private void GetValueFromModel(IParameter param, ref byte[] tempValue)
         {
+            tempValue = new byte[2];
             if (param != null)
             {
                 var paramvalue = param.GetAttribute("Value");
                 if (paramvalue != null)
                 {
                     tempValue = paramvalue.AsBytes();
+                    Array.Reverse(tempValue);
                 }
             }
         }
