@@ -53,7 +53,6 @@ namespace ParametersManager.Valorizations
 
 namespace ParametersManager.Valorizations.Attributes
 {
-    using ParametersManager.Descriptors.DataTypes;
     using ParametersManager.Valorizations;
 
     public delegate void IAttributeValueChangedHandler(object sender, IAttribute attribute);
@@ -61,7 +60,7 @@ namespace ParametersManager.Valorizations.Attributes
     public partial interface IAttribute : IElement
     {
         string Name { get; }
-        IDataType DataType { get; }
+        ParametersManager.Descriptors.DataTypes.IDataType DataType { get; }
         bool Modified { get; set; }
         event IAttributeValueChangedHandler ValueChanged;
         string AsString();
@@ -101,7 +100,7 @@ namespace ParametersManager.Valorizations.Attributes
 
         public Type ValueType { get; private set; }
 
-        public IDataType DataType { get { return GetDataType(); } }
+        public ParametersManager.Descriptors.DataTypes.IDataType DataType { get { return GetDataType(); } }
 
         public bool Modified { get; set; }
 
@@ -342,7 +341,6 @@ namespace ParametersManager.Valorizations.Attributes
     {
         public BytesAttribute(string id, IElement parent) : base(id, parent, typeof(byte[])) { }
     }
-
 }
 
 namespace ParametersManager.Valorizations.Parameters

@@ -149,15 +149,3 @@ namespace ParametersManager.Architecture
         }
     }
 }
-
-namespace ParametersManager.Services
-{
-    /// <summary>The requests that the parameters manager services answer for an attribute.</summary>
-    public enum PMServicesType
-    {
-        RawToDisplayed,
-        DisplayedToRaw,
-        SetValue,
-        UpdateRawValue
-    }
-}
