@@ -1,6 +1,5 @@
 using CommonDtmComponent;
 using CommonDtmInterfaces;
-using CommonDtmInterfaces.ParameterManagerInterfaces;
 using OpalInterpreter;
 
 namespace OpalParametersManager

@@ -3,7 +3,6 @@ using CommonDtmInterfaces;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Model;
 using System;
-using ParametersManager.Tools.Functions;
 
 
 namespace OpalParametersManager

@@ -6,18 +6,13 @@ namespace OpalParametersManager
     using CommonDtmInterfaces;
     using CommonDtmInterfaces.CommonInterfaces;
     using CommonParameterTemplates;
-    using CommonParametersManager.Attributes.Boolean;
-    using CommonParametersManager.Attributes;
     using CommonDtmComponent.CommonDtmParameterManager;
-    using RemotingFactory = CommonDtmInterfaces.RemotingFactory;
     using RENLAVO.SysDev.Architecture;
     using ParametersManager.Valorizations;
     using ParametersManager.Architecture;
     using ParametersManager.Valorizations.Parameters;
     using System.Collections.Generic;
-    using RENLAVO.SysDev.Shared;
     using ParametersManager.Valorizations.Attributes;
-    using ParametersManager.Valorizations.Attributes.Numeric;
     using ParametersManager.Valorizations.Model;
     using ParametersManager.Valorizations.Configurations;
     using ParametersManager.Valorizations.Attributes.Enum;

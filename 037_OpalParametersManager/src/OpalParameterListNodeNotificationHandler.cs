@@ -2,8 +2,6 @@ using CommonDtmComponent.Handlers;
 using CommonDtmInterfaces;
 using CommonDtmShared.ParameterList;
 using System.Collections.Generic;
-using KernelInterfaces.Interpreter;
-using KernelInterfaces.Engine;
 
 namespace OpalParametersManager
 {

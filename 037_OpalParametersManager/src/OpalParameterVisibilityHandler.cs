@@ -6,8 +6,6 @@ namespace OpalParametersManager
     using CommonDtmInterfaces;
     using CommonDtmInterfaces.CommonInterfaces;
     using ParametersManager.Valorizations.Attributes;
-    using ParametersManager.Valorizations.Attributes.Boolean;
-    using CommonDtmComponent.BonusFeatures;
     using ParametersManager.Architecture;
     using ParametersManager.Valorizations;
     using ParametersManager.Valorizations.Parameters;

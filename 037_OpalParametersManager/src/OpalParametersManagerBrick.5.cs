@@ -1,6 +1,5 @@
 using CommonDtmComponent.CommonDtmParameterManager;
 using CommonDtmInterfaces.CommonInterfaces;
-using CommonDtmShared.CommonSystem;
 using CommonParameterTemplates;
 using KernelInterfaces;
 using KernelInterfaces.Architecture;
@@ -8,7 +7,6 @@ using ParametersManager.Tools;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
 using ParametersManager.Valorizations.Attributes.Mixed;
-using ParametersManager.Valorizations.Attributes.Typeable;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Parameters;
 using System;

@@ -8,16 +8,14 @@ namespace OpalParametersManager
     using KernelInterfaces;
     using OpalInterpreter;
     using OpalParameterTemplates;
-    using ParametersManager.Configurations;
+    using ParametersManager.Valorizations.Configurations;
     using ParametersManager.Tools;
     using ParametersManager.Valorizations;
     using ParametersManager.Valorizations.Attributes;
-    using ParametersManager.Valorizations.Attributes.Composite;
     using ParametersManager.Valorizations.Attributes.Enum;
     using ParametersManager.Valorizations.Attributes.Mixed;
     using ParametersManager.Valorizations.Groups;
     using ParametersManager.Valorizations.Parameters;
-    using ParametersManager.Valorizations.Parameters.Structural;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -634,7 +632,7 @@ namespace OpalParametersManager
                     if (param != null)
                     {
                         IExtendedAttribute mutableAttribute = param.GetAttribute("MutableValue");
-                        if (mutableAttribute != null && mutableAttribute.AsString().Equals(this.GatingOff))
+                        if (mutableAttribute != null && mutableAttribute.AsString().Equals(GatingOff))
                         {
                             isMutable = true;
                         }

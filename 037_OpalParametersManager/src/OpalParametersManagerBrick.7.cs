@@ -8,20 +8,15 @@ namespace OpalParametersManager
     using System.Globalization;
     using System.Text.RegularExpressions;
 
-    using Architecture.Attributes.Handlers;
 
     using ArchitectureLayer.Services;
 
     using CommonDtmComponent.CommonDtmParameterManager;
-    using CommonDtmComponent.CommonDtmParameters;
 
     using CommonDtmInterfaces;
-    using CommonDtmInterfaces.CommonSpecializedElements;
 
     using CommonParameterTemplates;
 
-    using FunctionsManager.Controls;
-    using FunctionsManager.Controls.TextBoxes;
 
     using GUIManager;
 
@@ -29,8 +24,6 @@ namespace OpalParametersManager
 
     using OpalInterpreter;
 
-    using OpalParameterSets;
-    using OpalParameterSets.ParameterModifier;
 
     using OpalParameterTemplates;
 
@@ -40,9 +33,7 @@ namespace OpalParametersManager
     using ParametersManager.Valorizations;
     using ParametersManager.Valorizations.Attributes;
     using ParametersManager.Valorizations.Attributes.Enum;
-    using ParametersManager.Valorizations.Attributes.Interfaces;
     using ParametersManager.Valorizations.Attributes.Mixed;
-    using ParametersManager.Valorizations.Attributes.Monitorings;
     using ParametersManager.Valorizations.Configurations;
     using ParametersManager.Valorizations.Groups;
     using ParametersManager.Valorizations.Model;

@@ -1,33 +1,13 @@
 #region using directives
 using System;
 using ArchitectureLayer.Services;
-using ArchitectureLayer.Services.Log;
 using CommonDtmComponent.CommonDtmParameterManager;
 using CommonDtmInterfaces;
-using CommonDtmShared.AttributeMonitoring;
-using CommonDtmShared.Diagnostic;
-using CommonDtmShared.EquipmentRange;
-using CommonDtmShared.FunctionCommunication;
-using CommonDtmShared.ParameterHelper;
-using DD.Core.DeviceDescription;
-using DD.DataLink.GenericServices;
-using DD.DataLink.Services.Offline;
-using DD.DataLink.Services.Online;
 using DD.FM.Architecture;
-using DD.FM.Functions;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.Functions;
-using RENLAVO.SysDev.Functions.ConfigurationManagement;
-using DtmTools.ConfigurationFileManagment.ConfigFileFormat;
-using GUIManager.Communications.FdtService;
 using KernelInterfaces;
-using OpalParametersManager.DriveSignature;
 using ParametersManager.Architecture;
-using ParametersManager.Consistency.Interfaces;
-using ParametersManager.Construction.Interfaces;
 using ParametersManager.Tools;
-using ParametersManager.Tools.Attribute;
-using ParametersManager.Tools.EnumAttribute;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
 using ParametersManager.Valorizations.Configurations;
@@ -37,20 +17,9 @@ using ParametersManager.Valorizations.Parameters;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using CommonDtmComponent.ConfigurationServices;
-using CommonDtmComponent.AccessRights;
-using DtmTools.CfgFileParser.Common;
-using ParametersManager.Serialization;
-using CommonDtmShared.GP;
-using ParametersManager.Valorizations.Attributes.Basic;
 using What = CommonDtmInterfaces.CommonInterfaces;
 using CommonDtmShared.Protection;
-using CommonParametersManager.EnableDisableWrite;
-using CommonDtmShared.Settings;
 using CommonParametersManager;
-using CommonDtmInterfaces.OfflineMode;
-using DtmLibrary.Topology;
-using ParametersManager.Tools.Model;
 #endregion
 
 
@@ -290,6 +259,7 @@ namespace OpalParametersManager
         private const string MYMENU_GROUP = "MyMenu";
 
 
+#if false // stale copy of struct_GP: Brick.7 declares the class that all code uses
         public struct struct_GP
         {
             public string IdGp;
@@ -301,6 +271,7 @@ namespace OpalParametersManager
             public string OriginalFile;
 
         }
+#endif
 
         private struct_GP GpOfRAM;
         private bool gatingOffActivated;

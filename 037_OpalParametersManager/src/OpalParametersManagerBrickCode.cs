@@ -10,33 +10,23 @@ using CommonDtmComponent.CommonDtmParameterManager;
 using CommonDtmInterfaces;
 
 using CommonParameterTemplates;
-using CommonParameterTemplates.DtmParameter;
 
-using DD.GUI.Architecture;
 using RENLAVO.SysDev.Architecture;
 
 using CommonDtmShared;
-using SystemDevice;
 
 using OpalInterpreter;
 
 using ParametersManager.Valorizations;
-using ParametersManager.Valorizations.Abstract;
 using ParametersManager.Descriptors;
-using ParametersManager.FlexManager.Configurators;
-using ParametersManager.Persistence;
-using ProtocolsManager;
 using ParametersManager.Valorizations.Attributes;
 
-using ParametersManager.Valorizations.Commands;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Groups;
-using ParametersManager.DtmTopology.Abstract;
 using ParametersManager.Tools;
 
 using ParametersManager.Valorizations.Parameters;
 
-using ParametersManager.Management.Tools;
 
 
 namespace OpalParametersManager

@@ -8,7 +8,6 @@ using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
-using ParametersManager.Valorizations.ModelLoader;
 using ParametersManager.Valorizations.Parameters;
 using System;
 using System.Collections.Generic;

@@ -13,6 +13,7 @@ namespace ParametersManager.Valorizations.Attributes
     public partial interface IAttribute
     {
         AttributeRange Range { get; }
+        bool ChangeFromDisplayedString(object sender, string displayed, bool notify = true);
     }
 
     public partial interface IExtendedAttribute

@@ -11,7 +11,7 @@ namespace RENLAVO.ProtMgr.Architecture
         object[] ExecuteCommunicationService(string serviceName, object[] arguments);
         bool Connect(params object[] arguments);
         bool Disconnect(params object[] arguments);
-        object GetActiveProtocol();
+        string GetActiveProtocol();
         bool LockProtocol();
         void ReleaseProtocolLock();
     }
@@ -58,7 +58,7 @@ namespace RENLAVO.ProtMgr.Architecture
         }
 
         /// <summary>The protocol in use while connected, else null.</summary>
-        public object GetActiveProtocol()
+        public string GetActiveProtocol()
         {
             return Connected ? ProtocolName : null;
         }

@@ -5,6 +5,7 @@ namespace CommonDtmShared.Protection
 	using System.Security;
 	using ParametersManager.Architecture;
 	using ParametersManager.Valorizations.Attributes;
+	using ParametersManager.Valorizations.Attributes.Enum;
 	using CommonDtmShared.Common;
 	using CommonDtmShared.DeviceConfigurationCountersImpl;
 	using ParametersManager.Services;
