@@ -178,7 +178,7 @@ namespace CommonSafetyPresenter.Common
                     strippedValue = CommonDtmShared.Common.Utilities.GetValueWithoutUnit(editValue);
                 }
 
-                if (controlInfo.ValueControlType == ValueControlType.UpDown)
+                if (controlInfo.ValueControlType == ValueControlType.NumericUpDown)
                 {
                     long currentLongValue;
                     // currentLongValue and the parsed text are not used in the range check. Only

@@ -24,7 +24,11 @@ namespace CommonDtmShared.Common
 
         LabelUp,
 
-        LabelDown
+        LabelDown,
+
+        Numeric,
+
+        Generic
     }
 
     [Serializable]
@@ -45,6 +49,10 @@ namespace CommonDtmShared.Common
         IPAddress,
         TextBoxReadonly,
         
-        RichTextBox
+        RichTextBox,
+
+        WatermarkedTextBox,
+
+        SimpleCommand
     }
 }

@@ -9,6 +9,13 @@ namespace CommonDtmShared.Common
     {
         public const uint DefaultTooltipLineLength = 45;
 
+        /// <summary>
+        /// Told when the checksum of a packaging tool does not match, so no file is made with it.
+        /// </summary>
+        public const string Checksum_Validation_Warning_Message = "The checksum validation of the packaging tool failed: the file was not created.";
+
+        public const string Warning_Title = "Warning";
+
         private const string SketchviewUserControlBaseName = "SketchviewUserControl";
 
         /// <summary>

@@ -197,7 +197,7 @@ namespace OpalDeviceServicesV1.DeviceConfigurationStateService
 
             CommonParameterTemplates.DeviceConfigStateParameters deviceConfigStateParam = null;
             IAttribute deviceConfigStateAttribute = deviceStatesConfig.GetParameter(DEVICE_DATASET_CONFIG_STATE).GetAttribute("value");
-            CommonDtmShared.Ethernet.CommonEthernetInfo.AdvancedBoardType advBoardType = CommonEthernetInfo.AdvancedBoardType.Unknown;
+            CommonDtmShared.Ethernet.CommonEthernetInfo.AdvancedBoardType advBoardType = CommonEthernetInfo.AdvancedBoardType.None;
 
             // An "ADV" value of O1CT, compared case-insensitively, marks an option communication
             // board.
@@ -217,7 +217,7 @@ namespace OpalDeviceServicesV1.DeviceConfigurationStateService
                     IAttribute sercosPresentAttr = currentDeviceBrick.ParentDevice.ParametersManager.GetAttribute("MDL#Topology|CFG#System_Current|CFG#Drive_Current|CFG#Sercos_Current|PRM#Sercos_Identification|ATB#Sercos_SercosSupported");
                     if (sercosPresentAttr != null && sercosPresentAttr.AsString() == "YES")
                     {
-                        advBoardType = CommonEthernetInfo.AdvancedBoardType.Unknown;
+                        advBoardType = CommonEthernetInfo.AdvancedBoardType.None;
                     }
                 }
             }

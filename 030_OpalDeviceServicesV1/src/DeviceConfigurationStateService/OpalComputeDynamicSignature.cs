@@ -65,21 +65,21 @@ namespace OpalDeviceServicesV1.DeviceConfigurationStateService
         {
             // The file type decides how the base class treats each file when building the
             // signature.
-            this._driveFileTypeList.Add("CfgBaseNotFactVar", ComputeDynamicSignature.FileType.Variant);
-            this._driveFileTypeList.Add("CfgCommonNotFactVar", ComputeDynamicSignature.FileType.Parameter);
-            this._driveFileTypeList.Add("CfgCommonPrm", ComputeDynamicSignature.FileType.Parameter);
-            this._driveFileTypeList.Add("CfgConfigurationPrm", ComputeDynamicSignature.FileType.None);
-            this._driveFileTypeList.Add("CfgMotorPrm", ComputeDynamicSignature.FileType.None);
-            this._driveFileTypeList.Add("CfgMotorWithRglConfPrm", ComputeDynamicSignature.FileType.None);
-            this._driveFileTypeList.Add("CfgConfWithRglMotorPrm", ComputeDynamicSignature.FileType.None);
-            this._driveFileTypeList.Add("CfgProductCommPrm", ComputeDynamicSignature.FileType.None);
-            this._driveFileTypeList.Add("CfgNetPrm", ComputeDynamicSignature.FileType.None);
-            this._driveFileTypeList.Add("CfgParametersProtectionVar", ComputeDynamicSignature.FileType.Parameter);
-            this._driveFileTypeList.Add("CfgHmiParamUserMenuCustomVar", ComputeDynamicSignature.FileType.None);
-            this._driveFileTypeList.Add("CfgHmiConfigurationsNameVar", ComputeDynamicSignature.FileType.Parameter);
-            this._driveFileTypeList.Add("CfgHmiPresenceTokenMenuVar", ComputeDynamicSignature.FileType.None);
-            this._driveFileTypeList.Add("EthernetEmbV2", ComputeDynamicSignature.FileType.Common);
-            this._driveFileTypeList.Add("ComOption", ComputeDynamicSignature.FileType.Common);
+            this._driveFileTypeList.Add("CfgBaseNotFactVar", ComputeDynamicSignature.FileType.Common);
+            this._driveFileTypeList.Add("CfgCommonNotFactVar", ComputeDynamicSignature.FileType.ConfComm);
+            this._driveFileTypeList.Add("CfgCommonPrm", ComputeDynamicSignature.FileType.ConfComm);
+            this._driveFileTypeList.Add("CfgConfigurationPrm", ComputeDynamicSignature.FileType.Standard);
+            this._driveFileTypeList.Add("CfgMotorPrm", ComputeDynamicSignature.FileType.Standard);
+            this._driveFileTypeList.Add("CfgMotorWithRglConfPrm", ComputeDynamicSignature.FileType.Standard);
+            this._driveFileTypeList.Add("CfgConfWithRglMotorPrm", ComputeDynamicSignature.FileType.Standard);
+            this._driveFileTypeList.Add("CfgProductCommPrm", ComputeDynamicSignature.FileType.Standard);
+            this._driveFileTypeList.Add("CfgNetPrm", ComputeDynamicSignature.FileType.Standard);
+            this._driveFileTypeList.Add("CfgParametersProtectionVar", ComputeDynamicSignature.FileType.ConfComm);
+            this._driveFileTypeList.Add("CfgHmiParamUserMenuCustomVar", ComputeDynamicSignature.FileType.Standard);
+            this._driveFileTypeList.Add("CfgHmiConfigurationsNameVar", ComputeDynamicSignature.FileType.ConfComm);
+            this._driveFileTypeList.Add("CfgHmiPresenceTokenMenuVar", ComputeDynamicSignature.FileType.Standard);
+            this._driveFileTypeList.Add("EthernetEmbV2", ComputeDynamicSignature.FileType.External);
+            this._driveFileTypeList.Add("ComOption", ComputeDynamicSignature.FileType.External);
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ using System.Windows.Forms;
 using CommonDtmShared;
 using CommonDtmShared.Common;
 using System.Diagnostics;
-using CommonDtmShared.FactorySettings.FactorySettingsOptions;
+using static CommonDtmShared.FactorySettings.FactorySettingsOptions;
 using DllCheckSumManager;
 using OpalChecksumManager;
 
@@ -457,7 +457,7 @@ namespace OpalDriveFunctionServices.ImportExport
             IsCustomConf2Exists = driveFunctionsUtility.ReadDeviceStateParamOffline(this.deviceBrick, "CusConf2Value");
             IsCustomConf3Exists = driveFunctionsUtility.ReadDeviceStateParamOffline(this.deviceBrick, "CusConf3Value");
             
-            if(mode == FactorySettingsMode.OEM)
+            if(mode == FactorySettingsMode.OEMMode)
             {
                 IsOemMode = true;
             }

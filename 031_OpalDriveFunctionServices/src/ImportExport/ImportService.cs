@@ -472,14 +472,14 @@ namespace OpalDriveFunctionServices.ImportExport
                 };
                 deviceBrick.FunctionManager.DisplayMessageDialogBox(messageConfigurationProtected, message);
             }
-            else if (driveState == ProtectionOptions.DriveState.Unlocked
-                     || driveState == ProtectionOptions.DriveState.Undefined
+            else if (driveState == ProtectionOptions.DriveState.Unprotected
+                     || driveState == ProtectionOptions.DriveState.Unknown
                      || dlr == (int)Dlr.Write.IsAllowed
                      )
             {
                 result = true;
             }
-            else if (driveState == ProtectionOptions.DriveState.PartialLocked)
+            else if (driveState == ProtectionOptions.DriveState.ProtectedLocked)
             {
                 object[] rightsResult = null;
 

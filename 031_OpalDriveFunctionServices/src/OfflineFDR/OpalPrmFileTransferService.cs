@@ -17,7 +17,7 @@ using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
 using DllCheckSumManager;
 using CommonDtmShared;
-using CommonDtmShared.FactorySettings.FactorySettingsOptions;
+using static CommonDtmShared.FactorySettings.FactorySettingsOptions;
 using RENLAVO.SysDev.Architecture.CommonHandling.TypeDefinition;
 using ParametersManager.Valorizations.Groups;
 using CommonParametersManager;
@@ -176,7 +176,7 @@ namespace OpalDriveFunctionServices.OfflineFDR
             bool isEnabled2 = driveUtility.ReadDeviceStateParamOffline((IDeviceBrick)_deviceBrick, "CusConf2Value");
             bool isEnabled3 = driveUtility.ReadDeviceStateParamOffline((IDeviceBrick)_deviceBrick, "CusConf3Value");
 
-            if (cgty == FactorySettingsMode.Oem)
+            if (cgty == FactorySettingsMode.OEMMode)
             {
                 // isOemmode is never reset, so once set it stays true for later runs of this
                 // instance.

@@ -104,7 +104,7 @@ namespace OpalProtocolServices.Connect
 				
 				_allowModification = pMgr_MDL_AfterConnected.GetElement("MDL#Environment|CFG#ApplicativeStates|ATB#AllowModification") as IAttribute;
 				
-				SecureString dasPassword = protectionManager.ReadPassword();
+				SecureString dasPassword = ProtectionUtilities.ToSecureString(protectionManager.ReadPassword());
 				// A relock is only attempted when a password was kept from the unlock step. An
 				// empty password means the drive was never unlocked by this tool.
 				if (dasPassword.Length > 0)

@@ -180,7 +180,7 @@ namespace OpalProtocolServices.Connect
 						else
 						{
 							hasSecurity = (bool) result[0];
-							SecureString userPassword = _protectionManager.ReadPasswordOnline();
+							SecureString userPassword = ProtectionUtilities.ToSecureString(_protectionManager.ReadPasswordOnline());
 							if((bool) result[1])
 							{
 								this.ProtectionRelock(_currentDevice, userPassword);
@@ -257,7 +257,7 @@ namespace OpalProtocolServices.Connect
 								else
 								{
 									hasSecurity = (bool) result[0];
-									SecureString userPassword = _protectionManager.ReadPasswordOnline();
+									SecureString userPassword = ProtectionUtilities.ToSecureString(_protectionManager.ReadPasswordOnline());
 									if(userPassword.Length > 0 )
 									{
 										// The online password is copied to offline storage so the

@@ -10,7 +10,7 @@ using System.Text;
 using System.Threading;
 using ArchitectureLayer.Services;
 using CommonDtmShared;
-using CommonDtmShared.CommonEnums;
+using static CommonDtmShared.CommonEnums;
 using CommonDtmShared.DeviceConfigurationCountersImpl;
 using CommonDtmShared.Ethernet;
 using CommonDtmShared.Protection;
@@ -502,7 +502,7 @@ namespace OpalProtocolServices.Connect
                                     {
                                         if (_driveHasSafety)
                                         {
-                                            if (!result[0].Equals(ModalResult.OK))
+                                            if (!result[0].Equals(ModalResult.MrOk))
                                             {
                                                 _overwriteSafety = false;
                                                 continueWithSafetyTransfer = false;
@@ -515,7 +515,7 @@ namespace OpalProtocolServices.Connect
                                         else
                                         {
                                             _driveHasSafety = false;
-                                            if (!result[0].Equals(ModalResult.OK))
+                                            if (!result[0].Equals(ModalResult.MrOk))
                                             {
                                                 _overwriteSafety = false;
                                                 continueWithSafetyTransfer = false;
@@ -929,14 +929,14 @@ namespace OpalProtocolServices.Connect
                             IConfiguration ramConfiguration = deviceParameterModel?.GetConfiguration(RAM_CONF);
                             IExtendedAttribute o1CTVersion = ramConfiguration?.GetParameter(O1CT_PRM)?.GetAttribute(P_VALUE);
                             bool configmodified = DeviceConfigStateCounterUtility.UpdateDeviceConfigCounters(deviceBrick,
-                                                        DeviceConfigStateCounterUtility.StateOperation.Increase);
+                                                        DeviceConfigStateCounterUtility.StateOperation.LoadFromDevice);
                             if (ethernetTypeAtt != null && ethernetTypeAtt.AsString().Equals(Embeded))
                             {
-                                configmodified |= DeviceConfigStateCounterUtility.UpdateEthernetSignature(this.configStateParam, ethernetSignature, DeviceConfigStateCounterUtility.StateOperation.Increase);
+                                configmodified |= DeviceConfigStateCounterUtility.UpdateEthernetSignature(this.configStateParam, ethernetSignature, DeviceConfigStateCounterUtility.StateOperation.LoadFromDevice);
                             }
                             if (o1CTVersion != null && string.Equals(o1CTVersion.AsString(), ADV_ECO, StringComparison.OrdinalIgnoreCase))
                             {
-                                configmodified |= DeviceConfigStateCounterUtility.UpdateOptionEthernetSignature(this.configStateParam, optEthernetSignature, DeviceConfigStateCounterUtility.StateOperation.Increase);
+                                configmodified |= DeviceConfigStateCounterUtility.UpdateOptionEthernetSignature(this.configStateParam, optEthernetSignature, DeviceConfigStateCounterUtility.StateOperation.LoadFromDevice);
                             }
                             if (configmodified) //Xml Event
                             {

@@ -32,7 +32,7 @@ using System.IO;
 using CommonDtmShared.Ethernet;
 using OpalProtocolServices.Common;
 using System.Diagnostics;
-using CommonDtmShared.CommonEnums;
+using static CommonDtmShared.CommonEnums;
 using CommonParameterTemplates.Ethernet;
 using System.Net;
 using KernelInterfaces.Techno;
@@ -346,15 +346,15 @@ namespace OpalProtocolServices.Upload
 
                        if (signatureMatch)
                        {
-                         bool updateSignature = DeviceConfigStateCounterUtility.UpdateDeviceConfigCounters(deviceBrick, DeviceConfigStateCounterUtility.StateOperation.Inc);
+                         bool updateSignature = DeviceConfigStateCounterUtility.UpdateDeviceConfigCounters(deviceBrick, DeviceConfigStateCounterUtility.StateOperation.LoadFromDevice);
                          if (ethernetTypeAtt != null && ethernetTypeAtt.AsString().Equals("Embeded"))
                          {
-                               updateSignature = updateSignature | DeviceConfigStateCounterUtility.UpdateEthernetSignature(configStateParam, ethernetSignature, DeviceConfigStateCounterUtility.StateOperation.Inc);
+                               updateSignature = updateSignature | DeviceConfigStateCounterUtility.UpdateEthernetSignature(configStateParam, ethernetSignature, DeviceConfigStateCounterUtility.StateOperation.LoadFromDevice);
                          }
 
                          if (ramO1ctAttribute != null && string.Equals(ramO1ctAttribute.AsString(), "ADV", System.StringComparison.OrdinalIgnoreCase))
                          {
-                               updateSignature = updateSignature | DeviceConfigStateCounterUtility.UpdateOptionEthernetSignature(configStateParam, optEthernetSignature, DeviceConfigStateCounterUtility.StateOperation.Inc);
+                               updateSignature = updateSignature | DeviceConfigStateCounterUtility.UpdateOptionEthernetSignature(configStateParam, optEthernetSignature, DeviceConfigStateCounterUtility.StateOperation.LoadFromDevice);
                          }
                          if (updateSignature)
                              kernel.ServicesManager.NotifyEvent("OnParameterChanged", "<OnParameterChanged/>");
@@ -722,7 +722,7 @@ namespace OpalProtocolServices.Upload
                             {                                
                                 if (_driveHasSafety)
                                 {
-                                   if (!result[0].Equals(ModalResult.OK))
+                                   if (!result[0].Equals(ModalResult.MrOk))
                                    {
                                      _overwriteSafety = false;
                                      _continueWithSafetyTransfer = false;
@@ -734,7 +734,7 @@ namespace OpalProtocolServices.Upload
                                 }
                                 else
                                 {
-                                   if (!result[0].Equals(ModalResult.OK))
+                                   if (!result[0].Equals(ModalResult.MrOk))
                                    {
                                        _overwriteSafety = false;
                                        _continueWithSafetyTransfer = false;
@@ -1095,7 +1095,7 @@ namespace OpalProtocolServices.Upload
                     if (continueLockedMode != null && continueLockedMode.AsBoolean() && kernel.DtmMode == DtmMode.TopologyUpdate)
                     {
                         //Lock drive 
-                        SecureString password = protectionManager.ReadPassword();
+                        SecureString password = ProtectionUtilities.ToSecureString(protectionManager.ReadPassword());
                         bool lockStatus = false;
                         if(password.Length!= 0)
                           lockStatus = protectionManager.LockUnlockDrive(password);
@@ -1105,7 +1105,7 @@ namespace OpalProtocolServices.Upload
                             // upload configuration
                             uploadSuccessed = LoadFromDevice();
                             
-                            SecureString passWord = protectionManager.ReadPassword();
+                            SecureString passWord = ProtectionUtilities.ToSecureString(protectionManager.ReadPassword());
                             // re protect device
                             ProtectionRelock(deviceBrick, passWord);
                         }
@@ -1146,7 +1146,7 @@ namespace OpalProtocolServices.Upload
                                     // second time with the stored password.
                                     if ((bool)returnValue[1])
                                     {
-                                        SecureString passWord = protectionManager.ReadPassword();
+                                        SecureString passWord = ProtectionUtilities.ToSecureString(protectionManager.ReadPassword());
                                      // re protect device
                                         ProtectionRelock(deviceBrick, passWord);
                                     }
@@ -1178,9 +1178,9 @@ namespace OpalProtocolServices.Upload
                     else if (kernel.DtmMode == DtmMode.Online)
                     {
                         //This case will only occur, if com is lost during the lock and unlock
-                        currentAction = ProtectionOptions.CurrentAction.UnLockDrive;
+                        currentAction = ProtectionOptions.CurrentAction.UploadSecondSession;
                         if (currentUC.EndsWith(ConnectFromOfflineProject) || currentUC.EndsWith(ConnectFromHomePage))
-                            currentAction = ProtectionOptions.CurrentAction.LockUnlockDrive;
+                            currentAction = ProtectionOptions.CurrentAction.ConnectSecondSession;
                         returnValue = ProtectionUnlock(deviceBrick, (int)currentAction);
 
                         if (returnValue != null && returnValue.Length > 3)
@@ -1230,7 +1230,7 @@ namespace OpalProtocolServices.Upload
                     //ReProtect drive
                     if (kernel.DtmMode == DtmMode.TopologyUpdate && continueLockedMode != null && continueLockedMode.AsBoolean())
                     {
-                       SecureString password = protectionManager.ReadPassword();
+                       SecureString password = ProtectionUtilities.ToSecureString(protectionManager.ReadPassword());
 
                        if(password.Length != 0)
                        {

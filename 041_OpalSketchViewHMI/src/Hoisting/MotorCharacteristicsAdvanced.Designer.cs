@@ -216,7 +216,7 @@ namespace OpalSketchViewHMI.Hoisting
             this.fliSketchviewUserControl.SketchviewUserControlType = CommonDtmShared.Common.SketchviewUserControlType.Numeric;
             this.fliSketchviewUserControl.Value = "";
             this.fliSketchviewUserControl.ValueControlEnabled = true;
-            this.fliSketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.ComboBox;
+            this.fliSketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.Combobox;
             this.fliSketchviewUserControl.ValueControlWidth = 90F;
             this.fliSketchviewUserControl.WTooltipText = "";
             // 
@@ -237,7 +237,7 @@ namespace OpalSketchViewHMI.Hoisting
             this.fluSketchviewUserControl.SketchviewUserControlType = CommonDtmShared.Common.SketchviewUserControlType.Numeric;
             this.fluSketchviewUserControl.Value = "";
             this.fluSketchviewUserControl.ValueControlEnabled = true;
-            this.fluSketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.ComboBox;
+            this.fluSketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.Combobox;
             this.fluSketchviewUserControl.ValueControlWidth = 90F;
             this.fluSketchviewUserControl.WTooltipText = "";
             // 
@@ -258,7 +258,7 @@ namespace OpalSketchViewHMI.Hoisting
             this.cttSketchviewUserControl.SketchviewUserControlType = CommonDtmShared.Common.SketchviewUserControlType.Numeric;
             this.cttSketchviewUserControl.Value = "";
             this.cttSketchviewUserControl.ValueControlEnabled = true;
-            this.cttSketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.ComboBox;
+            this.cttSketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.Combobox;
             this.cttSketchviewUserControl.ValueControlWidth = 90F;
             this.cttSketchviewUserControl.WTooltipText = "";
             // 

@@ -435,7 +435,7 @@ namespace OpalSketchViewHMI.InputOutputCFG
         this.PTOsketchviewUserControl.SketchviewUserControlType = CommonDtmShared.Common.SketchviewUserControlType.Generic;
         this.PTOsketchviewUserControl.Value = "";
         this.PTOsketchviewUserControl.ValueControlEnabled = true;
-        this.PTOsketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.ComboBox;
+        this.PTOsketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.Combobox;
         this.PTOsketchviewUserControl.ValueControlWidth = 120F;
         this.PTOsketchviewUserControl.WTooltipText = "";
         // 
@@ -498,7 +498,7 @@ namespace OpalSketchViewHMI.InputOutputCFG
         this.PTOEsketchviewUserControl.SketchviewUserControlType = CommonDtmShared.Common.SketchviewUserControlType.Generic;
         this.PTOEsketchviewUserControl.Value = "";
         this.PTOEsketchviewUserControl.ValueControlEnabled = true;
-        this.PTOEsketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.ComboBox;
+        this.PTOEsketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.Combobox;
         this.PTOEsketchviewUserControl.ValueControlWidth = 120F;
         this.PTOEsketchviewUserControl.WTooltipText = "";
         // 
@@ -632,7 +632,7 @@ namespace OpalSketchViewHMI.InputOutputCFG
         this.DO1SsketchviewUserControl.SketchviewUserControlType = CommonDtmShared.Common.SketchviewUserControlType.Generic;
         this.DO1SsketchviewUserControl.Value = "";
         this.DO1SsketchviewUserControl.ValueControlEnabled = true;
-        this.DO1SsketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.ComboBox;
+        this.DO1SsketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.Combobox;
         this.DO1SsketchviewUserControl.ValueControlWidth = 150F;
         this.DO1SsketchviewUserControl.WTooltipText = "";
         // 
@@ -716,7 +716,7 @@ namespace OpalSketchViewHMI.InputOutputCFG
         this.DO2SsketchviewUserControl.SketchviewUserControlType = CommonDtmShared.Common.SketchviewUserControlType.Generic;
         this.DO2SsketchviewUserControl.Value = "";
         this.DO2SsketchviewUserControl.ValueControlEnabled = true;
-        this.DO2SsketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.ComboBox;
+        this.DO2SsketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.Combobox;
         this.DO2SsketchviewUserControl.ValueControlWidth = 150F;
         this.DO2SsketchviewUserControl.WTooltipText = "";
         // 
@@ -800,7 +800,7 @@ namespace OpalSketchViewHMI.InputOutputCFG
         this.D11SsketchviewUserControl.SketchviewUserControlType = CommonDtmShared.Common.SketchviewUserControlType.Generic;
         this.D11SsketchviewUserControl.Value = "";
         this.D11SsketchviewUserControl.ValueControlEnabled = true;
-        this.D11SsketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.ComboBox;
+        this.D11SsketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.Combobox;
         this.D11SsketchviewUserControl.ValueControlWidth = 150F;
         this.D11SsketchviewUserControl.WTooltipText = "";
         // 
@@ -884,7 +884,7 @@ namespace OpalSketchViewHMI.InputOutputCFG
         this.D12SsketchviewUserControl.SketchviewUserControlType = CommonDtmShared.Common.SketchviewUserControlType.Generic;
         this.D12SsketchviewUserControl.Value = "";
         this.D12SsketchviewUserControl.ValueControlEnabled = true;
-        this.D12SsketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.ComboBox;
+        this.D12SsketchviewUserControl.ValueControlType = CommonDtmShared.Common.ValueControlType.Combobox;
         this.D12SsketchviewUserControl.ValueControlWidth = 150F;
         this.D12SsketchviewUserControl.WTooltipText = "";
         // 

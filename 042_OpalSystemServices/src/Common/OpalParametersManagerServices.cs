@@ -1437,15 +1437,15 @@ namespace OpalSystemServices.Common
                         // counters.
                         var currentEncSignature = BitConverter.ToString(MD5.Create().ComputeHash(bufferToDownload));
                         if (ethernetType != null && ethernetType.AsString().Equals("Embeded"))
-                            DeviceConfigStateCounterUtility.UpdateEthernetSignature(configStateParameter, currentEncSignature, DeviceConfigStateCounterUtility.StateOperation.Increment);
+                            DeviceConfigStateCounterUtility.UpdateEthernetSignature(configStateParameter, currentEncSignature, DeviceConfigStateCounterUtility.StateOperation.LoadFromDevice);
 
                         if (aliasName != null && string.Equals(aliasName.AsString(), "ADV", StringComparison.OrdinalIgnoreCase))
-                            DeviceConfigStateCounterUtility.UpdateOptionEthernetSignature(configStateParameter, currentEncSignature, DeviceConfigStateCounterUtility.StateOperation.Increment);
+                            DeviceConfigStateCounterUtility.UpdateOptionEthernetSignature(configStateParameter, currentEncSignature, DeviceConfigStateCounterUtility.StateOperation.LoadFromDevice);
 
                         // Counters are recomputed on the drive brick after the signatures change.
                         var driveBrick = kernel.ElementsProvider.GetElement<DeviceBrick>(OpalDeviceBrickPath);
                         if (driveBrick != null)
-                            DeviceConfigStateCounterUtility.UpdateDeviceConfigCounters(driveBrick);
+                            DeviceConfigStateCounterUtility.UpdateDeviceConfigCounters(driveBrick, DeviceConfigStateCounterUtility.StateOperation.LoadFromDevice);
                     }
                 }
                 else

@@ -6,7 +6,7 @@ using System.Xml;
 using System.Xml.Linq;
 
 using CommonDtmShared.Services.CommParameterEnums;
-using CommonDtmShared.SingleEntryPointInformation;
+using static CommonDtmShared.SingleEntryPointInformation;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.System;
 using ParametersManager.Valorizations.Attributes;

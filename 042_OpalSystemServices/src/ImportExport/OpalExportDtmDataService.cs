@@ -253,7 +253,7 @@ namespace OpalSystemServices.ImportExport
             IsCustomConf1Exists = instance.ReadDeviceStateParamOffline(deviceBrick, "CusConf1Value");
             IsCustomConf2Exists = instance.ReadDeviceStateParamOffline(deviceBrick, "CusConf2Value");
             IsCustomConf3Exists = instance.ReadDeviceStateParamOffline(deviceBrick, "CusConf3Value");
-            if (mode == FactorySettingsOptions.FactorySettingsMode.OEM)
+            if (mode == FactorySettingsOptions.FactorySettingsMode.OEMMode)
             {
                 IsOemMode = true;
             }
