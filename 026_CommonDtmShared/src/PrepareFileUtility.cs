@@ -10,7 +10,7 @@ namespace CommonDtmShared
     /// <summary>
     /// Prepares a configuration file of the project, as its encoder writes it from the device model, and gives
     /// the check values that ComputeDynamicSignature lays into its table: the MD5 of the whole file for an
-    /// External file, else the CRC-32 of each equal slice of the file, one 4-byte value per slice (8 slices for
+    /// External file, else the drive's CRC-32 of each equal slice of the file, one 4-byte value per slice (8 slices for
     /// a Standard file, 2 for ConfComm, 1 for Common).
     /// </summary>
     public class PrepareFileUtility
@@ -57,7 +57,9 @@ namespace CommonDtmShared
             {
                 int start = fileContent.Length * slice / slices;
                 int end = fileContent.Length * (slice + 1) / slices;
-                fileCrc.Add(BitConverter.GetBytes(Crc32(fileContent, start, end - start)));
+                byte[] part = new byte[end - start];
+                Array.Copy(fileContent, start, part, 0, part.Length);
+                fileCrc.Add(BitConverter.GetBytes(EtherNet.CRC32.CalculateCRC(part)));
             }
             return fileCrc;
         }
@@ -69,23 +71,6 @@ namespace CommonDtmShared
         {
             IModel deviceModel = deviceBrick?.ParametersManager?.GetModel(DeviceParametersModel);
             return deviceModel?.GetFileContent(fileName, FileVersion, string.Empty);
-        }
-
-        /// <summary>
-        /// CRC-32 (IEEE 802.3, reflected polynomial 0xEDB88320) of a part of a buffer.
-        /// </summary>
-        private static uint Crc32(byte[] data, int offset, int count)
-        {
-            uint crc = 0xFFFFFFFF;
-            for (int i = offset; i < offset + count; i++)
-            {
-                crc ^= data[i];
-                for (int bit = 0; bit < 8; bit++)
-                {
-                    crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
-                }
-            }
-            return ~crc;
         }
     }
 }
