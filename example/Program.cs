@@ -7,13 +7,15 @@ using ArchitectureLayer.Services;
 using Drive;
 using Host;
 using ParametersManager.Valorizations.Attributes;
+using ParametersManager.Valorizations.Model;
 
 namespace OpalDtm.Example
 {
     /// <summary>
     /// The host's part: builds the DTM from data/'s device description, loads the simulated drive (--drive FILE),
     /// queues dialog answers (--answer VALUE), then runs the commands given as arguments or typed on standard
-    /// input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;, set &lt;path&gt; &lt;value&gt;.
+    /// input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;, set &lt;path&gt; &lt;value&gt;,
+    /// file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase].
     /// </summary>
     public static class Program
     {
@@ -75,9 +77,39 @@ namespace OpalDtm.Example
                     var written = host.Element(words[1]) as IAttribute ?? throw new ArgumentException("no attribute " + words[1]);
                     written.ChangeFromString(null, string.Join(" ", words.Skip(2)), true);
                     return Show(written.AsString());
+                case "file":
+                    return RunFile(host, words);
                 default:
                     throw new ArgumentException("unknown command " + words[0]);
             }
+        }
+
+        /// <summary>
+        /// file get|set|validate &lt;model path&gt; &lt;file&gt; [hex bytes] [confName] [usecase]: a file of a model through
+        /// its encoder; get prints the file's bytes in hex.
+        /// </summary>
+        private static string RunFile(DtmHost host, string[] words)
+        {
+            var model = host.Element(words[2]) as IModel ?? throw new ArgumentException("no model " + words[2]);
+            string version;
+            if (!model.GetSupportedFileDetails().TryGetValue(words[3], out version)) throw new ArgumentException("no file " + words[3]);
+            string Word(int index) => words.Length > index ? words[index] : string.Empty;
+            switch (words[1])
+            {
+                case "get":
+                    return BitConverter.ToString(model.GetFileContent(words[3], version, Word(4))).Replace("-", string.Empty);
+                case "set":
+                    return Show(model.SetFileContent(words[3], version, FromHex(words[4]), Word(5), Word(6)));
+                case "validate":
+                    return Show(model.ValidateFileContent(words[3], version, FromHex(words[4]), Word(5)));
+                default:
+                    throw new ArgumentException("unknown file command " + words[1]);
+            }
+        }
+
+        private static byte[] FromHex(string hex)
+        {
+            return Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(2 * i, 2), 16)).ToArray();
         }
 
         private static string Show(object value)
