@@ -219,11 +219,7 @@ namespace OpalDtm.Tests.Files
             Set(host, "EnableSnmp", true, "AdvanceEthernetServicesConfiguration");
         }
 
-        private static readonly string[][] EthernetValues =
-        {
-            new[] { "IC01", "RAM" }, new[] { "IC04", "RAM" }, new[] { "IM03", "RAM" }, new[] { "IM04", "RAM" }, new[] { "IG04", "RAM" },
-            new[] { "IM00", "RAM" }, new[] { "P001", "RAM" }, new[] { "P051", "RAM" },
-        };
+        private static readonly string[] EthernetValues = { "IC01", "IC04", "IM03", "IM04", "IG04", "IM00", "P001", "P051" };
 
         [Fact]
         public void EmbeddedEthernetFileRoundTripsWithItsCrcInTheHeader()
@@ -239,10 +235,7 @@ namespace OpalDtm.Tests.Files
             Assert.Equal(new byte[] { 255, 255, 0, 255 }, file.Skip(mask).Take(4));
 
             DtmHost fresh = DecodeInFreshModel("EthernetEmb", file);
-            foreach (string[] value in EthernetValues)
-            {
-                Assert.Equal(Value(host, value[0], value[1]).AsString(), Value(fresh, value[0], value[1]).AsString());
-            }
+            Assert.Equal(EthernetValues.Select(p => Value(host, p).AsString()), EthernetValues.Select(p => Value(fresh, p).AsString()));
             Assert.Equal("9029", Value(fresh, "P001", attribute: "CustomProfile").AsString());
             Assert.Equal("Custom", Value(fresh, "ModbusTCPIOAdvanceProfile", "IOScanningConfiguration").AsString());
             Assert.Equal(new[] { "Enable", "46", "0", "30" }, new[] { "EnableQOS", "UrgentPriority", "SchedulePriority", "HighPriority" }.Select(p => Value(fresh, p, "QOS").AsString()));
@@ -282,10 +275,7 @@ namespace OpalDtm.Tests.Files
             Assert.Equal(new byte[] { 255, 255, 0, 255 }, file.Skip(mask).Take(4));
 
             DtmHost fresh = DecodeInFreshModel(fileName, file);
-            foreach (string[] value in EthernetValues)
-            {
-                Assert.Equal(Value(host, value[0], value[1]).AsString(), Value(fresh, value[0], value[1]).AsString());
-            }
+            Assert.Equal(EthernetValues.Select(p => Value(host, p).AsString()), EthernetValues.Select(p => Value(fresh, p).AsString()));
             Assert.Equal(Convert.ToBase64String(file), Value(fresh, imageParameter, "EtherNetFileRelatedParameters").AsString());
         }
 

@@ -2,77 +2,65 @@ using ParametersManager.Valorizations.Model;
 
 namespace EtherNet.AdvancedEtherNet
 {
-    // Sections that the encoders list and whose content no code describes: each owns a 32-byte slice of the file,
-    // copied as it is (as HoldupTime and LLDP do).
+    /// <summary>
+    /// A section that the encoders list and whose content no code describes: it owns a 32-byte slice of the file,
+    /// named in the layout of EtherNetConfConstants, and copies it as it is (as HoldupTime and LLDP do).
+    /// </summary>
+    public abstract class RawSection : EtherNetSection
+    {
+        private readonly string slice;
 
-    public class AdvancedSwitchControl : EtherNetSection
+        protected RawSection(IModel deviceParametersModel, EtherNetConfConstants etherNetConfConstants, AdvancedBoardType advancedBoardType, string slice)
+            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType)
+        {
+            this.slice = slice;
+        }
+
+        protected override byte[] Data { get { return data ?? (data = new byte[32]); } }
+        protected override ushort HeaderIndex { get { return EtherNetConfConstants.HeaderIndexOf(slice); } }
+        protected override ushort DataIndex { get { return EtherNetConfConstants.DataIndexOf(slice); } }
+    }
+
+    public class AdvancedSwitchControl : RawSection
     {
         public AdvancedSwitchControl(IModel deviceParametersModel, EtherNetConfConstants etherNetConfConstants, AdvancedBoardType advancedBoardType)
-            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType) { }
-
-        protected override byte[] Data { get { return data ?? (data = new byte[32]); } }
-        protected override ushort HeaderIndex { get { return EtherNetConfConstants.SwitchControl_Advanced_HeaderIndex; } }
-        protected override ushort DataIndex { get { return EtherNetConfConstants.SwitchControl_Advanced_DataIndex; } }
+            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType, "SwitchControl") { }
     }
 
-    public class AdvancedStormProtection : EtherNetSection
+    public class AdvancedStormProtection : RawSection
     {
         public AdvancedStormProtection(IModel deviceParametersModel, EtherNetConfConstants etherNetConfConstants, AdvancedBoardType advancedBoardType)
-            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType) { }
-
-        protected override byte[] Data { get { return data ?? (data = new byte[32]); } }
-        protected override ushort HeaderIndex { get { return EtherNetConfConstants.StormProtection_Advanced_HeaderIndex; } }
-        protected override ushort DataIndex { get { return EtherNetConfConstants.StormProtection_Advanced_DataIndex; } }
+            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType, "StormProtection") { }
     }
 
-    public class AdvancedSNTP : EtherNetSection
+    public class AdvancedSNTP : RawSection
     {
         public AdvancedSNTP(IModel deviceParametersModel, EtherNetConfConstants etherNetConfConstants, AdvancedBoardType advancedBoardType)
-            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType) { }
-
-        protected override byte[] Data { get { return data ?? (data = new byte[32]); } }
-        protected override ushort HeaderIndex { get { return EtherNetConfConstants.SNTP_Advanced_HeaderIndex; } }
-        protected override ushort DataIndex { get { return EtherNetConfConstants.SNTP_Advanced_DataIndex; } }
+            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType, "SNTP") { }
     }
 
-    public class Assem100101 : EtherNetSection
+    public class Assem100101 : RawSection
     {
         public Assem100101(IModel deviceParametersModel, EtherNetConfConstants etherNetConfConstants, AdvancedBoardType advancedBoardType)
-            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType) { }
-
-        protected override byte[] Data { get { return data ?? (data = new byte[32]); } }
-        protected override ushort HeaderIndex { get { return EtherNetConfConstants.Assem100101_Advanced_HeaderIndex; } }
-        protected override ushort DataIndex { get { return EtherNetConfConstants.Assem100101_Advanced_DataIndex; } }
+            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType, "Assem100101") { }
     }
 
-    public class Assem106107 : EtherNetSection
+    public class Assem106107 : RawSection
     {
         public Assem106107(IModel deviceParametersModel, EtherNetConfConstants etherNetConfConstants, AdvancedBoardType advancedBoardType)
-            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType) { }
-
-        protected override byte[] Data { get { return data ?? (data = new byte[32]); } }
-        protected override ushort HeaderIndex { get { return EtherNetConfConstants.Assem106107_Advanced_HeaderIndex; } }
-        protected override ushort DataIndex { get { return EtherNetConfConstants.Assem106107_Advanced_DataIndex; } }
+            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType, "Assem106107") { }
     }
 
-    public class DeviceControl : EtherNetSection
+    public class DeviceControl : RawSection
     {
         public DeviceControl(IModel deviceParametersModel, EtherNetConfConstants etherNetConfConstants, AdvancedBoardType advancedBoardType)
-            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType) { }
-
-        protected override byte[] Data { get { return data ?? (data = new byte[32]); } }
-        protected override ushort HeaderIndex { get { return EtherNetConfConstants.DeviceControl_Advanced_HeaderIndex; } }
-        protected override ushort DataIndex { get { return EtherNetConfConstants.DeviceControl_Advanced_DataIndex; } }
+            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType, "DeviceControl") { }
     }
 
-    public class TCPUDP : EtherNetSection
+    public class TCPUDP : RawSection
     {
         public TCPUDP(IModel deviceParametersModel, EtherNetConfConstants etherNetConfConstants, AdvancedBoardType advancedBoardType)
-            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType) { }
-
-        protected override byte[] Data { get { return data ?? (data = new byte[32]); } }
-        protected override ushort HeaderIndex { get { return EtherNetConfConstants.TCPUDP_Advanced_HeaderIndex; } }
-        protected override ushort DataIndex { get { return EtherNetConfConstants.TCPUDP_Advanced_DataIndex; } }
+            : base(deviceParametersModel, etherNetConfConstants, advancedBoardType, "TCPUDP") { }
     }
 
     /// <summary>The access-control section of the first-generation file: the service-enable bits of Security.</summary>

@@ -38,20 +38,14 @@ namespace EtherNet
         /// <summary>The file header: CRC-32 (4 bytes), file length (2) and board type (2).</summary>
         public ushort FileHeader_DataSize { get { return 8; } }
 
-        public ushort SwitchControl_Advanced_HeaderIndex { get { return HeaderIndexOf("SwitchControl"); } }
-        public ushort SwitchControl_Advanced_DataIndex { get { return DataIndexOf("SwitchControl"); } }
         public ushort MasterIP_Advanced_HeaderIndex { get { return HeaderIndexOf("MasterIP"); } }
         public ushort MasterIP_Advanced_DataIndex { get { return DataIndexOf("MasterIP"); } }
         public ushort RSTP_Advanced_HeaderIndex { get { return HeaderIndexOf("RSTP"); } }
         public ushort RSTP_Advanced_DataIndex { get { return DataIndexOf("RSTP"); } }
-        public ushort StormProtection_Advanced_HeaderIndex { get { return HeaderIndexOf("StormProtection"); } }
-        public ushort StormProtection_Advanced_DataIndex { get { return DataIndexOf("StormProtection"); } }
         public ushort EIPQos_Advanced_HeaderIndex { get { return HeaderIndexOf("EIPQos"); } }
         public ushort EIPQos_Advanced_DataIndex { get { return DataIndexOf("EIPQos"); } }
         public ushort DNS_Advanced_HeaderIndex { get { return HeaderIndexOf("DNS"); } }
         public ushort DNS_Advanced_DataIndex { get { return DataIndexOf("DNS"); } }
-        public ushort SNTP_Advanced_HeaderIndex { get { return HeaderIndexOf("SNTP"); } }
-        public ushort SNTP_Advanced_DataIndex { get { return DataIndexOf("SNTP"); } }
         public ushort IPAM_Advanced_HeaderIndex { get { return HeaderIndexOf("IPAM"); } }
         public ushort IPAM_Advanced_DataIndex { get { return DataIndexOf("IPAM"); } }
         public ushort InternetProtocol_Advanced_HeaderIndex { get { return HeaderIndexOf("InternetProtocol"); } }
@@ -66,29 +60,23 @@ namespace EtherNet
         public ushort HoldupTime_Advanced_DataIndex { get { return DataIndexOf("HoldupTime"); } }
         public ushort IPWhiteList_Advanced_HeaderIndex { get { return HeaderIndexOf("IPWhiteList"); } }
         public ushort IPWhiteList_Advanced_DataIndex { get { return DataIndexOf("IPWhiteList"); } }
-        public ushort Assem100101_Advanced_HeaderIndex { get { return HeaderIndexOf("Assem100101"); } }
-        public ushort Assem100101_Advanced_DataIndex { get { return DataIndexOf("Assem100101"); } }
         public ushort IoScanParam_Advanced_HeaderIndex { get { return HeaderIndexOf("IoScanParam"); } }
         public ushort IoScanParam_Advanced_DataIndex { get { return DataIndexOf("IoScanParam"); } }
         public ushort Security_Advanced_HeaderIndex { get { return HeaderIndexOf("Security"); } }
         public ushort Security_Advanced_DataIndex { get { return DataIndexOf("Security"); } }
-        public ushort Assem106107_Advanced_HeaderIndex { get { return HeaderIndexOf("Assem106107"); } }
-        public ushort Assem106107_Advanced_DataIndex { get { return DataIndexOf("Assem106107"); } }
-        public ushort DeviceControl_Advanced_HeaderIndex { get { return HeaderIndexOf("DeviceControl"); } }
-        public ushort DeviceControl_Advanced_DataIndex { get { return DataIndexOf("DeviceControl"); } }
-        public ushort TCPUDP_Advanced_HeaderIndex { get { return HeaderIndexOf("TCPUDP"); } }
-        public ushort TCPUDP_Advanced_DataIndex { get { return DataIndexOf("TCPUDP"); } }
         public ushort LLDP_Advanced_HeaderIndex { get { return HeaderIndexOf("LLDP"); } }
         public ushort LLDP_Advanced_DataIndex { get { return DataIndexOf("LLDP"); } }
         public ushort ProtocolOption_Advanced_HeaderIndex { get { return HeaderIndexOf("ProtocolOption"); } }
         public ushort ProtocolOption_Advanced_DataIndex { get { return DataIndexOf("ProtocolOption"); } }
 
-        private ushort HeaderIndexOf(string section)
+        /// <summary>Where the header of the named section lies.</summary>
+        public ushort HeaderIndexOf(string section)
         {
             return headerIndexes[section];
         }
 
-        private ushort DataIndexOf(string section)
+        /// <summary>Where the data of the named section lies, after its header.</summary>
+        public ushort DataIndexOf(string section)
         {
             return (ushort)(headerIndexes[section] + SectionHeaderSize);
         }
