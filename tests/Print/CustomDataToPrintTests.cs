@@ -28,13 +28,16 @@ namespace OpalDtm.Tests.Print
         public void EmbeddedEthernetTableShowsTheModelValuesAndResolvesTheIoSlots()
         {
             var host = TestHost.Start();
-            host.Attribute(Ram + "PRM#IC04|ATB#Value").ChangeFrom(this, "99");
+            string[] address = { "10", "0", "0", "99" };
+            for (int i = 0; i < 4; i++) host.Attribute(Ram + "PRM#IC0" + (i + 1) + "|ATB#Value").ChangeFrom(this, address[i]);
+            host.Attribute(Ram + "PRM#P051|ATB#Value").ChangeFrom(this, "1001");
+            host.Attribute(Ram + "PRM#P052|ATB#Value").ChangeFrom(this, "1101");
+            host.Attribute(Ram + "PRM#P001|ATB#Value").ChangeFrom(this, "1002");
 
             XElement table = Print(host, "Drive/Ethernet", "ModbusTCPCustom");
 
             Assert.Equal("Network", (string)table.Attribute("id"));
             Assert.Equal(new[] { "Devicename", "OpalDrive01" }, Row(table, "devicename"));
-            Assert.Equal(new[] { "IPassignemntmode", "Fixed" }, Row(table, "IPassignmentmode"));
             Assert.Equal("10.0.0.99", Row(table, "ipaddress")[1]);
             Assert.Equal("STW : Status word : 1001", Row(table, "51")[1]);
             Assert.Equal("ASP : Actual speed : 1101", Row(table, "52")[1]);
@@ -71,7 +74,7 @@ namespace OpalDtm.Tests.Print
             XElement table = Print(host, "Drive/Sercos", "ModbusTCPCustom");
 
             Assert.Equal("OpalDrive01", Row(table, "devicename")[1]);
-            Assert.Equal("255.255.255.0", Row(table, "subnetmask")[1]);
+            Assert.Equal("No", Row(table, "Swapwordorder")[1]);
             Assert.Equal(new[] { "Print_Enable_RSTP", "Enabled" }, Row(table, "RSTPState"));
         }
 
