@@ -217,7 +217,25 @@ namespace ParametersManager.Architecture
                         if (known == null) configuration.AddSubConfiguration(ReadConfiguration(child, null));
                         else ReadConfiguration(child, known);
                         break;
-                    case "Parameter": configuration.AddParameter(ReadParameter(child)); break;
+                    case "Parameter":
+                        Parameter parameter = ReadParameter(child);
+                        if (configuration.GetParameter(parameter.Id) is Parameter given)
+                        {
+                            // A parameter that another model file gave: its attributes add up, none is given twice.
+                            foreach (Attribute attribute in parameter.GetAttributes())
+                            {
+                                if (given.GetAttribute(attribute.Id) != null)
+                                {
+                                    throw new InvalidDataException("Attribute given twice: " + given.Path + "|ATB#" + attribute.Id);
+                                }
+                                given.AddAttribute(attribute);
+                            }
+                        }
+                        else
+                        {
+                            configuration.AddParameter(parameter);
+                        }
+                        break;
                     case "Attribute": configuration.AddAttribute(ReadAttribute(child, null)); break;
                 }
             }
