@@ -286,7 +286,7 @@ namespace OpalParametersManager
         {
             if (_opalPmBrick != null)
             {
-                IAttribute controlParamAttribute = _opalPmBrick.GetElement("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#ControlParameters") as IAttribute;
+                IAttribute controlParamAttribute = _systExtraPmPort?.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#ControlParameters");
                 string controlParamValue = (controlParamAttribute != null && !string.IsNullOrEmpty(controlParamAttribute.AsString())) ? controlParamAttribute.AsString() : string.Empty;
                 if (!string.IsNullOrEmpty(controlParamValue))
                 {

@@ -264,7 +264,7 @@ namespace OpalParametersManager
                 string folder = System.Reflection.Assembly.GetExecutingAssembly().Location;
                 // Cuts the file name from the assembly path so the check file is looked up beside
                 // the DLL.
-                int slashIndex = folder.LastIndexOf( '\\' );
+                int slashIndex = folder.LastIndexOf( System.IO.Path.DirectorySeparatorChar );
                 string filePath = System.IO.Path.Combine( folder.Substring( 0, slashIndex ), "FullProdctCheck.txt" );
                 if (File.Exists( filePath ))
                 {
@@ -635,9 +635,9 @@ namespace OpalParametersManager
                             OpalParametersManagerBrick.ParamType paramType = OpalParametersManagerBrick.ParamType.NotClassified;
                             if ((grayOptionValue != null) && (opalPmBrick.ParamTypeDictionary != null))
                             {
-                                // If the section is not found, TryGetValue sets paramType to the
-                                // enum's default value, not to NotClassified.
-                                opalPmBrick.ParamTypeDictionary.TryGetValue(grayOptionValue, out paramType);
+                                // A section that no file classifies stays NotClassified.
+                                if (!opalPmBrick.ParamTypeDictionary.TryGetValue(grayOptionValue, out paramType))
+                                    paramType = OpalParametersManagerBrick.ParamType.NotClassified;
                             }
                             if (baseDeviceParameter != null)
                             {

@@ -161,7 +161,7 @@ namespace OpalParametersManager
                 {
                     editingMode.ValueChanged += editingMode_ValueChanged;
                 }
-                allowModification = systExtraPMPort.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#AllowModification");
+                allowModification = systExtraPMPort.GetAttribute("MDL#Environment|CFG#ApplicativeStates|ATB#AllowModification");
                 if (allowModification != null)
                 {
                     allowModification.ValueChanged += allowModification_ValueChanged;
@@ -638,7 +638,7 @@ namespace OpalParametersManager
             }
 
             _isHandshakeDoneAttribute =
-                        systExtraPMPort?.GetAttribute("MDL#Environment|CFG#AdditionnalStates|CFG#ProtectionStates|ATB#IsHandshakeDone");
+                        systExtraPMPort?.GetAttribute("MDL#Environment|CFG#States|CFG#AdditionnalStates|CFG#ProtectionStates|ATB#IsHandshakeDone");
         
             if (_isHandshakeDoneAttribute != null)
             {

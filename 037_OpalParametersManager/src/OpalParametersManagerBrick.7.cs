@@ -526,9 +526,6 @@ namespace OpalParametersManager
 
         private bool IsCMD4Active(string cmdName)
         {
-            // The "C5" prefix here does not match the "C4" prefix that IsChannelActive checks
-            // before calling this. A code such as "C412" then fails the StartsWith test, and this
-            // returns false.
             return IsCommandRegisterBitActive("C5", cmdName, cmd4Attribute.AsString());
         }
 
@@ -574,7 +571,7 @@ namespace OpalParametersManager
                 {
                     isActive = this.IsCMD3Active(code);
                 }
-                else if (code.StartsWith("C4", StringComparison.OrdinalIgnoreCase))
+                else if (code.StartsWith("C5", StringComparison.OrdinalIgnoreCase))
                 {
                     isActive = this.IsCMD4Active(code);
                 }
@@ -746,7 +743,7 @@ namespace OpalParametersManager
                 allowModificationAttribute.ChangeFrom(this, true, true);
             }
             // Reset 'ProcessParameterModifiedSinceLastProgramming' attribute if it has been 'true' in the current persisted state
-            IAttribute processParameterModifiedSinceLastProgrammingAttribute = systExtraPMPort.GetAttribute("MDL#Environment|CFG#ApplicativeStates|ATB#ProcessParameterModified");
+            IAttribute processParameterModifiedSinceLastProgrammingAttribute = systExtraPMPort.GetAttribute("MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#ProcessParameterModified");
             if (processParameterModifiedSinceLastProgrammingAttribute != null && processParameterModifiedSinceLastProgrammingAttribute.AsBoolean())
             {
                 processParameterModifiedSinceLastProgrammingAttribute.ChangeFrom(this, false, true);
@@ -982,6 +979,15 @@ namespace OpalParametersManager
 
         public override void InitializeDtmSpecificHandlers()
         {
+            deviceModel = GetModel(DevicePMModelId);
+            ramConfiguration = deviceModel.GetConfiguration(_ramConfigurationId);
+            systemDevice = _systemDeviceBrick = _baseHandlerManager.GetSystemDevice() as RENLAVO.SysDev.Architecture.SystemDeviceBrick;
+            opalParameterHandler = _baseHandlerManager.DtmParameterHandler as OpalParameterHandler;
+            opalTopologyHandler = _baseHandlerManager.DtmTopologyHandler as OpalTopologyHandler;
+            RENLAVO.SysDev.Architecture.DeviceBrick deviceBrick = ((IBaseHandler)_baseHandlerManager).GetDtmDeviceBrick();
+            functionManager = deviceBrick.FunctionManager;
+            protectionManager = new CommonDtmShared.Protection.ProtectionManager(deviceBrick);
+            Pretreatments(false);
         }
 
         public override void ReleaseDtmSpecificHandlers()

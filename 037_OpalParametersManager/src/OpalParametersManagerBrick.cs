@@ -49,7 +49,7 @@ namespace OpalParametersManager
         public ParametersManager.Valorizations.Attributes.IAttribute currentInjectionStatusAttribute;
         public ParametersManager.Valorizations.Attributes.Enum.UInt16EnumAttribute dataSetState;
         public string wrapperDllPath;
-        private const string deviceBrickId = "OPAL#DEV#Drive#DeviceModule.DD.Device";
+        private const string deviceBrickId = "{0}#DEV#Drive#DeviceModule.DD.Device";
         private const string etherNetDeviceBrickId = "{0}#DEV#Drive$DEV#Ethernet#DeviceModule.DD.Device";
         private const string CurrentUcPath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#CurrentUC";
         #region Contatnt to detect community or option Card

@@ -27,7 +27,7 @@ namespace OpalParametersManager
         private const string ProcessParameterModifiedAttributePath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#ProcessParameterModified";
         private const string SynchronizationStatusAttributPath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
         private const string ParameterVisibilityModeAtbPath = "MDL#Environment|CFG#States|CFG#AdditionnalStates|CFG#ParameterVisibilityState|ATB#ParameterVisibilityModeOn";
-        private const string opaldeviceBrickId = "OPAL#DEV#Drive#DeviceModule.DD.Device";
+        private const string opaldeviceBrickId = "{0}#DEV#Drive#DeviceModule.DD.Device";
         private const string TDCParameterService = "TimeDelayControlGroupVisibilityService";
         private const string TimeDelay_Parameters_Group = "TimeDelaycontrol";
         private const string INRTParameter = "INRT";
@@ -200,7 +200,7 @@ namespace OpalParametersManager
                     // These parameters are reset to their displayed factory values, because the
                     // regular RAM-configuration reset does not clear their options.
                     ResetParametersManually(new List<string>() { "OCA1", "OCA2", "OCA3", "OCA4", "OCA5", "OCA6",
-                                                                "TOMA1", "OMA2", "OMA3", "OMA4", "OMA5", "OMA6"});
+                                                                "OMA1", "OMA2", "OMA3", "OMA4", "OMA5", "OMA6"});
                     obSlotAChanged = false;
                 }
 

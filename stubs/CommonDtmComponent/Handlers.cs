@@ -217,14 +217,12 @@ namespace CommonDtmComponent
         /// <summary>The parameters of the input/output groups, filled by the parameters manager.</summary>
         public List<string> ListOfIOGroupParameters { get; private set; }
 
-        /// <summary>The ids of the parameters of the monitoring groups; null when the model holds none of them.</summary>
+        /// <summary>The ids of the parameters of the monitoring groups of the drive's model.</summary>
         public List<string> GetMonitoredParameters()
         {
-            ParametersManagerBrick brick = BaseHandlerManager.GetParametersManagerBrick();
             IModel model = BaseHandlerManager.GetCurrentConfiguration()?.Parent as IModel;
-            List<IGroup> groups = MonitoringParameterGroups.Select(id => model?.GetGroup(id)).Where(g => g != null).ToList();
-            if (brick == null || groups.Count == 0) return null;
-            return groups.SelectMany(g => g.GetParameters()).Select(p => p.Id).Distinct().ToList();
+            return MonitoringParameterGroups.Select(id => model?.GetGroup(id)).Where(g => g != null)
+                                            .SelectMany(g => g.GetParameters()).Select(p => p.Id).Distinct().ToList();
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the common parameter templates: the device parameter and its displayed texts, configuration copies and flags.
 using System;
-using System.Collections.Generic;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
@@ -83,26 +82,14 @@ namespace CommonParameterTemplates
     public class DeviceParameter : BaseDeviceParameter
     {
         private static readonly string[] ValueFlags = { "ReadOnly", "ModifiedFS", "ModifiedCV", "ModifiedEx" };
-        private readonly HashSet<IAttribute> followed = new HashSet<IAttribute>();
-        private EventHandler<AttributeChangedEventArgs> attributeChanged;
 
         public DeviceParameter(string id, IElement parent)
             : base(id, parent)
         {
         }
 
-        public event EventHandler<AttributeChangedEventArgs> AttributeChanged
-        {
-            add
-            {
-                attributeChanged += value;
-                GetAttributes().ForEach(Follow);
-            }
-            remove
-            {
-                attributeChanged -= value;
-            }
-        }
+        /// <summary>Raised when an attribute of the parameter changes, before the attribute's own listeners hear it.</summary>
+        public event EventHandler<AttributeChangedEventArgs> AttributeChanged;
 
         public string DisplayedValue
         {
@@ -195,15 +182,12 @@ namespace CommonParameterTemplates
                     if (attribute.GetProperty(flag) == null) attribute.SetProperty(flag, "false");
                 }
             }
-            if (attributeChanged != null) Follow(attribute);
         }
 
-        private void Follow(IAttribute attribute)
+        protected override void OnAttributeValueChanged(object sender, Attribute attribute)
         {
-            if (followed.Add(attribute))
-            {
-                attribute.ValueChanged += (sender, changed) => attributeChanged?.Invoke(this, new AttributeChangedEventArgs(changed.Id));
-            }
+            base.OnAttributeValueChanged(sender, attribute);
+            AttributeChanged?.Invoke(this, new AttributeChangedEventArgs(attribute.Id));
         }
     }
 }

@@ -217,7 +217,7 @@ namespace ParametersManager.Architecture
                         if (known == null) configuration.AddSubConfiguration(ReadConfiguration(child, null));
                         else ReadConfiguration(child, known);
                         break;
-                    case "Parameter": configuration.AddParameter(ReadParameter(child)); break;
+                    case "Parameter": AddOrMerge(configuration, ReadParameter(child)); break;
                     case "Attribute": configuration.AddAttribute(ReadAttribute(child, null)); break;
                 }
             }

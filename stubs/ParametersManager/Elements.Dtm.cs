@@ -285,6 +285,16 @@ namespace ParametersManager.Valorizations.Parameters
         protected virtual void OnAttributeAdded(Attribute attribute)
         {
         }
+
+        /// <summary>An attribute of the parameter changed its value; the parameter hears it before the attribute's listeners.</summary>
+        internal void NotifyAttributeChanged(object sender, Attribute attribute)
+        {
+            OnAttributeValueChanged(sender, attribute);
+        }
+
+        protected virtual void OnAttributeValueChanged(object sender, Attribute attribute)
+        {
+        }
     }
 }
 

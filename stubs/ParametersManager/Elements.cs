@@ -196,6 +196,7 @@ namespace ParametersManager.Valorizations.Attributes
                 Modified = true;
                 if (notify)
                 {
+                    (Parent as Parameters.Parameter)?.NotifyAttributeChanged(sender, this);
                     ValueChanged?.Invoke(sender, this);
                 }
             }
