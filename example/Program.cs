@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using ArchitectureLayer.Services;
 using Drive;
 using Host;
@@ -15,7 +16,7 @@ namespace OpalDtm.Example
     /// The host's part: builds the DTM from data/'s device description, loads the simulated drive (--drive FILE),
     /// queues dialog answers (--answer VALUE), then runs the commands given as arguments or typed on standard
     /// input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;, set &lt;path&gt; &lt;value&gt;,
-    /// file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase].
+    /// file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase], port &lt;device&gt; &lt;Method&gt; [args…].
     /// </summary>
     public static class Program
     {
@@ -79,6 +80,8 @@ namespace OpalDtm.Example
                     return Show(written.AsString());
                 case "file":
                     return RunFile(host, words);
+                case "port":
+                    return RunPort(host, words);
                 default:
                     throw new ArgumentException("unknown command " + words[0]);
             }
@@ -105,6 +108,21 @@ namespace OpalDtm.Example
                 default:
                     throw new ArgumentException("unknown file command " + words[1]);
             }
+        }
+
+        /// <summary>
+        /// port &lt;device&gt; &lt;Method&gt; [args…]: a method of the device's parameters manager port (CopyConfiguration,
+        /// ResetToFactorySettings…); an argument that is an element path passes that element, any other its text.
+        /// </summary>
+        private static string RunPort(DtmHost host, string[] words)
+        {
+            var device = host.Device(words[1]) ?? throw new ArgumentException("no device " + words[1]);
+            object port = device.ParametersManager;
+            object[] arguments = words.Skip(3).Select(word => host.Element(word) ?? (object)word).ToArray();
+            MethodInfo method = port.GetType().GetMethods().FirstOrDefault(m => m.Name == words[2] && m.GetParameters().Length == arguments.Length
+                && m.GetParameters().Zip(arguments, (p, a) => p.ParameterType.IsInstanceOfType(a)).All(fits => fits))
+                ?? throw new ArgumentException("no port method " + words[2] + " taking " + arguments.Length + " argument(s)");
+            return Show(method.Invoke(port, arguments));
         }
 
         private static byte[] FromHex(string hex)
