@@ -192,14 +192,14 @@ namespace Drive
             return new object[] { true };
         }
 
-        /// <summary>Args[0] is a FileTransferArgs-like object (FilePath) or the path: {true, bytes} or {false}.</summary>
+        /// <summary>Args[0] is a FileTransferArgs-like object (FilePath) or the path: {true, bytes, null} or {false, null, message}.</summary>
         private object[] UploadFile(object[] arguments)
         {
             string path = FilePath(arguments);
             byte[] data;
             bool found = path != null && Files.TryGetValue(path, out data);
             Trace("upload " + path + (found ? "" : ": no such file"));
-            return found ? new object[] { true, (byte[])Files[path].Clone() } : new object[] { false };
+            return found ? new object[] { true, (byte[])Files[path].Clone(), null } : new object[] { false, null, "No such file: " + path };
         }
 
         /// <summary>Args: the path (or transfer args) then the bytes; the file is stored.</summary>

@@ -12,6 +12,6 @@ namespace FMP.FileTransfert
 
         public byte[] DataToTransfer { get; set; }
 
-        public int NumberOfByteTransferred { get; set; }
+        public uint NumberOfByteTransferred { get; set; }
     }
 }

@@ -8,9 +8,9 @@ namespace RENLAVO.ProtMgr.Architecture
     public partial interface IProtocolsManagerPort
     {
         bool IsInTimeout();
-        object[] ExecuteCommunicationService(string serviceName, object[] arguments);
-        bool Connect(params object[] arguments);
-        bool Disconnect(params object[] arguments);
+        object[] ExecuteCommunicationService(string serviceName, params object[] arguments);
+        object[] Connect(params object[] arguments);
+        object[] Disconnect(params object[] arguments);
         string GetActiveProtocol();
         bool LockProtocol();
         void ReleaseProtocolLock();
@@ -38,23 +38,23 @@ namespace RENLAVO.ProtMgr.Architecture
             return Drive == null || Drive.InTimeout;
         }
 
-        public object[] ExecuteCommunicationService(string serviceName, object[] arguments)
+        public object[] ExecuteCommunicationService(string serviceName, params object[] arguments)
         {
             return Drive?.Execute(serviceName, arguments);
         }
 
-        public bool Connect(params object[] arguments)
+        public object[] Connect(params object[] arguments)
         {
             Connected = Drive != null && !Drive.InTimeout;
             Drive?.Trace(Connected ? "connected" : "connect failed");
-            return Connected;
+            return new object[] { Connected };
         }
 
-        public bool Disconnect(params object[] arguments)
+        public object[] Disconnect(params object[] arguments)
         {
             if (Connected) Drive?.Trace("disconnected");
             Connected = false;
-            return true;
+            return new object[] { true };
         }
 
         /// <summary>The protocol in use while connected, else null.</summary>

@@ -9,7 +9,6 @@ namespace OpalProtocolServices.Common
     using DriveTransportServices.DriveTransportTypes;
     using OpalProtocolServices.Common.CompatibilityDialogBoxes;
     using ParametersManager.Architecture;
-    using ParametersManager.Exceptions;
     using ParametersManager.Valorizations.Attributes;
     using ParametersManager.Valorizations.Configurations;
     using ParametersManager.Valorizations.Model;
@@ -304,14 +303,14 @@ namespace OpalProtocolServices.Common
             // The hasDriveCompatData value tells if the Drive value is read properly or not.
             if (hasDriveCompatData != 0 && this.GetDriveCompatData(ref DriveCompatData) && this.GetDeviceCompatData(ref DeviceCompatData))
             {
-                // A device-side mismatch needs the configured VGP to exceed the drive VGP, and the
-                // configured VFD to exceed that same drive VGP. For example, with device {5, 7}
-                // and drive {3, 9}, both 5 and 7 exceed 3, so the result is DEVICE_INCONSISTENT.
-                if (DeviceCompatData[0] > DriveCompatData[0] && DeviceCompatData[1] > DriveCompatData[0])
+                // A device-side mismatch needs the configured VGP and VFD to exceed the drive's VGP
+                // and VFD. For example, with device {5, 7} and drive {3, 6}, the result is
+                // DEVICE_INCONSISTENT.
+                if (DeviceCompatData[0] > DriveCompatData[0] && DeviceCompatData[1] > DriveCompatData[1])
                 {
                     result = _DEVICE_INCONSISTENT;
                 }
-                else if (DriveCompatData[0] > DeviceCompatData[0] && DriveCompatData[1] > DeviceCompatData[0])
+                else if (DriveCompatData[0] > DeviceCompatData[0] && DriveCompatData[1] > DeviceCompatData[1])
                 {
                     result = _DRIVE_INCONSISTENT;
                 }

@@ -1,6 +1,5 @@
 using System;
 using System.Security;
-using ProtocolsManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using KernelInterfaces.Architecture;
 using CommonDtmShared.Protection;

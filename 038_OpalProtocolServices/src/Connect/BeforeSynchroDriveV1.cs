@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Security;
 using OpalProtocolServices.Upload;
-using ProtocolsManager.Architecture;
 using CommonDtmShared;
 using CommonDtmShared.DeviceConfigurationCountersImpl;
 using ParametersManager.Valorizations.Attributes;
@@ -87,7 +86,7 @@ namespace OpalProtocolServices.Connect
 			IAttribute _ethernetType = null;
 			
 			string refFor_MDL_BeforeConnected = @"" + this.kernel.DomainId + @"#SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel";
-			string MDLsharedContentForSynchBit = "MDL#Environment|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
+			string MDLsharedContentForSynchBit = "MDL#Environment|CFG#States|CFG#ApplicativeStates|PRM#Synchronized|ATB#value";
 			const string driveFirmwareLocation = "MDL#Topology|CFG#System_Current|CFG#Drive_Current|PRM#Drive_Identification|ATB#Drive_Firmware";
 			string MDLsharedContentForEthernetType = "MDL#Environment|CFG#ApplicativeStates|ATB#EthernetType";
 			
@@ -304,8 +303,8 @@ namespace OpalProtocolServices.Connect
 					object[] result2 = this._protocolsManager.ExecuteCommunicationService("OpenSession",null);
 					
 					// Any non-null reply whose first element is true counts as success. A reply
-					// that is empty or has a non-bool first element throws here.
-					if(result2 != null && (bool)result2[0] && (bool)result2[0])
+					// that has a non-bool first element throws here.
+					if(result2 != null && result2.Length > 0 && (bool)result2[0])
 					{
 						emptyConnect = true;
 						if(this._currentDevice != null && !_isDtrModeEnabled)

@@ -878,7 +878,10 @@ namespace OpalProtocolServices.Connect
                             if (!dictionaryOfUploadedFilesAndData.ContainsKey(fileNameWithoutPath))
                             {
                                 var data = new byte[entry.UncompressedSize];
-                                zipStream.Read(data, 0, (int)entry.UncompressedSize);
+                                for (int read = 0, count = 1; read < data.Length && count > 0; read += count)
+                                {
+                                    count = zipStream.Read(data, read, data.Length - read);
+                                }
                                 dictionaryOfUploadedFilesAndData.Add(fileNameWithoutPath, data);
                             }
                         }

@@ -4,22 +4,16 @@ using System.Xml;
 using System.Collections;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
-using ArchitectureLayer.Parameters;
-using ArchitectureLayer.Parameters.Architecture;
-using ArchitectureLayer.Parameters.Architecture.Attributes;
 using ArchitectureLayer.Services;
 using OpalProtocolServices.Common.CompatibilityDialogBoxes;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Valorizations.Model;
-using ProtocolsManager.Architecture;
 using RENLAVO.SysDev.Architecture;
 using CommonDtmShared.Protection;
 using ParametersManager.Valorizations.Configurations;
 using RENLAVO.ProtMgr.Architecture;
-using DriveTransportServices.Architecture.CommunicationServices;
 using DriveTransportServices.DriveTransportTypes;
-using DTMKernel.Architecture.CommonInterfaces;
 using FMP.FileTransfert;
 using Ionic.Zip;
 using CommonDtmShared.DeviceConfigurationCountersImpl;
@@ -33,16 +27,12 @@ using CommonDtmShared.Ethernet;
 using OpalProtocolServices.Common;
 using System.Diagnostics;
 using static CommonDtmShared.CommonEnums;
-using CommonParameterTemplates.Ethernet;
 using System.Net;
 using KernelInterfaces.Techno;
 using KernelInterfaces.Architecture;
 using ParametersManager.Architecture;
 using System.Text;
-using ParametersManager.Validation.ValidationInterfaces;
 using ParametersManager.Services;
-using FMP.DeviceProtocols;
-using FMP.DeviceProtocols.SetupInformationParams;
 using OpalSystemServices.Identification;
 using System.Reflection;
 using System.Threading;
@@ -51,7 +41,7 @@ using System.Globalization;
 using DD.FM;
 using DD.FM.Architecture;
 using System.Linq;
-using OpalSystemServices.Security;
+using OpalSystemServices.ServiceHelper;
 
 
 namespace OpalProtocolServices.Upload
@@ -1055,7 +1045,7 @@ namespace OpalProtocolServices.Upload
                 protectionManager.ReadConfigurationInfo(transferRights);
                 protectionManager.UpdateConfigurationIntoToModel(transferRights);
 
-                string isDriveUnprotected = transferRights.Ulr;
+                short isDriveUnprotected = transferRights.Ulr;
                 ProtectionOptions.DriveState state = (ProtectionOptions.DriveState)transferRights.Psst;
                 bool isSessionOpen = false;
 
@@ -2217,7 +2207,7 @@ namespace OpalProtocolServices.Upload
                     {
                         embeddedEthernetOptionFilePath = "/Conf/A/ADV/UAP0/Config.eth";
                         signatureFilePath = "/Conf/A/ADV/UAP0/Config.sig";
-                        ethernetOptionEncoderFileName = "FileComOption";
+                        ethernetOptionEncoderFileName = "ComOption";
                     }
                 }
                 else {
