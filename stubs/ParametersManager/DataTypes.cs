@@ -111,9 +111,10 @@ namespace ParametersManager.Valorizations.Attributes
 
     public partial class Attribute
     {
-        private IDataType GetDataType()
+        /// <summary>The data type of the value; enumerations and mixed values report their own.</summary>
+        protected virtual IDataType GetDataType()
         {
-            return ParametersManager.Descriptors.DataTypes.DataType.For(ValueType, this is Int16EnumAttribute || this is UInt16EnumAttribute || this is UInt32EnumAttribute);
+            return ParametersManager.Descriptors.DataTypes.DataType.For(ValueType, false);
         }
     }
 
