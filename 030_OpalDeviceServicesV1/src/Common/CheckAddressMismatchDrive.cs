@@ -2,18 +2,14 @@ using System;
 using System.Text;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
-using ArchitectureLayer.Kernel.Providing;
 using ArchitectureLayer.Services;
-using CommonParameters = ParametersManager.ParameterTemplates;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.ProtMgr.Architecture;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
-using GlobalParameter = OpalParametersManager.Valorizations.GlobalParameters.GlobalParameter;
 using Tools.Xml;
 using System.Xml;
-using FunctionsManager.Architecture;
 using System.Globalization;
 using CommonDtmShared.Common;
 
@@ -137,7 +133,7 @@ namespace OpalDeviceServicesV1.Common
                                 // Defaults to keeping the connection address when the dialog
                                 // returns nothing or a non-string.
                                 string result = "COM";
-                                object[] input = _systemDevice.functionManager.DisplayComplexDialogBox("AddressMismatchWarningDialog", addrMismInfo);
+                                object[] input = _systemDevice.FunctionManager.DisplayComplexDialogBox("AddressMismatchWarningDialog", addrMismInfo);
 
                                 if (input != null && input.Length > 0 && input[0] is string)
                                 {
@@ -199,7 +195,7 @@ namespace OpalDeviceServicesV1.Common
                                 };
 
                                 string result = "COM";
-                                object[] input = _systemDevice.functionManager.DisplayComplexDialogBox("AddressMismatchWarningDialog", addrMismInfo);
+                                object[] input = _systemDevice.FunctionManager.DisplayComplexDialogBox("AddressMismatchWarningDialog", addrMismInfo);
 
                                 if (input != null && input.Length > 0 && input[0] is string)
                                 {
@@ -260,7 +256,7 @@ namespace OpalDeviceServicesV1.Common
                                         };
 
                                         string result = "COM";
-                                        object[] input = _systemDevice.functionManager.DisplayComplexDialogBox("AddressMismatchWarningDialog2", addrMismInfo);
+                                        object[] input = _systemDevice.FunctionManager.DisplayComplexDialogBox("AddressMismatchWarningDialog2", addrMismInfo);
 
                                         if (input != null && input.Length > 0 && input[0] is string)
                                         {

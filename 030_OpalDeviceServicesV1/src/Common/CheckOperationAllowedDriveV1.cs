@@ -3,32 +3,19 @@ using System.Collections.Generic;
 using System.Linq;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
-using ArchitectureLayer.Kernel.Providing;
 using ArchitectureLayer.Services;
-using CommonParameters=ParametersManager.ParameterTemplates;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.ProtMgr.Architecture;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
-using GlobalParameter=OpalParametersManager.Valorizations.GlobalParameters.GlobalParameter;
 using Tools.Xml;
 using Tools;
 using System.Threading;
 using ParametersManager.Valorizations.Parameters;
-using ParametersManager.Valorizations.Values;
-using IDE3.DRV.Settings.DynamicClasses;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
-using ParametersManager.ParameterInitializers;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations;
-using ParametersManager.Valorizations.FunctionsRuntimeParameters;
-using OpalParametersManager.Valorizations.DeviceParameters;
-using OpalParametersManager.Architecture;
-using FunctionsManager.Architecture;
-using OpalParametersManager.Valorizations.GlobalParameters;
-using OpalParametersManager.Valorizations.GlobalParameters.Enumerations;
-using ParametersManager.Valorizations.Directories;
 
 namespace OpalDeviceServicesV1.Common
 {

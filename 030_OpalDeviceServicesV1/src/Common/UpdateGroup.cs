@@ -5,7 +5,6 @@ using RENLAVO.SysDev.Architecture;
 using ParametersManager.Descriptors.DataTypes;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Parameters;
-using ProtocolsManager.Constants;
 
 namespace OpalDeviceServicesV1.Common
 {

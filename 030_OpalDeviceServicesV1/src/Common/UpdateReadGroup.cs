@@ -4,7 +4,6 @@ using DriveTransportServices.DriveTransportTypes;
 using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.Architecture;
 using ParametersManager.Valorizations.Parameters;
-using ProtocolsManager.Constants;
 
 namespace OpalDeviceServicesV1.Common
 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using DriveTransportServices.DriveTransportTypes;
 using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.Architecture;
-using ParametersManager.Descriptors.Units;
 using ParametersManager.Valorizations.Parameters;
-using ProtocolsManager.Constants;
 
 namespace OpalDeviceServicesV1.Common
 {         

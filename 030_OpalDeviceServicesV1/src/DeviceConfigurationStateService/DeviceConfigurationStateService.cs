@@ -9,7 +9,6 @@ using DD.FM;
 using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.Architecture;
 using DriveTransportServices;
-using KernelInterfaces.Kernel;
 using OpalDeviceServicesV1.Properties;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
@@ -318,7 +317,7 @@ namespace OpalDeviceServicesV1.DeviceConfigurationStateService
         {
             DeviceBrick deviceBrick = this._systemDevice as DeviceBrick;
 
-            if (deviceBrick != null && deviceBrick.functionManager != null)
+            if (deviceBrick != null && deviceBrick.FunctionManager != null)
             {
                 CultureInfo culture = this.kernel.ServicesManager.GetUICulture();
                 if (culture != null)
@@ -333,7 +332,7 @@ namespace OpalDeviceServicesV1.DeviceConfigurationStateService
                 infos.Add(Resources.MOTOR_PARM_APPLIED);
                 infos.Add(Resources.DTM_NOT_IN_SYNC);
                 infos.Add(Resources.REFRESH_CONFIGURATION);
-                deviceBrick.functionManager.DisplayMessageDialogBox(conf, infos);
+                deviceBrick.FunctionManager.DisplayMessageDialogBox(conf, infos);
             }
         }
 

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using CommonDtmShared;
 using CommonDtmShared.Ethernet;
 using RENLAVO.SysDev.Architecture;
-using ParametersManager.Valorizations.Transients;
 using JalberexDtmSharedStructs;
-using JalberexIPCL_COMPILO_SOURCELib;
 
 namespace OpalDeviceServicesV1.DeviceConfigurationStateService
 {

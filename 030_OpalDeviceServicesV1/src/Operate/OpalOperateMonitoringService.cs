@@ -1,19 +1,14 @@
-using DD.FilMgr.Architecture;
 using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.Architecture;
 using DriveTransportServices.DriveTransportTypes;
 using OpalDeviceServicesV1.Common;
-using OpalDeviceServicesV1.Operate.Properties;
-using OpalParametersManager.OpalParameters;
 using Operate.MonitoringServices;
 using PM = ParametersManager.Architecture;
 using PV = ParametersManager.Valorizations;
 using System.Collections.Generic;
 using System;
 using VM = OpalDeviceServicesV1.Common.OpalParameterEnums;
-using DD.CommonDtmShared.Utilities;
 using System.Text;
-using CommonDtmShared.Utilities;
 using System.IO;
 using System.Globalization;
 namespace OpalDeviceServicesV1.Operate

@@ -1,0 +1,66 @@
+// Stand-in for the frame's functions manager: its message boxes (icon, style, buttons, title and lines of text).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ArchitectureLayer.Architecture;
+using DD.FM;
+
+namespace DD.FM
+{
+    public enum MsgIco
+    {
+        Warning
+    }
+
+    public enum MsgStyle
+    {
+        SystemModal
+    }
+
+    /// <summary>The buttons of a message box; the answer is one of them.</summary>
+    [Flags]
+    public enum MsgBt
+    {
+        BTOk_Ok = 1
+    }
+
+    /// <summary>How a message box looks: icon, style, buttons and title.</summary>
+    public class MsgConf
+    {
+        public MsgConf(MsgIco icon, MsgStyle style, MsgBt buttons, string title)
+        {
+            Icon = icon;
+            Style = style;
+            Buttons = buttons;
+            Title = title;
+        }
+
+        public MsgIco Icon { get; private set; }
+
+        public MsgStyle Style { get; private set; }
+
+        public MsgBt Buttons { get; private set; }
+
+        public string Title { get; private set; }
+    }
+}
+
+namespace DD.FM.Architecture
+{
+    public partial class FunctionsManagerBrick
+    {
+        /// <summary>
+        /// Shows a message box: the run's answer is the button pressed (by its name) when the box has it, else the
+        /// first button is pressed. The box and the answer are told to the kernel's notices.
+        /// </summary>
+        public MsgBt DisplayMessageDialogBox(MsgConf configuration, List<string> messages)
+        {
+            MsgBt[] buttons = Enum.GetValues(typeof(MsgBt)).Cast<MsgBt>().Where(b => configuration.Buttons.HasFlag(b)).ToArray();
+            string answer = (Kernel as Kernel)?.NextDialogAnswer();
+            MsgBt pressed = buttons.FirstOrDefault(b => b.ToString() == answer);
+            if (!buttons.Contains(pressed)) pressed = buttons.FirstOrDefault();
+            Kernel.ServicesManager.NotifyEvent("MessageBox", configuration.Title + ": " + string.Join(" ", messages ?? new List<string>()) + " [" + pressed + "]");
+            return pressed;
+        }
+    }
+}

@@ -1,0 +1,61 @@
+// Stand-ins for device services that no part holds and that 030 starts by id: the frame's usage tracking and the
+// upload of the fault context.
+using System.Collections.Generic;
+using System.Linq;
+using ArchitectureLayer.Services;
+using DriveTransportServices.DriveTransportTypes;
+using ParametersManager.Valorizations.Attributes;
+using ParametersManager.Valorizations.Groups;
+using ParametersManager.Valorizations.Parameters;
+using RENLAVO.SysDev.Architecture;
+
+namespace DeviceServices
+{
+    /// <summary>The frame's usage tracking: each request {name, value} records the latest value reported under that name.</summary>
+    public class DtmSutService : AsynchronousService
+    {
+        public DtmSutService(IDeviceBrick owner) : base("DtmSutService", owner) { }
+
+        public Dictionary<string, object> Reported { get; } = new Dictionary<string, object>();
+
+        protected override void OnRun(params object[] arguments)
+        {
+            if (arguments.Length > 1 && arguments[0] is string name)
+            {
+                lock (Reported) Reported[name] = arguments[1];
+            }
+        }
+    }
+
+    /// <summary>
+    /// Uploads the fault context from the drive into the model: every parameter of the device's fault context group is
+    /// read at its address (mbAddress) and its Value takes what the drive holds.
+    /// </summary>
+    public class UploadFaultContextParameters : AsynchronousService
+    {
+        public const string FaultContextGroup = "FaultDataSources.TVFault.Context.Parameters";
+
+        public UploadFaultContextParameters(IDeviceBrick owner) : base("UploadFaultContextParameters", owner) { }
+
+        protected override void OnRun(params object[] arguments)
+        {
+            var device = (IDeviceBrick)ServiceOwner;
+            IGroup group = device.ParametersManager?.GetModel("DeviceParameters")?.GetGroup(FaultContextGroup);
+            List<IParameter> parameters = group?.GetParameters().Where(p => p.GetAttribute("mbAddress") != null).ToList() ?? new List<IParameter>();
+            if (parameters.Count == 0 || device.ProtocolsManager == null || device.ProtocolsManager.IsInTimeout())
+            {
+                return;
+            }
+            object[] addresses = parameters.Select(p => (object)System.Convert.ToUInt16(p.GetAttribute("mbAddress").AsObject())).ToArray();
+            object[] answer = device.ProtocolsManager.ExecuteCommunicationService("ReadParamsNonCons", addresses);
+            var results = answer != null && answer.Length > 1 ? answer[1] as ReadParamResult[] : null;
+            for (int i = 0; results != null && i < results.Length && i < parameters.Count && !StopRequired(); i++)
+            {
+                if (results[i].result == eReadWriteParam.Read_OK)
+                {
+                    parameters[i].GetAttribute("Value")?.ChangeFrom(this, results[i].value);
+                }
+            }
+        }
+    }
+}
