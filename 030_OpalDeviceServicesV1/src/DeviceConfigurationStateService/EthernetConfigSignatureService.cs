@@ -29,7 +29,7 @@ namespace OpalDeviceServicesV1.DeviceConfigurationStateService
         /// Wait time passed to the loop, in the base class's units.
         /// </summary>
         private const int TIME = 12500;
-        private const string ETHSIG_DIFF_PATH = "MDL#Environment|CFG#ApplicativeStates|ATB#IsEthSignatureDifferent";
+        private const string ETHSIG_DIFF_PATH = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#IsEthSignatureDifferent";
         private const string ETHERNET_TYPE_PATH = "MDL#Environment|CFG#ApplicativeStates|ATB#EthernetType";
 
         #region Members

@@ -259,15 +259,9 @@ namespace OpalDeviceServicesV1.EtherDiagnostic
                             while (dictVal.MoveNext())
                             {
                                 updateGroup.ClearAllParams();
-                                int cnt = updateGroup.Fill(dictVal);
-                                // Fill consumed cnt parameters starting at the current one, so the
-                                // enumerator is advanced cnt-1 more times and the next MoveNext in
-                                // the while starts the next batch. If cnt is 0 or 1 no extra
-                                // advance happens.
-                                for (int index = 1; index < cnt; index++)
-                                {
-                                    dictVal.MoveNext();
-                                }
+                                // Fill leaves the enumerator on the last parameter it took, so the
+                                // next MoveNext in the while starts the next batch.
+                                updateGroup.Fill(dictVal);
 
                                 // Connect is issued at most once until a step reports
                                 // NeedReConnect; BeforeRun sets the flag so the first batch of
@@ -512,7 +506,7 @@ namespace OpalDeviceServicesV1.EtherDiagnostic
         /// </summary>
         private void UpdateModel(string paramName, string paramValue)
         {
-            if (ethernetTypeAttrib != null || !string.IsNullOrEmpty(paramName))
+            if (ethernetTypeAttrib != null && !string.IsNullOrEmpty(paramName))
             {
                 if (!ethernetTypeAttrib.AsString().Equals("None"))
                 {
@@ -556,7 +550,7 @@ namespace OpalDeviceServicesV1.EtherDiagnostic
 
             string xmlFileNmae = "";
 
-            if (ethernetTypeAttrib!=null || !(ethernetTypeAttrib.AsString()).Equals("None") || activeNode!=null )
+            if (ethernetTypeAttrib!=null && !(ethernetTypeAttrib.AsString()).Equals("None") && activeNode!=null )
             {
                 switch (activeNode.AsString())
                 {                    

@@ -389,6 +389,7 @@ namespace OpalDeviceServicesV1.Operate
             }
             operateIOMapping.Clear();
             operateIOHighMapping.Clear();
+            operateIOLowMapping.Clear();
             return new object[] {};
         }
 
@@ -577,6 +578,9 @@ namespace OpalDeviceServicesV1.Operate
             for (int i = 0; i < numOfIOs; i++)
             {
                 associatedParam = GetAssociatedParameterBasedOnLiType(dIOBytes[iterator], typeOfLi);
+                // The entry ends after its identifier, count, codes (2 bytes each) and enable
+                // byte; an entry with no parameter is passed over to there.
+                int entryEnd = iterator + 3 + (2 * dIOBytes[iterator + 1]);
 
                 if ((associatedParam != null) && (!string.IsNullOrEmpty(associatedParam.ID)))
                 {
@@ -651,6 +655,7 @@ namespace OpalDeviceServicesV1.Operate
 
                     }
                 }
+                iterator = entryEnd;
             }
         }
 
@@ -834,6 +839,11 @@ namespace OpalDeviceServicesV1.Operate
                         iterator = iterator + descriptionLength;
                     }
                 }
+                else
+                {
+                    // An entry with no parameter is passed over: identifier, count and codes.
+                    iterator = iterator + 2 + (2 * analogBytes[iterator + 1]);
+                }
             }
         }
             
@@ -877,6 +887,9 @@ namespace OpalDeviceServicesV1.Operate
             for (int i = 0; i < numOfIOs; i++)
             {
                 associatedParam = GetAssociatedParameterBasedOnLiType(dIOBytes[iterator], typeOfLi);
+                // The entry ends after its identifier, count, codes (2 bytes each) and enable
+                // byte; an entry with no parameter is passed over to there.
+                int entryEnd = iterator + 3 + (2 * dIOBytes[iterator + 1]);
 
                 if ((associatedParam != null) && (!string.IsNullOrEmpty(associatedParam.ID)))
                 {
@@ -940,6 +953,7 @@ namespace OpalDeviceServicesV1.Operate
 
                     }
                 }
+                iterator = entryEnd;
             }
         }
 
@@ -1336,7 +1350,7 @@ namespace OpalDeviceServicesV1.Operate
 
                 object[] input = Array.ConvertAll(newAddresses.ToArray(), (obj) => (object)obj);
 
-                // result is not reset between batches.
+                result = null;
                 if (systemDeviceBrick.ProtocolsManager != null && !systemDeviceBrick.ProtocolsManager.IsInTimeout())
                 {
                     result = systemDeviceBrick.ProtocolsManager.ExecuteCommunicationService(ReadParamsNonConsService, input);
