@@ -7,6 +7,7 @@ using System.Reflection;
 using ArchitectureLayer.Services;
 using Drive;
 using Host;
+using KernelInterfaces.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Model;
 
@@ -14,9 +15,9 @@ namespace OpalDtm.Example
 {
     /// <summary>
     /// The host's part: builds the DTM from data/'s device description, loads the simulated drive (--drive FILE),
-    /// queues dialog answers (--answer VALUE), then runs the commands given as arguments or typed on standard
-    /// input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;, set &lt;path&gt; &lt;value&gt;,
-    /// file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase], port &lt;device&gt; &lt;Method&gt; [args…].
+    /// sets the DTM's mode (--mode Online), queues dialog answers (--answer VALUE), then runs the commands given as
+    /// arguments or typed on standard input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;,
+    /// set &lt;path&gt; &lt;value&gt;, file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase], port &lt;device&gt; &lt;Method&gt; [args…].
     /// A service argument "true"/"false" is a boolean; one starting with '&lt;' is XML to the end of the line.
     /// </summary>
     public static class Program
@@ -27,15 +28,18 @@ namespace OpalDtm.Example
             SimulatedDrive drive = null;
             var answers = new List<string>();
             var commands = new List<string>();
+            DtmMode? mode = null;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--drive" && i + 1 < args.Length) drive = SimulatedDrive.Load(args[++i]);
                 else if (args[i] == "--answer" && i + 1 < args.Length) answers.Add(args[++i]);
                 else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
+                else if (args[i] == "--mode" && i + 1 < args.Length) mode = (DtmMode)Enum.Parse(typeof(DtmMode), args[++i]);
                 else commands.Add(args[i]);
             }
             if (drive != null) drive.Log += text => Console.WriteLine("  drive: " + text);
             DtmHost host = DtmHost.Start(data, drive);
+            if (mode != null) host.SetMode(mode.Value);
             answers.ForEach(host.Kernel.DialogAnswers.Enqueue);
             host.Kernel.ServicesManager.Notified += (name, content) => Console.WriteLine("  event " + name + ": " + content);
 

@@ -7,25 +7,39 @@ using DD.FM;
 
 namespace DD.FM
 {
+    /// <summary>The icon of a message box, under each spelling the parts use.</summary>
     public enum MsgIco
     {
-        Warning
+        Warning,
+        MSGICO_WARNING = Warning,
+        icWarning = Warning,
+        Information,
+        MSGICO_INFORMATION = Information,
+        icInformation = Information,
+        icError
     }
 
+    /// <summary>The style of a message box; btOK is the style with the OK button alone.</summary>
     public enum MsgStyle
     {
-        SystemModal
+        SystemModal,
+        None,
+        MSGSTYLE_CUSTOM,
+        btOK
     }
 
     /// <summary>The buttons of a message box; the answer is one of them.</summary>
     [Flags]
     public enum MsgBt
     {
-        BTOk_Ok = 1
+        BTOk_Ok = 1,
+        OK = BTOk_Ok,
+        MSGBT_OK = BTOk_Ok,
+        btCancel = 2
     }
 
     /// <summary>How a message box looks: icon, style, buttons and title.</summary>
-    public class MsgConf
+    public partial class MsgConf
     {
         public MsgConf(MsgIco icon, MsgStyle style, MsgBt buttons, string title)
         {

@@ -57,10 +57,10 @@ namespace RENLAVO.ProtMgr.Architecture
             return new object[] { true };
         }
 
-        /// <summary>The protocol in use while connected, else null.</summary>
+        /// <summary>The protocol in use while connected or activated by the frame (Active), else null.</summary>
         public string GetActiveProtocol()
         {
-            return Connected ? ProtocolName : null;
+            return Connected || Active ? ProtocolName : null;
         }
 
         public bool LockProtocol()
