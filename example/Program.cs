@@ -17,7 +17,8 @@ namespace OpalDtm.Example
     /// queues dialog answers (--answer VALUE), then runs the commands given as arguments or typed on standard
     /// input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;, set &lt;path&gt; &lt;value&gt;,
     /// file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase], port &lt;device&gt; &lt;Method&gt; [args…].
-    /// A service argument "true"/"false" is a boolean; one starting with '&lt;' is XML to the end of the line.
+    /// A service argument "true"/"false" is a boolean, "@device" a device; one starting with '&lt;' is XML to the end of the line.
+    /// step &lt;device&gt; &lt;ServiceId&gt; [n] runs n steps (1 by default) of a loop service on this thread.
     /// </summary>
     public static class Program
     {
@@ -72,7 +73,7 @@ namespace OpalDtm.Example
                 case "service":
                     var device = host.Device(words[1]) ?? throw new ArgumentException("no device " + words[1]);
                     var launcher = new PrintingLauncher();
-                    object[] result = host.RunService(device, words[2], ServiceArguments(line, words), launcher);
+                    object[] result = host.RunService(device, words[2], ServiceArguments(host, line, words), launcher);
                     // A one-shot asynchronous service (a function) ends before the next command; a loop goes on.
                     if (device.GetService(words[2]) is AsynchronousService function && !(function is AsynchronousServiceLoop))
                     {
@@ -89,13 +90,20 @@ namespace OpalDtm.Example
                     return RunFile(host, words);
                 case "port":
                     return RunPort(host, words);
+                case "step":
+                    var owner = host.Device(words[1]) ?? throw new ArgumentException("no device " + words[1]);
+                    var loop = owner.GetService(words[2]) as AsynchronousServiceLoop ?? throw new ArgumentException("no loop service " + words[2]);
+                    return Show(loop.RunSteps(words.Length > 3 ? int.Parse(words[3]) : 1));
                 default:
                     throw new ArgumentException("unknown command " + words[0]);
             }
         }
 
-        /// <summary>The words after the service id: "true"/"false" are booleans; one starting with '&lt;' is XML up to the end of the line.</summary>
-        private static object[] ServiceArguments(string line, string[] words)
+        /// <summary>
+        /// The words after the service id: "true"/"false" are booleans; "@device" is that device; one starting with '&lt;' is
+        /// XML up to the end of the line.
+        /// </summary>
+        private static object[] ServiceArguments(DtmHost host, string line, string[] words)
         {
             var arguments = new List<object>();
             for (int i = 3; i < words.Length; i++)
@@ -105,7 +113,8 @@ namespace OpalDtm.Example
                     arguments.Add(line.Substring(line.IndexOf('<')).Trim());
                     break;
                 }
-                arguments.Add(words[i] == "true" || words[i] == "false" ? (object)(words[i] == "true") : words[i]);
+                arguments.Add(words[i] == "true" || words[i] == "false" ? (object)(words[i] == "true")
+                              : words[i].StartsWith("@") ? host.Device(words[i].Substring(1)) : words[i]);
             }
             return arguments.ToArray();
         }

@@ -78,7 +78,7 @@ namespace ArchitectureLayer.Services
     public abstract partial class AsynchronousService : Service
     {
         private Thread thread;
-        private volatile bool stopRequired;
+        private protected volatile bool stopRequired;
 
         protected AsynchronousService(string serviceId, IServiceOwner serviceOwner)
             : base(serviceId, serviceOwner)
@@ -202,6 +202,7 @@ namespace ArchitectureLayer.Services
         /// <summary>The host's one-shot run: BeforeRun, the given number of steps, AfterRun, on this thread.</summary>
         public object[] RunSteps(int steps, params object[] arguments)
         {
+            stopRequired = false;
             if (!BeforeRun(arguments))
             {
                 return null;

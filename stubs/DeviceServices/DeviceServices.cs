@@ -11,7 +11,10 @@ using RENLAVO.SysDev.Architecture;
 
 namespace DeviceServices
 {
-    /// <summary>The frame's usage tracking: each request {name, value} records the latest value reported under that name.</summary>
+    /// <summary>
+    /// The frame's usage tracking: each request {name, value} records the latest value reported under that name and
+    /// tells it to the kernel's notices.
+    /// </summary>
     public class DtmSutService : AsynchronousService
     {
         public DtmSutService(IDeviceBrick owner) : base("DtmSutService", owner) { }
@@ -23,13 +26,17 @@ namespace DeviceServices
             if (arguments.Length > 1 && arguments[0] is string name)
             {
                 lock (Reported) Reported[name] = arguments[1];
+                string text = arguments[1] is System.Collections.IEnumerable items && !(arguments[1] is string)
+                    ? string.Join(" ", items.Cast<object>()) : System.Convert.ToString(arguments[1]);
+                kernel?.ServicesManager.NotifyEvent("DtmSutService", name + " " + text);
             }
         }
     }
 
     /// <summary>
     /// Uploads the fault context from the drive into the model: every parameter of the device's fault context group is
-    /// read at its address (mbAddress) and its Value takes what the drive holds.
+    /// read at its address (mbAddress) in one request and its Value takes what the drive holds; a stop asked meanwhile
+    /// waits for the upload to end.
     /// </summary>
     public class UploadFaultContextParameters : AsynchronousService
     {
@@ -49,7 +56,7 @@ namespace DeviceServices
             object[] addresses = parameters.Select(p => (object)System.Convert.ToUInt16(p.GetAttribute("mbAddress").AsObject())).ToArray();
             object[] answer = device.ProtocolsManager.ExecuteCommunicationService("ReadParamsNonCons", addresses);
             var results = answer != null && answer.Length > 1 ? answer[1] as ReadParamResult[] : null;
-            for (int i = 0; results != null && i < results.Length && i < parameters.Count && !StopRequired(); i++)
+            for (int i = 0; results != null && i < results.Length && i < parameters.Count; i++)
             {
                 if (results[i].result == eReadWriteParam.Read_OK)
                 {

@@ -199,7 +199,17 @@ namespace ParametersManager.Architecture
                 }
                 foreach (XmlElement child in modelElement.ChildNodes.OfType<XmlElement>())
                 {
-                    if (child.Name == "Group") model.AddGroup(ReadGroup(child, model));
+                    if (child.Name != "Group") continue;
+                    Group group = ReadGroup(child, model);
+                    Group known = model.GetGroup(group.Id) as Group;
+                    if (known == null)
+                    {
+                        model.AddGroup(group);
+                        continue;
+                    }
+                    // A group that an earlier model file gave takes this one's parameters and sub-groups (the files add up).
+                    group.GetParameters().ForEach(known.AddParameter);
+                    group.GetSubgroups().ForEach(known.AddSubGroup);
                 }
                 LoadFiles(model, modelElement);
             }
