@@ -259,9 +259,15 @@ namespace OpalDeviceServicesV1.EtherDiagnostic
                             while (dictVal.MoveNext())
                             {
                                 updateGroup.ClearAllParams();
-                                // Fill leaves the enumerator on the last parameter it took, so the
-                                // next MoveNext in the while starts the next batch.
-                                updateGroup.Fill(dictVal);
+                                int cnt = updateGroup.Fill(dictVal);
+                                // Fill consumed cnt parameters starting at the current one, so the
+                                // enumerator is advanced cnt-1 more times and the next MoveNext in
+                                // the while starts the next batch. If cnt is 0 or 1 no extra
+                                // advance happens.
+                                for (int index = 1; index < cnt; index++)
+                                {
+                                    dictVal.MoveNext();
+                                }
 
                                 // Connect is issued at most once until a step reports
                                 // NeedReConnect; BeforeRun sets the flag so the first batch of
