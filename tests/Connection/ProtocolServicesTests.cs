@@ -18,7 +18,10 @@ namespace OpalDtm.Tests.Connection
     {
         private const string Ram = "{domain}#DEV#Drive#DeviceModule.CD.ParameterModel|MDL#DeviceParameters|CFG#RAM|";
         private const string ConnexionStatus = TestHost.SystemExtraData + "MDL#Environment|CFG#ApplicativeStates|PRM#ConnexionStatus|ATB#value";
-        private static readonly string[] Launched = { "SessionInfoService", "DiagnosticService" };
+        private static readonly string[] Launched =
+        {
+            "SessionInfoService", "DiagnosticService", "DeviceConfigurationStateService", "EthernetDiagnosticsService", "EthernetConfigSignatureService"
+        };
 
         /// <summary>The drive's configuration files in a package, from a project whose values the test sets.</summary>
         private static readonly Dictionary<string, string> PackageFiles = new Dictionary<string, string>
@@ -87,6 +90,9 @@ namespace OpalDtm.Tests.Connection
             Assert.True(drive.SessionOpen);
             Assert.True(Connected(host));
             Assert.All(Launched, id => Assert.True(Running(host, id)));
+            var usage = (global::DeviceServices.DtmSutService)host.Device("System").GetService("DtmSutService");
+            for (int wait = 0; wait < 100 && usage.IsRunning; wait++) System.Threading.Thread.Sleep(10);
+            Assert.Equal(new[] { "OtherOptionCardCounter", "", "" }, (IEnumerable<string>)usage.Reported["OptionCardList"]);
             host.Run("Drive", "AfterConnectedMode");
         }
 
