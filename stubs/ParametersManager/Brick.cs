@@ -114,6 +114,7 @@ namespace ParametersManager.Architecture
 
         protected virtual void DoInit()
         {
+            OnInitialize();
         }
 
         protected virtual void LoadingData(XmlElement dataElement)
@@ -149,7 +150,7 @@ namespace ParametersManager.Architecture
                 {
                     case "MDL": current = (current as ParametersManagerBrick)?.GetModel(id); break;
                     case "CFG":
-                        current = current is IModel model ? model.GetConfiguration(id) : (current as IConfiguration)?.GetSubConfiguration(id);
+                        current = FindConfiguration(current, id);
                         break;
                     case "GRP":
                         current = current is IModel groupModel ? groupModel.GetGroup(id) : (current as IGroup)?.GetSubgroup(id);
@@ -217,7 +218,25 @@ namespace ParametersManager.Architecture
                         if (known == null) configuration.AddSubConfiguration(ReadConfiguration(child, null));
                         else ReadConfiguration(child, known);
                         break;
-                    case "Parameter": AddOrMerge(configuration, ReadParameter(child)); break;
+                    case "Parameter":
+                        Parameter parameter = ReadParameter(child);
+                        if (configuration.GetParameter(parameter.Id) is Parameter given)
+                        {
+                            // A parameter that another model file gave: its attributes add up, none is given twice.
+                            foreach (Attribute attribute in parameter.GetAttributes())
+                            {
+                                if (given.GetAttribute(attribute.Id) != null)
+                                {
+                                    throw new InvalidDataException("Attribute given twice: " + given.Path + "|ATB#" + attribute.Id);
+                                }
+                                given.AddAttribute(attribute);
+                            }
+                        }
+                        else
+                        {
+                            configuration.AddParameter(parameter);
+                        }
+                        break;
                     case "Attribute": configuration.AddAttribute(ReadAttribute(child, null)); break;
                 }
             }

@@ -115,17 +115,16 @@ namespace OpalDtm.Tests.Parameters
             port.ResetToFactorySettings();
             Assert.Equal("30", Value(host, Ram + "ACC|ATB#Value"));
 
-            const string ethernet = Brick + "|MDL#DeviceParameters|CFG#EthernetAdvanced|PRM#";
-            Set(host, ethernet + "WebServer|ATB#Value", "Disable");
-            Set(host, ethernet + "DeviceName|ATB#Value", "PUMP1");
+            const string stormProtection = Brick + "|MDL#DeviceParameters|CFG#GenericInformationAdvanced|PRM#StormProtection|ATB#Value";
+            Set(host, stormProtection, "Disabled");
+            Set(host, Ram + "IC01|ATB#Value", "192");
             Set(host, Environment + "CFG#States|CFG#ApplicativeStates|ATB#ControlParameters",
-                "<ParameterGroups><ParameterGroup id=\"EthernetParameters\"><Parameter id=\"DeviceName\" /></ParameterGroup></ParameterGroups>");
+                "<ParameterGroups><ParameterGroup id=\"EthernetParameters\"><Parameter id=\"IC01\" /></ParameterGroup></ParameterGroups>");
             port.ExecuteAdvancedEthernetFCS();
-            Assert.Equal(new[] { "Enable", "Enable", "PUMP1" },
-                new[] { "WebServer|ATB#Value", "WebServer|ATB#CustomProfile", "DeviceName|ATB#Value" }.Select(a => Value(host, ethernet + a)));
+            Assert.Equal(new[] { "Enabled", "192" }, new[] { Value(host, stormProtection), Value(host, Ram + "IC01|ATB#Value") });
             Set(host, Environment + "CFG#States|CFG#ApplicativeStates|ATB#ControlParameters", string.Empty);
             port.ExecuteAdvancedEthernetFCS();
-            Assert.Equal(string.Empty, Value(host, ethernet + "DeviceName|ATB#Value"));
+            Assert.Equal("0", Value(host, Ram + "IC01|ATB#Value"));
         }
 
         [Fact]
