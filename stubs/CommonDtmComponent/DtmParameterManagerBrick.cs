@@ -1,5 +1,4 @@
-// Stand-in for the common DTM component's parameters manager brick: its lifecycle runs the handler manager, the
-// interpreter instantiation and the device-specific handlers, and it reaches the model for the drive's brick.
+// Stand-in for the common DTM component's parameters manager brick: lifecycle, handlers and access to its model.
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;

@@ -1,5 +1,4 @@
-// Stand-in for the common DTM component's handlers: the handler manager, the value, consistency, identification,
-// factory-setting, visibility, monitoring and node-notification handlers that a drive's parameters manager derives from.
+// Stand-in for the common DTM component's handler manager and the handlers a drive's parameters manager derives from.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;

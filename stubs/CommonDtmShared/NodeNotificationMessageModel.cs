@@ -1,5 +1,4 @@
-// Stand-in for the notice that the framework's node notification handler shows for a parameter list node (its
-// handler's signature names it, so it stands beside the handler, outside the parts).
+// Stand-in for the notice of a parameter list node that the framework's node notification handler takes.
 namespace CommonDtmShared.ParameterList
 {
     /// <summary>A notice for a node of the parameter list.</summary>

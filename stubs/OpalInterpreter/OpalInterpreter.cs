@@ -1,5 +1,4 @@
-// Stand-in for the drive's parameter engine (a native library): the parameters' current, limit and factory values,
-// possible values, units and decimals, read from the engine file in data/, with its consistency checks on or off.
+// Stand-in for the drive's parameter engine (a native library): values, limits, units and decimals from data/.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

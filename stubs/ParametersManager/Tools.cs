@@ -1,5 +1,4 @@
-// Stand-in for the parameters manager's tools: copying attributes between parameters and configurations, finding the
-// parameter of an attribute, configuration model providers, property handles and the parameter service requests.
+// Stand-in for the parameters manager's tools: attribute copier, parameter of an attribute, model providers.
 using System.Collections.Generic;
 using System.Linq;
 using ParametersManager.Valorizations;
