@@ -99,11 +99,6 @@ namespace ParametersManager.Tools
             this.property = property;
         }
 
-        public bool GetBooleanValue()
-        {
-            return property.AsBoolean();
-        }
-
         public void SetBooleanValue(bool value)
         {
             property.ChangeFrom(this, value);
