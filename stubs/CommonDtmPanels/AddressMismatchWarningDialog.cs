@@ -1,5 +1,4 @@
-// Stand-in for the common DTM panels' address mismatch warning: the dialog that asks which drive address to keep when
-// the project's differs from the one the connection uses.
+// Stand-in for the common DTM panels' address mismatch warning: which drive address to keep, the connection's or the project's.
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;

@@ -1,5 +1,4 @@
-// Stand-ins for device services that no part holds and that 030 starts by id: the frame's usage tracking and the
-// upload of the fault context.
+// Stand-ins for device services that 030 starts by id and no part holds: the frame's usage tracking, the fault context upload.
 using System.Collections.Generic;
 using System.Linq;
 using ArchitectureLayer.Services;
