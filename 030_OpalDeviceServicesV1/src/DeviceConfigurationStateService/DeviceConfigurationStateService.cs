@@ -207,7 +207,7 @@ namespace OpalDeviceServicesV1.DeviceConfigurationStateService
             }
 
             // The embedded Ethernet type takes precedence over the option board, except when the
-            // drive reports Sercos support, which resets the board type to Unknown.
+            // drive reports Sercos support, which resets the board type to None.
             if (ethernetType != null && ethernetType.AsString().Equals("Embeded"))
             {
                 advBoardType = CommonEthernetInfo.AdvancedBoardType.Embedded;
