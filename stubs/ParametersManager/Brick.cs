@@ -199,17 +199,7 @@ namespace ParametersManager.Architecture
                 }
                 foreach (XmlElement child in modelElement.ChildNodes.OfType<XmlElement>())
                 {
-                    if (child.Name != "Group") continue;
-                    Group group = ReadGroup(child, model);
-                    Group known = model.GetGroup(group.Id) as Group;
-                    if (known == null)
-                    {
-                        model.AddGroup(group);
-                        continue;
-                    }
-                    // A group that an earlier model file gave takes this one's parameters and sub-groups (the files add up).
-                    group.GetParameters().ForEach(known.AddParameter);
-                    group.GetSubgroups().ForEach(known.AddSubGroup);
+                    if (child.Name == "Group") model.AddGroup(ReadGroup(child, model));
                 }
                 LoadFiles(model, modelElement);
             }
@@ -228,7 +218,25 @@ namespace ParametersManager.Architecture
                         if (known == null) configuration.AddSubConfiguration(ReadConfiguration(child, null));
                         else ReadConfiguration(child, known);
                         break;
-                    case "Parameter": AddOrMerge(configuration, ReadParameter(child)); break;
+                    case "Parameter":
+                        Parameter parameter = ReadParameter(child);
+                        if (configuration.GetParameter(parameter.Id) is Parameter given)
+                        {
+                            // A parameter that another model file gave: its attributes add up, none is given twice.
+                            foreach (Attribute attribute in parameter.GetAttributes())
+                            {
+                                if (given.GetAttribute(attribute.Id) != null)
+                                {
+                                    throw new InvalidDataException("Attribute given twice: " + given.Path + "|ATB#" + attribute.Id);
+                                }
+                                given.AddAttribute(attribute);
+                            }
+                        }
+                        else
+                        {
+                            configuration.AddParameter(parameter);
+                        }
+                        break;
                     case "Attribute": configuration.AddAttribute(ReadAttribute(child, null)); break;
                 }
             }
