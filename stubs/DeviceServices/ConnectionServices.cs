@@ -1,5 +1,4 @@
-// Stand-ins for the drive device's services that the protocol services (038) start by id and that no part holds:
-// protection unlock and relock, the session and diagnostic monitors and their launchers, the dependency rules switch.
+// Stand-ins for the drive device's services that 038 starts by id and no part holds: unlock, relock, monitors, launchers.
 using System;
 using System.Linq;
 using System.Runtime.InteropServices;
