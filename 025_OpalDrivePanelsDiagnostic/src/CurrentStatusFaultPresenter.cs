@@ -3,7 +3,6 @@ using DiagnosticCommon;
 using GUILibraryInterfaces.Common.PropertyModel;
 using GUILibraryInterfaces.BaseClassContainer;
 using KernelInterfaces.Techno;
-using UIMessagesLibrary.CommonMessages;
 using UIMessagesLibrary.UISpecificMessages;
 
 namespace OpalDrivePanels.Diagnostic

@@ -9,7 +9,7 @@ using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
 namespace ParametersManager.Valorizations.Parameters
 {
     /// <summary>A parameter whose values the parameters manager shows and converts itself.</summary>
-    public interface ICustomParameter : IParameter
+    public partial interface ICustomParameter : IParameter
     {
     }
 }
@@ -32,7 +32,7 @@ namespace CommonParameterTemplates
     /// and per OEM configuration (OemConf0Value…OemConf3Value), made with the Value's type when the Value joins, and
     /// the class of settings it belongs to (ParamType).
     /// </summary>
-    public class BaseDeviceParameter : Parameter, ICustomParameter
+    public class BaseDeviceParameter : CustomParameter
     {
         private static readonly string[] ConfigurationCopies =
         {
@@ -80,7 +80,7 @@ namespace CommonParameterTemplates
     /// their own, its Value carries the ReadOnly and Modified flags as properties, and any attribute change is told
     /// through AttributeChanged.
     /// </summary>
-    public class DeviceParameter : BaseDeviceParameter
+    public partial class DeviceParameter : BaseDeviceParameter
     {
         private static readonly string[] ValueFlags = { "ReadOnly", "ModifiedFS", "ModifiedCV", "ModifiedEx" };
         private readonly HashSet<IAttribute> followed = new HashSet<IAttribute>();

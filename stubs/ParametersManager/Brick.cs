@@ -185,7 +185,7 @@ namespace ParametersManager.Architecture
                 Model model = models.FirstOrDefault(m => m.Id == modelElement.GetAttribute("id"));
                 if (model == null)
                 {
-                    model = new Model(modelElement.GetAttribute("id"), null);
+                    model = new Model(modelElement.GetAttribute("id"), null) { PMId = Id };
                     models.Add(model);
                 }
                 foreach (XmlElement child in modelElement.ChildNodes.OfType<XmlElement>())

@@ -4,10 +4,9 @@ using System.Globalization;
 using System.Linq;
 using RENLAVO.SysDev.Architecture;
 
-using DiagnosticPresenter.MasterView;
 using GUIDeviceLibrary.SketchView;
 using KernelInterfaces.Techno;
-using OpalDriveCommon.DiagnosticsSummaryCommon;
+using static OpalDriveCommon.DiagnosticsSummaryCommon;
 using ParametersManager.Architecture;
 using ParametersManager.Services;
 using ParametersManager.Valorizations.Attributes;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Reflection;
 using ArchitectureLayer.Services;
 using CommonDtmShared.UnitCustomization;
-using DD.Modeling.Architecture;
 using RENLAVO.SysDev.Architecture;
 using GUILibraryInterfaces.UIPresenter;
 using KernelInterfaces.Techno;

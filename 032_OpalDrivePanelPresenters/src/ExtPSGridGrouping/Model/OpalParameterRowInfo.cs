@@ -40,7 +40,7 @@ namespace OpalDrivePanelPresenters.ExtPSGridGrouping.Model
 				    {
 				    // The CurrentValue cell's own edit subscription is removed, so value updates
 				    // come only through DeviceParameterAttributeChanged.
-				    if (cell.ColId == "CurrentValue")
+				    if (cell.ColumnId == "CurrentValue")
 				        {
 				        cell.RemoveEditAttributeValueChnageSubscription();
 				        break;
