@@ -140,10 +140,8 @@ namespace OpalDrivePanels.Diagnostic
                 {
                     if (!Resources.NO_FAULT_VALUE.Equals(faultInfo.Code))
                     {
-                        // The control is disposed as soon as this block exits, after it has been
-                        // handed to AddControl.
-                        using (CurrentFaultControl faultControl = new CurrentFaultControl())
                         {
+                            CurrentFaultControl faultControl = new CurrentFaultControl();
                             faultControl.UpdateControl(faultInfo.Code, faultInfo.LongLabel, faultInfo.TimeStamp);
                             AddControl(faultControl);
                         }
@@ -161,10 +159,8 @@ namespace OpalDrivePanels.Diagnostic
         /// </summary>
         private void AddNoFaultNotification()
         {
-            // The control is disposed as soon as this block exits, after it has been handed to
-            // AddControl.
-            using (LabelUserControl noFaultControl = new LabelUserControl())
             {
+                LabelUserControl noFaultControl = new LabelUserControl();
                 noFaultControl.Id = NO_FAULT_ID;
                 noFaultControl.LabelText = Resources.NO_FAULTS_DISPLAY_VALUE;
                 noFaultControl.LabelFont = new Font("Arial", 14F, FontStyle.Bold, GraphicsUnit.Point, (byte)0);

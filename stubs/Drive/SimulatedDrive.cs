@@ -218,7 +218,7 @@ namespace Drive
             string path = FilePath(arguments);
             bool removed = path != null && Files.Remove(path);
             Trace("delete " + path);
-            return new object[] { removed };
+            return new object[] { removed, removed ? string.Empty : "No file " + path };
         }
 
         /// <summary>The drive path of a file request: a string, or the FilePath member of a transfer argument.</summary>

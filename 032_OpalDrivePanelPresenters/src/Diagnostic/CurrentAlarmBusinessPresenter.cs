@@ -182,9 +182,7 @@ namespace OpalDrivePanelPresenters.Diagnostic
                     alrmInfo.Id = alarm.Id;
                     alrmInfo.Code = GetAttributeValue(alarm, AttributeNames.AtbCode);
                     alrmInfo.LongLabel = GetAttributeValue(alarm, AttributeNames.AtbLongLabel);
-                    // The initial cause is taken from the Remedy attribute. GetProbableCause reads
-                    // Cause only when this comes back empty.
-                    alrmInfo.ProbableCauseForAlarm = GetAttributeValue(alarm, AttributeNames.AtbRemedy);
+                    alrmInfo.ProbableCauseForAlarm = GetAttributeValue(alarm, AttributeNames.AtbCause);
                     currentStatusAlarms.Add(alrmInfo.Id, alrmInfo);
                     SendInfoToHMI("NewNotification", alrmInfo);
                 }
@@ -218,10 +216,9 @@ namespace OpalDrivePanelPresenters.Diagnostic
                 return;
             }
 
-            // alarmOccured is not reset between iterations. A parameter without the AlarmOccured
-            // attribute reuses the previous alarm's flag.
             foreach (IParameter alarm in alrmConfiguration.GetParameters())
             {
+                alarmOccured = false;
                 IAttribute alarmOccuredAttribute = alarm.GetAttribute(AttributeNames.AtbAlarmOccured);
                 if (alarmOccuredAttribute != null)
                 {
@@ -237,7 +234,7 @@ namespace OpalDrivePanelPresenters.Diagnostic
                     alrmInfo.Id = alarm.Id;
                     alrmInfo.Code = GetAttributeValue(alarm, AttributeNames.AtbCode);
                     alrmInfo.LongLabel = GetAttributeValue(alarm, AttributeNames.AtbLongLabel);
-                    alrmInfo.ProbableCauseForAlarm = GetAttributeValue(alarm, AttributeNames.AtbRemedy);
+                    alrmInfo.ProbableCauseForAlarm = GetAttributeValue(alarm, AttributeNames.AtbCause);
                     currentStatusAlarms.Add(alrmInfo.Id, alrmInfo);
                 }
             }

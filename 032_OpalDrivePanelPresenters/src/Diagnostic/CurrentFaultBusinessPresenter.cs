@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using ParametersManager.Services;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Groups;
@@ -317,7 +318,7 @@ namespace OpalDrivePanelPresenters.Diagnostic
                                 }
                             }
                             //Timestamp
-                            faultInfo.TimeStamp = "Time";
+                            faultInfo.TimeStamp = DateTime.Now.ToString(CultureInfo.CurrentCulture);
                         }
                         contextsubgroup = subgroup.GetSubgroup(FaultContextGroup + ".Parameters");
                         if (contextsubgroup != null)
@@ -448,6 +449,7 @@ namespace OpalDrivePanelPresenters.Diagnostic
                 // Update the fault code
                 faultInfo.Code = attribute.AsString();
                 faultInfo.LongLabel = GetFaultLongLabel(faultInfo.Code);       
+                faultInfo.TimeStamp = DateTime.Now.ToString(CultureInfo.CurrentCulture);
                 SendInfoToHMI("NewNotification", faultInfo);
                 return;
             }

@@ -21,7 +21,7 @@ namespace OpalDrivePanelPresenters.Diagnostics
         private GUIManagerBrick _guiManager;
         private const string AlarmSettingsPanel = "AlarmSettingsPanel";
         private const string ExtraDataPath = "SystemDeviceModule#SystemDeviceModule.CD.ExtraData.ParameterModel";
-        private const string MotorRunningParamPath = "MDL#Environment|CFG#States|CFG#DeviceStates|PRM#MotorRunning|ATB#value";
+        private const string MotorRunningParamPath = "MDL#Environment|CFG#DeviceStates|PRM#MotorRunning|ATB#value";
         protected IAttribute MotorRunningAttribute;
 
         /// <summary>

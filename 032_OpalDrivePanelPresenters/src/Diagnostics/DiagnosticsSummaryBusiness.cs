@@ -710,17 +710,16 @@ namespace OpalDrivePanelPresenters.Diagnostics
 
                 #region Last Detected Alarm (LALR)
                 case LAST_DETECTED_ALARM :
-                    // lastDetectedAlarm now holds the date and time too. Later date or time
-                    // updates append to this combined text.
                     lastDetectedAlarm = attribute.AsDisplayedValue() + " [" + attribute.AsString() + "]";
+                    string alarmDis = lastDetectedAlarm;
 
                     if (!string.IsNullOrEmpty(lastDetectedAlarmDate) && !string.IsNullOrEmpty(lastDetectedAlarmTime))
                     {
-                        lastDetectedAlarm += "   " + lastDetectedAlarmDate + "   " + lastDetectedAlarmTime;
+                        alarmDis += "   " + lastDetectedAlarmDate + "   " + lastDetectedAlarmTime;
                     }
 
                     info.ID = "LastAlarm";
-                    info.Value = lastDetectedAlarm;
+                    info.Value = alarmDis;
                     _diagnosticsSummaryInfo["LastAlarm"] = info;
                     break;
                 case LAST_DETECTED_ALARM_DATE :

@@ -205,9 +205,7 @@ namespace OpalDrivePanelPresenters.HierarchicalGrid
 				            });
 				        }
 				    }
-					// The string has no format placeholder, so string.Format returns it unchanged
-					// and the domain id is not inserted.
-					string commonBrickId = "OPAL#DEV#Drive#DeviceModule.DD.Device";
+					string commonBrickId = "{0}#DEV#Drive#DeviceModule.DD.Device";
 
 					DeviceBrick commonBrick = kernel.ElementsProvider.GetElement<DeviceBrick>(string.Format(commonBrickId, kernel.DomainId));
 					
