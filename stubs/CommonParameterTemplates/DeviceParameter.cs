@@ -88,9 +88,6 @@ namespace CommonParameterTemplates
         {
         }
 
-        /// <summary>Raised when an attribute of the parameter changes, before the attribute's own listeners hear it.</summary>
-        public event EventHandler<AttributeChangedEventArgs> AttributeChanged;
-
         public string DisplayedValue
         {
             get { return GetAttributeValue("DisplayedValue"); }
@@ -182,12 +179,6 @@ namespace CommonParameterTemplates
                     if (attribute.GetProperty(flag) == null) attribute.SetProperty(flag, "false");
                 }
             }
-        }
-
-        protected override void OnAttributeValueChanged(object sender, Attribute attribute)
-        {
-            base.OnAttributeValueChanged(sender, attribute);
-            AttributeChanged?.Invoke(this, new AttributeChangedEventArgs(attribute.Id));
         }
     }
 }
