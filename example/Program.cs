@@ -16,10 +16,11 @@ namespace OpalDtm.Example
     /// The host's part: builds the DTM from data/'s device description, loads the simulated drive (--drive FILE),
     /// queues dialog answers (--answer VALUE), then runs the commands given as arguments or typed on standard
     /// input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;, set &lt;path&gt; &lt;value&gt;,
-    /// file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase], port &lt;device&gt; &lt;Method&gt; [args…].
+    /// file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase], port &lt;device&gt; &lt;Method&gt; [args…],
+    /// panel &lt;panel id&gt; [png file], request &lt;panel id&gt; get|set|action &lt;id&gt; [value].
     /// A service argument "true"/"false" is a boolean; one starting with '&lt;' is XML to the end of the line.
     /// </summary>
-    public static class Program
+    public static partial class Program
     {
         public static int Main(string[] args)
         {
@@ -87,6 +88,10 @@ namespace OpalDtm.Example
                     return Show(written.AsString());
                 case "file":
                     return RunFile(host, words);
+                case "panel":
+                    return RunPanel(host, words);
+                case "request":
+                    return RunRequest(host, line, words);
                 case "port":
                     return RunPort(host, words);
                 default:
