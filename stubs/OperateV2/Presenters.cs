@@ -84,8 +84,8 @@ namespace OperateV2.Model
 
     /// <summary>
     /// The I/O panel: its terminals are those of the group named by selectedParameterGrpName (a path in the drive's
-    /// parameters manager), held in a group of the panel's own. GetInfo "SafetyIOs" gives the terminals that
-    /// CheckSafetyIosValue finds to be safety inputs.
+    /// parameters manager) and of its sub-groups, held in a group of the panel's own. GetInfo "SafetyIOs" gives the
+    /// terminals that CheckSafetyIosValue finds to be safety inputs (their assignment names their value's label).
     /// </summary>
     public partial class IoPanelBusinessPresenter : ParameterGroupBusinessPresenter
     {
@@ -109,6 +109,10 @@ namespace OperateV2.Model
             IGroup terminals = PossibleParameterGroup;
             if (terminals == null) return null;
             var selected = new Group(terminals.Id, null);
+            foreach (IGroup subGroup in terminals.GetSubgroups())
+            {
+                foreach (IParameter terminal in subGroup.GetParameters()) selected.AddParameter(terminal);
+            }
             foreach (IParameter terminal in terminals.GetParameters()) selected.AddParameter(terminal);
             return selected;
         }
@@ -120,7 +124,7 @@ namespace OperateV2.Model
             foreach (IParameter terminal in SelectedParameterGroup?.GetParameters() ?? new List<IParameter>())
             {
                 string assigned = terminal.GetAttributeValue("AssignedValues") ?? string.Empty;
-                string label = terminal.GetAttributeValue("LongLabel") ?? string.Empty;
+                string label = terminal.GetAttribute("Value")?.AsDisplayedValue() ?? string.Empty;
                 if (CheckSafetyIosValue(assigned, label, terminal.Id)) safetyIos.Add(terminal.Id);
             }
             return new GetInfoRsp(panelId) { InfoId = infoId, Value = safetyIos };

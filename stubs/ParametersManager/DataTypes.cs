@@ -84,7 +84,7 @@ namespace ParametersManager.Descriptors.DataTypes.Enums
     }
 
     /// <summary>An enumeration whose codes are integers of type T.</summary>
-    public partial class EnumType<T> : AbstractEnumType
+    public partial class EnumType<T> : EnumTypeTemplate
     {
         public EnumType() : base(typeof(T)) { }
     }
