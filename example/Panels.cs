@@ -71,6 +71,16 @@ namespace OpalDtm.Example
             return panelId + ": " + string.Join(" | ", Texts(shown));
         }
 
+        /// <summary>Closes the panels the run opened (their layouts destroyed).</summary>
+        private static void ClosePanels(DtmHost host)
+        {
+            foreach (KeyValuePair<string, Form> open in openPanels)
+            {
+                Gui(host).ClosePanel(open.Key, (PanelContainer)open.Value.Controls[0]);
+                open.Value.Close();
+            }
+        }
+
         /// <summary>
         /// request &lt;panel id&gt; get|set|action &lt;id&gt; [value]: a request to the panel's presenter, and its answer. A get
         /// passes its words as arguments; a set or action value is text, or "&lt;type&gt; &lt;json&gt;" for an object of that

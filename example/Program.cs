@@ -56,6 +56,7 @@ namespace OpalDtm.Example
                     Console.WriteLine("error: " + (e.InnerException ?? e).Message);
                 }
             }
+            ClosePanels(host);
             return failures == 0 ? 0 : 1;
         }
 

@@ -1,4 +1,5 @@
 // Stand-in for the diagnostic panels' bases: a notification panel (header, notification area, parameter list), its HMI presenter, the fault control.
+using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
 using GUILibraryInterfaces.BaseClassContainer;
@@ -85,9 +86,10 @@ namespace DiagnosticPanel.Panels
             ClearControls();
         }
 
-        /// <summary>Removes the notifications and disposes them.</summary>
+        /// <summary>Removes the notifications and disposes them, and empties the parameter list.</summary>
         public void ClearControls()
         {
+            parameterList.DataSource = null;
             while (notificationArea.Controls.Count > 0)
             {
                 Control control = notificationArea.Controls[0];
@@ -96,9 +98,12 @@ namespace DiagnosticPanel.Panels
             }
         }
 
+        /// <summary>Adds a notification; the parameter list shows that notification's parameters.</summary>
         public void AddControl(Control control)
         {
             notificationArea.Controls.Add(control);
+            var presenter = SketchViewPresenter as BaseNotificationPanelPresenter;
+            parameterList.DataSource = presenter?.GetNotificationParameterList(control.Name, notificationArea.Controls.IndexOf(control));
         }
     }
 
@@ -116,6 +121,13 @@ namespace DiagnosticPanel.Panels
             UiResponseMessage[] responses = SendRequestsSync(new GetInfoRqst(panelId) { InfoId = infoId });
             GetInfoRsp response = responses != null && responses.Length > 0 ? responses[0] as GetInfoRsp : null;
             return response != null ? response.Value : null;
+        }
+
+        /// <summary>The parameters of a notification ("NotificationParameterList" with its id and its control's index).</summary>
+        public DataTable GetNotificationParameterList(string id, int controlId)
+        {
+            UiResponseMessage[] responses = SendRequestsSync(new GetInfoRqst(panelId) { InfoId = "NotificationParameterList", arguments = new object[] { id, controlId } });
+            return (responses != null && responses.Length > 0 ? responses[0] as GetInfoRsp : null)?.Value as DataTable;
         }
     }
 
