@@ -7,8 +7,7 @@ using cv = OpalDriveCommon.DiagnosticsSummaryCommon;
 namespace OpalDrivePanels.Diagnostic
 {
     /// <summary>
-    /// HMI presenter of the diagnostics summary: asks the business presenter for information and shows the summary
-    /// it pushes on every change.
+    /// HMI presenter of the diagnostics summary: shows the summary the business presenter pushes on every change.
     /// </summary>
     public class DiagnosticSummaryPresenter : SketchViewBasePresenter
     {
@@ -18,16 +17,6 @@ namespace OpalDrivePanels.Diagnostic
             : base(panelId, panel)
         {
             _diagnosticsSummary = panel;
-        }
-
-        /// <summary>
-        /// The value of an information, or null when the request gets no GetInfoRsp.
-        /// </summary>
-        public object SendGetInfoRequest(string infoId)
-        {
-            UiResponseMessage[] responses = SendRequestsSync(new GetInfoRqst(panelId) { InfoId = infoId });
-            GetInfoRsp response = responses != null && responses.Length > 0 ? responses[0] as GetInfoRsp : null;
-            return response != null ? response.Value : null;
         }
 
         /// <summary>

@@ -115,14 +115,6 @@ namespace DiagnosticPanel.Panels
         {
         }
 
-        /// <summary>The value of an information, from the business presenter; null when it gives none.</summary>
-        public object SendGetInfoRequest(string infoId)
-        {
-            UiResponseMessage[] responses = SendRequestsSync(new GetInfoRqst(panelId) { InfoId = infoId });
-            GetInfoRsp response = responses != null && responses.Length > 0 ? responses[0] as GetInfoRsp : null;
-            return response != null ? response.Value : null;
-        }
-
         /// <summary>The parameters of a notification ("NotificationParameterList" with its id and its control's index).</summary>
         public DataTable GetNotificationParameterList(string id, int controlId)
         {

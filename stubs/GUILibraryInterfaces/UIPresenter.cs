@@ -1,6 +1,7 @@
 // Stand-in for the GUI library's presenters: the HMI side of a panel, joined to the GUI manager that routes its requests.
 using GUILibraryInterfaces.BaseClassContainer;
 using KernelInterfaces.Techno;
+using UIMessagesLibrary.UISpecificMessages;
 
 namespace GUILibraryInterfaces.UIPresenter
 {
@@ -44,6 +45,14 @@ namespace GUILibraryInterfaces.UIPresenter
         public UiResponseMessage[] SendRequestsSync(params UiRequestMessage[] requests)
         {
             return MessageRouter != null ? MessageRouter.TreatRequests(panelId, requests) : null;
+        }
+
+        /// <summary>The value of an information, from the business presenter; null when it gives none.</summary>
+        public object SendGetInfoRequest(string infoId)
+        {
+            UiResponseMessage[] responses = SendRequestsSync(new GetInfoRqst(panelId) { InfoId = infoId });
+            GetInfoRsp response = responses != null && responses.Length > 0 ? responses[0] as GetInfoRsp : null;
+            return response != null ? response.Value : null;
         }
 
         /// <summary>Answers of requests sent without waiting.</summary>
