@@ -23,7 +23,6 @@ namespace ParametersManager.Valorizations.Parameters
     public partial interface IParameter
     {
         string PMId { get; }
-        string Path { get; }
     }
 
     public partial class Parameter

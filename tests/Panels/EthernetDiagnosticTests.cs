@@ -35,6 +35,9 @@ namespace OpalDtm.Tests.Panels
             const string panel = "GenericEthernetDiagnosticPanel";
             var events = host.Events(panel);
 
+            host.Set(Network + "DiagMacAddress|ATB#Value", "00-80-F4-12-34-56");
+            host.Set(Network + "DiagEtherRecOk|ATB#Value", "1520");
+            host.Set(Network + "DiagEtherTransOk|ATB#Value", "1488");
             var info = (Dictionary<string, string>)host.GetInfo(panel, "GenericEthernetDiagnosticInfo");
             Assert.Equal(new[] { "00-80-F4-12-34-56", "1520", "1488" }, new[] { "macaddress", "ethernetframesrxok", "ethernetframestxok" }.Select(k => info[k]));
 

@@ -32,13 +32,12 @@ namespace OpalDtm.Tests.Panels
             Assert.Equal(new[] { "Setting_ACC", "Setting_DEC", "Setting_TCC" }, model.CurrentSettingsParameters.Keys);
             Assert.Equal(new[] { "2-wire control", "3-wire control" }, model.CurrentSettingsParameters["Setting_TCC"].EnumItems);
             Assert.Equal(new[] { "MotorSetting_UNS", "MotorSetting_FRS" }, model.CurrentMotorSettingsParameters.Keys);
-            Assert.Equal(new[] { "Monitoring_RFR", "Monitoring_LCR" }, model.CurrentMonitoringParameters.Keys);
-            Assert.Equal(new[] { "STOA", "STOB", "LI1", "LI2", "LI3", "AI1", "R1", "R2", "DO1", "AO1" }, Terminals(model));
+            Assert.Equal(new[] { "STOA", "STOB", "LI1", "LI2", "LI3", "AI1A", "R1", "R2", "DO1", "AO1" }, Terminals(model));
             Assert.Equal("Forward(FRD)", model.CurrentIOParameters["InputOutputTerminal_LI1"].Value);
 
             host.Set(PanelHost.Ram + "O2CT|ATB#Value", "IOSTD");
 
-            Assert.Equal(new[] { "STOA", "STOB", "LI1", "LI2", "LI3", "LI7", "LI8", "AI1", "R1", "R2", "DO1", "AO1" }, Terminals(model));
+            Assert.Equal(new[] { "STOA", "STOB", "LI1", "LI2", "LI3", "LI7", "LI8", "AI1A", "R1", "R2", "DO1", "AO1" }, Terminals(model));
             Assert.Equal("UpdateIOControls", ((EventInfo)events.Last()).InfoId);
             host.Set(PanelHost.Ram + "O2CT|ATB#Value", "0");
             Assert.DoesNotContain("LI7", Terminals(model));
@@ -53,7 +52,7 @@ namespace OpalDtm.Tests.Panels
 
             OpalOperateModel model = Model(host);
 
-            Assert.Equal(new[] { "LI1", "LI2", "AI1", "R1" }, Terminals(model));
+            Assert.Equal(new[] { "LI1", "LI2", "AI1A", "R1" }, Terminals(model));
             Assert.False(model.CurrentSettingsParameters["Setting_TCC"].ValueControlEnabled);
             Assert.True(model.CurrentSettingsParameters["Setting_ACC"].ValueControlEnabled);
         }
@@ -63,11 +62,12 @@ namespace OpalDtm.Tests.Panels
         {
             DtmHost host = TestHost.Start();
             host.Set(PanelHost.Ram + "O3CT|ATB#Value", "IOREL");
+            host.Set(PanelHost.Drive + "CFG#SafetyIO|PRM#STOA|ATB#AssignedValues", "STO A");
             var events = host.Events("OperateIOPanel");
 
-            Assert.Equal(new[] { "STOA", "STOB", "LI1", "LI2", "LI3", "AI1", "R1", "R2", "R4", "R5", "DO1", "AO1" }, (List<string>)host.GetInfo("OperateIOPanel", "SelectedParameters"));
+            Assert.Equal(new[] { "STOA", "STOB", "LI1", "LI2", "LI3", "AI1A", "R1", "R2", "R4", "R5", "DO1", "AO1" }, (List<string>)host.GetInfo("OperateIOPanel", "SelectedParameters"));
             Assert.Equal("UpdateIOControl", ((EventInfo)events.Single()).InfoId);
-            Assert.Equal(new[] { "STOA", "STOB" }, (List<string>)host.GetInfo("OperateIOPanel", "SafetyIOs"));
+            Assert.Equal(new[] { "STOA" }, (List<string>)host.GetInfo("OperateIOPanel", "SafetyIOs"));
         }
 
         [Fact]

@@ -1,19 +1,14 @@
-using DD.FilMgr.Architecture;
 using RENLAVO.ProtMgr.Architecture;
 using RENLAVO.SysDev.Architecture;
 using DriveTransportServices.DriveTransportTypes;
 using OpalDeviceServicesV1.Common;
-using OpalDeviceServicesV1.Operate.Properties;
-using OpalParametersManager.OpalParameters;
 using Operate.MonitoringServices;
 using PM = ParametersManager.Architecture;
 using PV = ParametersManager.Valorizations;
 using System.Collections.Generic;
 using System;
 using VM = OpalDeviceServicesV1.Common.OpalParameterEnums;
-using DD.CommonDtmShared.Utilities;
 using System.Text;
-using CommonDtmShared.Utilities;
 using System.IO;
 using System.Globalization;
 namespace OpalDeviceServicesV1.Operate
@@ -394,6 +389,7 @@ namespace OpalDeviceServicesV1.Operate
             }
             operateIOMapping.Clear();
             operateIOHighMapping.Clear();
+            operateIOLowMapping.Clear();
             return new object[] {};
         }
 
@@ -582,6 +578,9 @@ namespace OpalDeviceServicesV1.Operate
             for (int i = 0; i < numOfIOs; i++)
             {
                 associatedParam = GetAssociatedParameterBasedOnLiType(dIOBytes[iterator], typeOfLi);
+                // The entry ends after its identifier, count, codes (2 bytes each) and enable
+                // byte; an entry with no parameter is passed over to there.
+                int entryEnd = iterator + 3 + (2 * dIOBytes[iterator + 1]);
 
                 if ((associatedParam != null) && (!string.IsNullOrEmpty(associatedParam.ID)))
                 {
@@ -656,6 +655,7 @@ namespace OpalDeviceServicesV1.Operate
 
                     }
                 }
+                iterator = entryEnd;
             }
         }
 
@@ -839,6 +839,11 @@ namespace OpalDeviceServicesV1.Operate
                         iterator = iterator + descriptionLength;
                     }
                 }
+                else
+                {
+                    // An entry with no parameter is passed over: identifier, count and codes.
+                    iterator = iterator + 2 + (2 * analogBytes[iterator + 1]);
+                }
             }
         }
             
@@ -882,6 +887,9 @@ namespace OpalDeviceServicesV1.Operate
             for (int i = 0; i < numOfIOs; i++)
             {
                 associatedParam = GetAssociatedParameterBasedOnLiType(dIOBytes[iterator], typeOfLi);
+                // The entry ends after its identifier, count, codes (2 bytes each) and enable
+                // byte; an entry with no parameter is passed over to there.
+                int entryEnd = iterator + 3 + (2 * dIOBytes[iterator + 1]);
 
                 if ((associatedParam != null) && (!string.IsNullOrEmpty(associatedParam.ID)))
                 {
@@ -945,6 +953,7 @@ namespace OpalDeviceServicesV1.Operate
 
                     }
                 }
+                iterator = entryEnd;
             }
         }
 
@@ -1341,7 +1350,7 @@ namespace OpalDeviceServicesV1.Operate
 
                 object[] input = Array.ConvertAll(newAddresses.ToArray(), (obj) => (object)obj);
 
-                // result is not reset between batches.
+                result = null;
                 if (systemDeviceBrick.ProtocolsManager != null && !systemDeviceBrick.ProtocolsManager.IsInTimeout())
                 {
                     result = systemDeviceBrick.ProtocolsManager.ExecuteCommunicationService(ReadParamsNonConsService, input);
