@@ -30,11 +30,6 @@ namespace GUILibraryInterfaces.UIPresenter
             PanelContainer = panelContainer;
         }
 
-        public string PanelId
-        {
-            get { return panelId; }
-        }
-
         /// <summary>The panel this presenter serves.</summary>
         public PanelContainer PanelContainer { get; private set; }
 

@@ -14,17 +14,14 @@ using KernelInterfaces.Techno;
 
 namespace GUIManager.Common
 {
-    /// <summary>A panel as the device description registers it: its id, its configuration and its business presenter.</summary>
+    /// <summary>A panel as the device description registers it: its configuration, its view and its business presenter.</summary>
     public partial class PanelData
     {
-        public PanelData(string id, string configuration, Type viewType)
+        public PanelData(string configuration, Type viewType)
         {
-            Id = id;
             Configuration = configuration;
             ViewType = viewType;
         }
-
-        public string Id { get; private set; }
 
         /// <summary>The panel's element of the device description, as XML.</summary>
         public string Configuration { get; private set; }
@@ -70,7 +67,7 @@ namespace GUIManager.Architecture
                 XmlElement panel = Description().SelectNodes("Panel").OfType<XmlElement>().FirstOrDefault(p => p.GetAttribute("id") == panelId);
                 if (panel == null) return null;
                 string view = panel.GetAttribute("view");
-                data = new PanelData(panelId, panel.OuterXml, view.Length > 0 ? DtmHost.FindType(view) : null);
+                data = new PanelData(panel.OuterXml, view.Length > 0 ? DtmHost.FindType(view) : null);
                 data.Presenter = (BaseBusinessPresenter)Activator.CreateInstance(DtmHost.FindType(panel.GetAttribute("presenter")), true);
                 data.Presenter.Attach(kernel, panelId, this);
                 panels[panelId] = data;

@@ -131,22 +131,3 @@ namespace OperateV2.Model
         }
     }
 }
-
-namespace CommonDtmPresenter.OperateV2.Settings
-{
-    using global::OperateV2.Model;
-
-    /// <summary>The drive settings panel: the supported settings, and the ones shown.</summary>
-    public partial class SketchViewSettingBusinessPresenter : ParameterGroupBusinessPresenter
-    {
-        protected override IGroup GetPossibleParameterGroup()
-        {
-            return DeviceModel.GetGroup("OperateSettingsSupportedParameters");
-        }
-
-        protected override IGroup GetSelectedParameterGroup()
-        {
-            return DeviceModel.GetGroup("OperateSettingsCurrentParameters");
-        }
-    }
-}
