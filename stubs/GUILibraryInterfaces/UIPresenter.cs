@@ -78,3 +78,11 @@ namespace GUILibraryInterfaces.UIPresenter
         }
     }
 }
+
+namespace GUILibraryInterfaces.UIPresenter
+{
+    /// <summary>The business presenter of a functional panel (a tab of the device view, such as the information panel).</summary>
+    public abstract partial class FunctionalBusinessPresenter : GUIManager.Presenters.BaseBusinessPresenter
+    {
+    }
+}
