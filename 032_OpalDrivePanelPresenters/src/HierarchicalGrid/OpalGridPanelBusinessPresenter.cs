@@ -3,23 +3,18 @@ using System.Collections.Generic;
 using System.Linq;
 using CommonDtmPresenter;
 using CommonDtmShared;
-using CommonDtmShared.DeviceGatewayDto;
 using CommonFmkBusinessLib;
 using CommonFmkBusinessLib.ExtPSGridGrouping.Model;
 using CommonFmkBusinessLib.HierarchicalGrid;
 using CommonParameterTemplates;
-using CommonParameterTemplates.CommonExchangeDatas;
 using DD.FM.Architecture;
 using RENLAVO.SysDev.Architecture;
 using GUIDeviceLibrary.SafetyPopup;
-using GUILibraryInterfaces.DataObjects.AppProperties;
-using GUILibraryInterfaces.DataObjects.BDP;
 using GUILibraryInterfaces.DataObjects.Common;
 using GUILibraryInterfaces.DataObjects.ExtPSGridGrouplingModel;
 using KernelInterfaces.Techno;
 using OpalDrivePanelPresenters.ExtPSGridGrouping.Model;
 using OpalParameterTemplates;
-using UIMessagesLibrary.UiCallersData;
 using UIMessagesLibrary.UISpecificMessages;
 using OpalParametersManager;
 using ParametersManager.Architecture;
@@ -210,9 +205,7 @@ namespace OpalDrivePanelPresenters.HierarchicalGrid
 				            });
 				        }
 				    }
-					// The string has no format placeholder, so string.Format returns it unchanged
-					// and the domain id is not inserted.
-					string commonBrickId = "OPAL#DEV#Drive#DeviceModule.DD.Device";
+					string commonBrickId = "{0}#DEV#Drive#DeviceModule.DD.Device";
 
 					DeviceBrick commonBrick = kernel.ElementsProvider.GetElement<DeviceBrick>(string.Format(commonBrickId, kernel.DomainId));
 					
