@@ -1,10 +1,7 @@
 using KernelInterfaces.Techno;
 using GUIManager.Presenters;
-using CommonParametersManager.Business.Facility.Assistant;
 using GUILibraryInterfaces;
-using FilesManager.Business.XmlResolver;
 using Newtonsoft.Json;
-using CommonParametersManager.Business;
 using GUIDeviceLibrary.SketchView;
 
 namespace OpalSketchViewBusiness

@@ -1,11 +1,8 @@
 using KernelInterfaces.Techno;
 using GUIManager.Presenters;
-using CommonParametersManager.Business.Facility.Assistant;
 using GUILibraryInterfaces;
-using FilesManager.Business.XmlResolver;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using CommonParametersManager.Business;
 using GUIDeviceLibrary.SketchView;
 
 namespace OpalSketchViewBusiness

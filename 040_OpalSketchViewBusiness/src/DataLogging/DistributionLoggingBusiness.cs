@@ -17,7 +17,7 @@ using System.Text;
 using System.IO;
 using System.Linq;
 using System.Diagnostics;
-using OpalSketchViewCommon;
+using CommonDtmShared;
 using System.Data;
 using FMP.FileTransfert;
 using GUILibraryInterfaces.DialogBox;
@@ -168,6 +168,8 @@ namespace OpalSketchViewBusiness.DataLogging
      _connectedAtt.ValueChanged += OnSynchronizedAttribute_ValueChanged;
     }
    }
+
+   _isInitialized = true;
 
    // Non-short-circuit '&', so base.InitializePresenter always runs, whatever _isInitialized
    // holds.
@@ -768,11 +770,11 @@ namespace OpalSketchViewBusiness.DataLogging
    }
 
    MsgConf msgConf = new MsgConf();
-   msgConf.buttonsList = MsgStyle.OK_BTN;
-   msgConf.iconType = MsgIco.INFO_ICO;
+   msgConf.buttonsList = MsgStyle.btOK;
+   msgConf.iconType = MsgIco.Information;
    msgConf.title = Resource.DATALOGGING_STORE_TO_PC_MSG_HEADER;
-   msgConf.defaultResultButton = MsgBt.BTN1;
-   return this.kernel.ElementsProvider.GetElement<FunctionsManagerBrick>("OPAL#FunctionModule#FunctionModule.DD.UserFunctions").DisplayMessageDialogBox(msgConf, messageToShow) == MsgBt.BTN2;
+   msgConf.defaultResultButton = MsgBt.BTOk_Ok;
+   return this.kernel.ElementsProvider.GetElement<FunctionsManagerBrick>("OPAL#FunctionModule#FunctionModule.DD.UserFunctions").DisplayMessageDialogBox(msgConf, messageToShow) == MsgBt.btCancel;
   }
  #endregion
 

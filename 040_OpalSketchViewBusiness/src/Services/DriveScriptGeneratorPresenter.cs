@@ -4,12 +4,9 @@ using ParametersManager.Services;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Groups;
 using CommonDtmPresenter.Services.ParameterExport;
-using GUIDeviceLibrary.Business.DeviceViewPresenter;
 
 using GUILibraryInterfaces.UIPresenter;
-using GUILibraryInterfaces.UITypes;
 
-using KernelInterfaces.ServicesManager;
 using ArchitectureLayer.Architecture;
 
 
@@ -38,7 +35,7 @@ namespace OpalSketchViewBusiness.Services
         #region Initialization/Release
         public override bool InitializePresenter(string id)
         {
-            base.InitializePresenter(id);
+            bool initialized = base.InitializePresenter(id);
 
             // assign the event handler for attribute valueChanged event, when the O1CT parameter value is changed
             if (ramConfiguration != null)
@@ -55,7 +52,7 @@ namespace OpalSketchViewBusiness.Services
                 }
             }
 
-            return true;
+            return initialized;
         }
 
         public override bool ReleasePresenter()

@@ -13,7 +13,7 @@ using ParametersManager.Valorizations.Parameters;
 using ParametersManager.Services;
 using ArchitectureLayer.Architecture;
 
-using DiagnosticCommon.FaultInfo;
+using static DiagnosticCommon.FaultInfo;
 
 namespace OpalSketchViewBusiness.Services
 {
@@ -157,7 +157,7 @@ namespace OpalSketchViewBusiness.Services
 
         /// <summary>
         /// A record whose length differs from eachFaultSize yields null. The fixed offsets below
-        /// reach byte 231 (ErrorIndex at 230-231), so a record size under 232 throws
+        /// reach byte 203 (ErrorIndex at 202-203), so a record size under 204 throws
         /// IndexOutOfRange.
         /// </summary>
         private ExtendedErrorHistory DecodeErrorContext(byte[] errorContextData)
@@ -277,7 +277,7 @@ namespace OpalSketchViewBusiness.Services
                 Array.Copy(errorContextData, currentPosition, otpValue, 0, otpValue.Length);
                 otp = DecodeExtendedParamValues(otp, otpValue);
                 // This adds 20 for OTP plus 40 bytes that are not read, so ErrorIndex lands at
-                // record offset 230.
+                // record offset 202.
                 currentPosition += 60;
 
                 currentPosition += 2; // FAULT_EXTENDED_NVM_UNAVAIL

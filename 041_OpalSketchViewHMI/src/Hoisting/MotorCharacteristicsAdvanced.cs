@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using KernelInterfaces.Common;
 using OpalSketchViewCommon;
 using CommonDtmShared.Common;
 using CommonDtmPanels.Common;
@@ -79,8 +78,7 @@ namespace OpalSketchViewHMI.Hoisting
         public override void Unload()
         {
             _layoutBuilt = false;
-            // Detaches the handlers that OnSetActive attaches, so they do not pile up across
-            // activations.
+            // Detaches the handlers that OnSetActive attaches.
             unsSketchviewUserControl.Validated -= OnDependentControlValidated;
             ncrSketchviewUserControl.Validated -= OnDependentControlValidated;
             cosSketchviewUserControl.Validated -= OnDependentControlValidated;
@@ -101,8 +99,10 @@ namespace OpalSketchViewHMI.Hoisting
             CancelButtonEnable = false;
             // Rated power is computed by the device, so its field stays read-only.
             nprSketchviewUserControl.ValueControlEnabled = false;
-            // Subscribed on every activation and removed only in Unload, so activating again
-            // before Unload adds another handler and runs the recalculation once more per edit.
+            // Removed first, so each activation leaves one handler per control; Unload removes them.
+            unsSketchviewUserControl.Validated -= OnDependentControlValidated;
+            ncrSketchviewUserControl.Validated -= OnDependentControlValidated;
+            cosSketchviewUserControl.Validated -= OnDependentControlValidated;
             unsSketchviewUserControl.Validated += OnDependentControlValidated;
             ncrSketchviewUserControl.Validated += OnDependentControlValidated;
             cosSketchviewUserControl.Validated += OnDependentControlValidated;

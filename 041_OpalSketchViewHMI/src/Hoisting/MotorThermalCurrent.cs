@@ -51,19 +51,15 @@ namespace OpalSketchViewHMI.Hoisting
         }
 
         /// <summary>
-        /// Base SetControlValue runs before the thread check as well as after it, so a marshalled
-        /// call reaches the base up to three times for one value.
+        /// Base SetControlValue runs once, on the UI thread, for a value that is given.
         /// </summary>
         public override void SetControlValue(SketchviewControlInfo controlInfo)
         {
-            base.SetControlValue(controlInfo);
             if (InvokeRequired)
             {
                 BeginInvoke(new MethodInvoker(() => { SetControlValue(controlInfo); }));
                 return;
             }
-            // A null info or value is still passed to the base by the first call, but not by the
-            // second.
             if (controlInfo != null && controlInfo.Value != null)
             {
                 base.SetControlValue(controlInfo);

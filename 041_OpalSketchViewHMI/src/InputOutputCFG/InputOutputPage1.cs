@@ -1,8 +1,6 @@
 using CommonDtmPanels.Common;
 using CommonDtmShared.Common;
-using GUILibraryInterfaces.Common.IconModel;
 using GUILibraryInterfaces.Common.PropertyModel;
-using GUILibraryInterfaces.Common.WidgetModel;
 using System;
 using System.Collections.ObjectModel;
 using System.Drawing;

@@ -7,7 +7,6 @@ using KernelInterfaces.Techno;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
-using ParametersManager.Valorizations.Models;
 using ParametersManager.Valorizations.Parameters;
 using System;
 using UIMessagesLibrary.UISpecificMessages;

@@ -1,14 +1,12 @@
 using System.Globalization;
 using System.Threading;
 using ParametersManager.Valorizations.Attributes;
-using ParametersManager.Valorizations.Constants;
 using ParametersManager.Valorizations.Parameters;
 using CommonDtmPresenter.Ethernet.Settings;
 using RENLAVO.SysDev.Architecture;
 using DriveTransportServices.DriveTransportTypes;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Configurations;
-using ParametersManager.Valorizations.Models;
 using UIMessagesLibrary.UISpecificMessages;
 using KernelInterfaces.Techno;
 

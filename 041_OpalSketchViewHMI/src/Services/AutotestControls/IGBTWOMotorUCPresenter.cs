@@ -27,7 +27,7 @@ namespace OpalSketchViewHMI.Services.AutotestControls
             if (!string.IsNullOrEmpty(infoId))
             {
                 var rqst = new GetInfoRqst(panelId) { InfoId = infoId };
-                var rsps = SendRequestsSync(rqst);
+                var rsps = SendRequestsSync(new UiRequestMessage[] { rqst });
                 if (rsps != null && rsps.Length > 0)
                 {
                     if (rsps[0] is GetInfoRsp rsp)
@@ -65,7 +65,7 @@ namespace OpalSketchViewHMI.Services.AutotestControls
             // PerformActionRspExt comes back.
             var res = new object[2];
             var rqst = new PerformActionRqst(panelId) { ActionId = "LaunchTestAction", Arguments = infos };
-            var rsps = SendRequestsSync(rqst);
+            var rsps = SendRequestsSync(new UiRequestMessage[] { rqst });
             if (rsps != null && rsps.Length > 0)
             {
                 if (rsps[0] is PerformActionRspExt rsp)

@@ -1,6 +1,6 @@
 using HMIDeviceLibrary.SketchView;
 using KernelInterfaces.Techno;
-using OpalSketchViewCommon;
+using CommonDtmShared.Services.LEDStatus;
 using System.Collections.Generic;
 using UIMessagesLibrary.UISpecificMessages;
 
@@ -23,7 +23,7 @@ namespace OpalSketchViewHMI.Services.AutotestControls
             if (!string.IsNullOrEmpty(infoId))
             {
                 var rqst = new GetInfoRqst(panelId) { InfoId = infoId };
-                var rsps = SendRequestsSync(rqst);
+                var rsps = SendRequestsSync(new UiRequestMessage[] { rqst });
                 if (rsps != null && rsps.Length > 0)
                 {
                     if (rsps[0] is GetInfoRsp rsp)
