@@ -32,7 +32,7 @@ namespace ArchitectureLayer.Services
     /// <summary>Base of all services: an id and the element that owns it.</summary>
     public abstract partial class Service
     {
-        protected IKernel kernel;
+        public IKernel kernel;
 
         protected Service(string serviceId, IServiceOwner serviceOwner)
         {

@@ -173,7 +173,7 @@ namespace ParametersManager.Architecture
 
         /// <summary>
         /// Reads a model file: &lt;Models&gt;&lt;Model id&gt; with nested &lt;Configuration id&gt;, &lt;Parameter id&gt;,
-        /// &lt;Attribute id type value&gt; (with &lt;Property id value/&gt; and &lt;Value code label/&gt;) and &lt;Group&gt;.
+        /// &lt;Attribute id type value&gt; (with &lt;Property id value [type]/&gt; and &lt;Value code label/&gt;) and &lt;Group&gt;.
         /// On a Parameter, every XML attribute but id/type/address is an attribute of that id and the given type.
         /// </summary>
         public void LoadModels(string path)
@@ -285,7 +285,7 @@ namespace ParametersManager.Architecture
             }
             foreach (XmlElement property in element.SelectNodes("Property"))
             {
-                attribute.SetProperty(property.GetAttribute("id"), property.GetAttribute("value"));
+                attribute.SetProperty(property.GetAttribute("id"), property.GetAttribute("value"), property.GetAttribute("type"));
             }
             attribute.ChangeFrom(null, element.GetAttribute("value"), false);
             attribute.Modified = false;

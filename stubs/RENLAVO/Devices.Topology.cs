@@ -15,8 +15,7 @@ namespace RENLAVO.SysDev.Architecture
         /// <summary>
         /// Applies the topology being edited: each attribute under System_Temp is copied to its place under
         /// System_Current ("…_Temp" configurations become "…_Current"), the topology is initialised again and the
-        /// parameters managers are told.
-        /// The stand-in has no device modules to reload, so a reload asked or not applies the same copy.
+        /// parameters managers are told. The topology services run around the copy (Devices.TopologyServices.cs).
         /// </summary>
         public void ApplyTopology(bool reloadModules)
         {
@@ -24,10 +23,12 @@ namespace RENLAVO.SysDev.Architecture
             IModel topology = ParametersManager?.GetModel("Topology");
             IConfiguration edited = topology?.GetConfiguration("System_Temp");
             IConfiguration current = topology?.GetConfiguration("System_Current");
+            TopologyUpdate update = BeforeTopologyUpdate(topology, reloadModules);
             if (edited != null && current != null)
             {
                 Copy(edited, current);
             }
+            AfterTopologyUpdate(update);
             IsTopologyInitialized = true;
             foreach (ParametersManagerBrick brick in kernel.ElementsProvider.GetElements<ParametersManagerBrick>())
             {
@@ -35,7 +36,7 @@ namespace RENLAVO.SysDev.Architecture
             }
         }
 
-        private void Copy(IConfiguration from, IConfiguration to)
+        private void Copy(IConfiguration from, IConfiguration to, string fromSuffix = "_Temp", string toSuffix = "_Current")
         {
             foreach (IParameter parameter in from.GetParameters())
             {
@@ -45,10 +46,14 @@ namespace RENLAVO.SysDev.Architecture
                     target?.GetAttribute(attribute.Id)?.ChangeFrom(this, attribute.AsObject());
                 }
             }
+            foreach (IAttribute attribute in from.GetAttributes())
+            {
+                to.GetAttribute(attribute.Id)?.ChangeFrom(this, attribute.AsObject());
+            }
             foreach (IConfiguration subConfiguration in from.GetSubConfigurations())
             {
-                IConfiguration target = to.GetSubConfiguration(subConfiguration.Id.Replace("_Temp", "_Current"));
-                if (target != null) Copy(subConfiguration, target);
+                IConfiguration target = to.GetSubConfiguration(subConfiguration.Id.Replace(fromSuffix, toSuffix));
+                if (target != null) Copy(subConfiguration, target, fromSuffix, toSuffix);
             }
         }
     }

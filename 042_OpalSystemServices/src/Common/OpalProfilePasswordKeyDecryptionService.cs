@@ -1,5 +1,4 @@
 using RENLAVO.SysDev.Architecture;
-using CommonDtmServices.CyberSecurity;
 using System.Reflection;
 
 namespace OpalSystemServices.Common

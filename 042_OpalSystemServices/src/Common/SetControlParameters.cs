@@ -5,16 +5,13 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 
-using CommonDtmShared.Services.CommParameterEnums;
 using static CommonDtmShared.SingleEntryPointInformation;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.System;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Architecture;
-using DD.FM.Architecture.Providers;
 using ParametersManager.Valorizations.Model;
-using GUIDeviceLibrary.Identification;
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
 

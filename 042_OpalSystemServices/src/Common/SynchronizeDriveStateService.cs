@@ -3,10 +3,8 @@ using ParametersManager.Valorizations.Configurations;
 using RENLAVO.SysDev.Architecture;
 using ArchitectureLayer.Services;
 using CommonDtmShared;
-using CommonDtmShared.Services.CommParameterEnums;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Model;
-using RENLAVO.SysDev.Services.Config;
 
 namespace OpalSystemServices.Common
 {

@@ -2,19 +2,11 @@ using System;
 
 using ArchitectureLayer.Architecture;
 using ArchitectureLayer.Services;
-using ParametersManager.ParameterFinderByID;
 using ParametersManager.Architecture;
-using ParametersManager.CommonElementInfrastructure;
 using ParametersManager.Valorizations.Parameters;
 using RENLAVO.SysDev.Architecture;
-using OpalParametersManager.src.CommunicationParameters;
 using ParametersManager.Valorizations.Attributes;
-using CommonDtmShared.Architecture;
-using GUIDeviceLibrary.Architecture;
-using OpalParametersManager.src.ConfigurationParameters;
 using ParametersManager;
-using ParametersManager.ParameterDescription;
-using CommonParametersManager.ParameterFinderByID;
 
 
 namespace OpalSystemServices.src.Compare

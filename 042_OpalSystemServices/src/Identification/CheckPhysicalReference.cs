@@ -11,16 +11,11 @@ using ArchitectureLayer.Services;
 namespace OpalSystemServices.Identification
 {
     using DriveTransportServices.DriveTransportTypes;
-    using GUILibraryInterfaces.GUIManager;
-    using KernelInterfaces.PanelManager;
     using OpalDtmKernelPanels.TopologyPanel;
     using OpalSystemServices.Properties;
     using ParametersManager.Architecture;
     using ParametersManager.Valorizations.Attributes;
-    using Runtime.DeploymentTools;
     using System.Runtime.Serialization.Formatters.Binary;
-    using ParametersManager.TemplatesManagement;
-    using ParametersManager.Session.Application;
     using DefaultServiceAttribute = ArchitectureLayer.Architecture.Attributes.DefaultServiceAttribute;
 
     [DefaultService(true)]

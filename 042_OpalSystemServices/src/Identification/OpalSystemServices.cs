@@ -6,21 +6,16 @@ using ArchitectureLayer.Services;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Architecture;
 using ArchitectureLayer.Architecture.Attributes;
-using CommonParametersManager.Valorizations;
 using RENLAVO.SysDev.Architecture;
 using ArchitectureLayer.Architecture;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
-using FilesManager;
 using Tools;
-using CommonDtmServices;
 using System.Collections;
 using Ionic.Zip;
 using CommonDtmShared;
 using OpalSystemServices.Identification;
-using FunctionsManager.Architecture;
-using DD.GUI;
 
 namespace OpalSystemServices.Identification
 {

@@ -20,7 +20,6 @@ using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Parameters;
-using KernelInterfaces.Protocols;
 
 namespace OpalSystemServices.Identification
 {

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using ArchitectureLayer.Logging.LogAdministration;
 using RENLAVO.SysDev.Architecture;
-using ParametersManager.Elements;
 using ParametersManager.Valorizations.Attributes;
 using OpalDtmKernelPanels.TopologyPanel;
 

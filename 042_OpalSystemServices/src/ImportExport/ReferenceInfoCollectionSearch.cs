@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Xml;
 using System.Xml.Serialization;
-using ArchitectureLayer.Logging.LogAdministration;
 using System.Text;
 using System;
 using OpalSystemServices.ImportExport;

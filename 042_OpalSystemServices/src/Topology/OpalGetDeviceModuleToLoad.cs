@@ -6,7 +6,6 @@ using System.Globalization;
 
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.System;
-using DD.Tools.GUI.GraphicsDisplayer;
 
 namespace OpalSystemServices.Topology
 {

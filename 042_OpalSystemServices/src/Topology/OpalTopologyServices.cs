@@ -4,11 +4,7 @@ using System.Linq;
 
 
 using System.Text;
-using ArchitectureLayer.Events;
 using ArchitectureLayer.Services;
-using ArchitectureLayer.Views.Controller;
-using DD.CommonSwNames.Messages.Model;
-using DD.CommonSwNames.Messages.View;
 using RENLAVO.SysDev.Architecture;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
@@ -17,7 +13,6 @@ using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
 using CommonDtmShared;
-using CommonDtmShared.Parameter;
 using CommonParameterTemplates;
 
 namespace OpalSystemServices.src.Topology

@@ -10,18 +10,11 @@ using GUILibraryInterfaces.DialogBox;
 using GUILibraryInterfaces.Common.PropertyModel;
 
 using GUIManager;
-using GUIManager.Controls;
 
-using GUIDeviceLibrary.Device;
-using GUIDeviceLibrary.Alarm;
-using GUIDeviceLibrary.Connection;
-using GUIDeviceLibrary.Identification;
-using GUIDeviceLibrary.SafetyPopup;
 
 using RENLAVO.SysDev.Architecture;
 using DD.FM;
 
-using DD.FM.Architecture.SafetyParams;
 
 namespace OpalSystemServices.Common.DialogBox
 {

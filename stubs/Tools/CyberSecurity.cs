@@ -1,0 +1,14 @@
+// Stand-in for the cyber-security tools: the rules a user's password must follow.
+namespace Tools.CyberSecurity
+{
+    /// <summary>A user password policy: length, history and the kinds of characters it must hold.</summary>
+    public class CredentialRules
+    {
+        public int MinimumLength { get; set; }
+        public int PasswordHistory { get; set; }
+        public int SpecialCharacter { get; set; }
+        public int NumericCharacters { get; set; }
+        public int AlphaCharacters { get; set; }
+        public int PolicyMode { get; set; }
+    }
+}
