@@ -13,9 +13,9 @@ namespace DD.FM.Architecture
     {
         /// <summary>
         /// Shows the dialog that the device description registers under this id (&lt;Dialog id class/&gt;) in a window
-        /// of its own and hands it the user data; then plays the run's answer: "Cancel" closes it, another answer
-        /// is the control the user chooses (by name or text), no answer leaves it as it is; then OK. Returns the
-        /// dialog's Result once it validates, else null.
+        /// of its own, builds its layout and hands it the user data; then plays the run's answer: "Cancel" closes it,
+        /// another answer is the control the user chooses (by name or text), no answer leaves it as it is; then OK.
+        /// Returns the dialog's Result once it validates, else null.
         /// </summary>
         public object[] DisplayComplexDialogBox(string dialogId, params object[] userData)
         {
@@ -26,6 +26,7 @@ namespace DD.FM.Architecture
             {
                 dialog.Dock = DockStyle.Fill;
                 window.Controls.Add(dialog);
+                dialog.BuildLayout(dialogId);
                 dialog.SetUserData(userData);
                 window.Show();
                 Application.DoEvents();

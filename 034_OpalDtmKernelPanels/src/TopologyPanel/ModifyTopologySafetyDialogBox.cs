@@ -1,4 +1,6 @@
 using DD.FM;
+using DD.FM.Architecture.SafetyParams;
+using GUIDeviceLibrary.SafetyPopup;
 using OpalDtmKernelPanels.Properties;
 using System.Windows.Forms;
 

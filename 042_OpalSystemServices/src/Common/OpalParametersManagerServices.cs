@@ -13,8 +13,10 @@ using CommonParametersManager;
 using DD.FM;
 using RENLAVO.SysDev.Architecture;
 using FMP.FileTransfert;
+using GUILibraryInterfaces.DataObjects.Common;
 using KernelInterfaces.Techno;
 using OpalSystemServices.Properties;
+using OpalSystemServices.ServiceHelper;
 using ParametersManager.Architecture;
 using ParametersManager.Descriptors;
 using ParametersManager.Descriptors.DataTypes;
@@ -27,9 +29,9 @@ using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
+using Tools.CyberSecurity;
 using Parameter = ParametersManager.Valorizations.Parameters.Parameter;
 using ParametersManagerServices = ParametersManager.Services.ParametersManagerServices;
-using EthernetProtocol = OpalDtmKernelPanels.Models.EthernetProtocol;
 using OpalParametersManager;
 using System.IO;
 
@@ -970,7 +972,7 @@ namespace OpalSystemServices.Common
 
                     }
 
-                    if (systemDeviceBrick != null && systemDeviceBrick.functionManager != null && isApplyActionRestricted)
+                    if (systemDeviceBrick != null && systemDeviceBrick.FunctionManager != null && isApplyActionRestricted)
                     {
                         // The resource culture is set before reading message texts, so the dialog
                         // uses the UI language.
@@ -982,7 +984,7 @@ namespace OpalSystemServices.Common
 
                         var dmlSettings = new MsgConf(MsgIco.Information, MsgStyle.OK, MsgBt.Btn_OK, Resources.Message_Title_Apply_Action);
                         var messageLists = new List<string> { Resources.Message_ModificationNotAllowed };
-                        systemDeviceBrick.functionManager.DisplayMessageDialogBox(dmlSettings, messageLists);
+                        systemDeviceBrick.FunctionManager.DisplayMessageDialogBox(dmlSettings, messageLists);
                         applyActionAllowed = false;
                     }
                 }     
@@ -1897,7 +1899,7 @@ namespace OpalSystemServices.Common
             {
                 if (kernel.ElementsProvider.ContainsElement(kernel.DomainId + "#DEV#Drive#DeviceModule.CD.ParameterModel"))
                 {
-                    var brick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>("OPAL#DEV#Drive#DeviceModule.CD.ParameterModel");
+                    var brick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(kernel.DomainId + "#DEV#Drive#DeviceModule.CD.ParameterModel");
                     if (brick != null)
                     {
                         if (brick.GetElement("MDL#DeviceParameters|CFG#RAM|PRM#PAN" + index + "|ATB#Value") is IAttribute panAttribute)
@@ -2008,14 +2010,14 @@ namespace OpalSystemServices.Common
         private void ShowMessage(MsgConf msgSettings, List<string> messagesList)
         {
             var driveBrick = systemDeviceBrick;
-            if (driveBrick != null && driveBrick.functionManager != null)
+            if (driveBrick != null && driveBrick.FunctionManager != null)
             {
                 var applicationLanguage = kernel.ServicesManager.GetUICulture();
                 if (applicationLanguage != null)
                 {
                     Resources.Culture = applicationLanguage;
                 }
-                driveBrick.functionManager.DisplayMessageDialogBox(msgSettings, messagesList);
+                driveBrick.FunctionManager.DisplayMessageDialogBox(msgSettings, messagesList);
             }
         }
 
@@ -2108,7 +2110,7 @@ namespace OpalSystemServices.Common
                 {
                     if (kernel != null && kernel.ElementsProvider.ContainsElement(kernel.DomainId + "#DEV#Drive#DeviceModule.CD.ParameterModel"))
                     {
-                        _mPs3PmPort = kernel.ElementsProvider.GetElement<ParametersManagerBrick>("OPAL#DEV#Drive#DeviceModule.CD.ParameterModel").parameterManagerPort as IDtmParametersManagerPort;
+                        _mPs3PmPort = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(kernel.DomainId + "#DEV#Drive#DeviceModule.CD.ParameterModel").parameterManagerPort as IDtmParametersManagerPort;
                     }
                 }
                 return _mPs3PmPort;

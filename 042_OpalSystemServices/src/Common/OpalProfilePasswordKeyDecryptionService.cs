@@ -1,4 +1,5 @@
 using RENLAVO.SysDev.Architecture;
+using CommonDtmServices.CyberSecurity;
 using System.Reflection;
 
 namespace OpalSystemServices.Common

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Xml;
 using System.Xml.Linq;
 
+using KernelInterfaces.InterProcess;
 using static CommonDtmShared.SingleEntryPointInformation;
 using RENLAVO.SysDev.Architecture;
 using RENLAVO.SysDev.System;

@@ -3,6 +3,7 @@ using ParametersManager.Valorizations.Configurations;
 using RENLAVO.SysDev.Architecture;
 using ArchitectureLayer.Services;
 using CommonDtmShared;
+using static OpalDeviceServicesV1.Common.OpalParameterEnums;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Model;
 

@@ -137,10 +137,10 @@ namespace OpalSystemServices.Identification
                         listFirmwareVersion.Sort();
                         // With no function manager, no dialog can be shown and an unsupported
                         // version is accepted.
-                        if (!listFirmwareVersion.Contains(driveFirmwareVersion) && this.systemDevice.functionManager is not null)
+                        if (!listFirmwareVersion.Contains(driveFirmwareVersion) && this.systemDevice.FunctionManager is not null)
                         {
                             targetVersion = listFirmwareVersion[listFirmwareVersion.Count - 1];
-                            object[] resultUpDialog = this.systemDevice.functionManager.DisplayComplexDialogBoxNoBorder("UpwardCompatibility",Resources.MessageDriveFirmware, driveFirmwareVersion, targetVersion);
+                            object[] resultUpDialog = this.systemDevice.FunctionManager.DisplayComplexDialogBoxNoBorder("UpwardCompatibility",Resources.MessageDriveFirmware, driveFirmwareVersion, targetVersion);
                             // The reply needs more than one element, and its first element is read
                             // as the dialog result.
                             if (resultUpDialog != null && resultUpDialog.Length > 1 && (GUILibraryInterfaces.DialogBox.DialogBoxResult)resultUpDialog[0] == GUILibraryInterfaces.DialogBox.DialogBoxResult.YES)
@@ -286,7 +286,7 @@ namespace OpalSystemServices.Identification
                 //build drive configuration. values[1] == position of CMD
                 if (values is not null)
                 {
-                    if (values is not null || values.Length > 3)
+                    if (values is not null && values.Length > 3)
                     {
                         // Only the first two words form the type text; later words are not used
                         // here.

@@ -327,7 +327,7 @@ namespace OpalSystemServices.Identification
                                                     // UI culture.
                                                     Properties.Resources.Culture = culture;
                                                 }
-                                                MsgBt returnvalue = ((DeviceBrick)_deviceBrick).functionManager.DisplayMessageDialogBox(new MsgConf(
+                                                MsgBt returnvalue = ((DeviceBrick)_deviceBrick).FunctionManager.DisplayMessageDialogBox(new MsgConf(
                                                                       MsgIco.INFORMATION, MsgStyle.RETURNCANCEL,
                                                                       MsgBt.BTOK, Properties.Resources.COMMAND_DISCONNECT_SAFETY_DIALOGBOX_TITLE),
                                                                       new List<string>
@@ -346,7 +346,7 @@ namespace OpalSystemServices.Identification
                                             }
                                             else
                                             {
-                                                ((DeviceBrick)_deviceBrick).functionManager.DisplayComplexDialogBox("InconsistentTopology", new object[] { projectMismatchData, driveMismatchData });
+                                                ((DeviceBrick)_deviceBrick).FunctionManager.DisplayComplexDialogBox("InconsistentTopology", new object[] { projectMismatchData, driveMismatchData });
                                             }
                                         }
 
@@ -463,7 +463,7 @@ namespace OpalSystemServices.Identification
                 }
                 else
                 {
-                    Object[] returnValue = ((DeviceBrick)_deviceBrick)?.functionManager.DisplayComplexDialogBoxNoBorder("UpwardCompError",
+                    Object[] returnValue = ((DeviceBrick)_deviceBrick)?.FunctionManager.DisplayComplexDialogBoxNoBorder("UpwardCompError",
                         Properties.Resources.MessageDriveFirmware, Properties.Resources.CompatibilityErrorMessage, Properties.Resources.Warning_New);
 
                     // Only a Yes answer triggers the reset. Any other answer leaves retVal false,
@@ -859,13 +859,13 @@ namespace OpalSystemServices.Identification
                 {
                     IAttribute firmwarecompParam = _systemDevice.ExtraDataParametersManager.GetAttribute(FIRMWARECOMPATIBILITY);
 
-                    object[] retVal_2 = ((DeviceBrick)_deviceBrick).functionManager.DisplayComplexDialogBox("ModifyTopologyMismatch", dtmTopologyInfo, driveTopologyInfo);
+                    object[] retVal_2 = ((DeviceBrick)_deviceBrick).FunctionManager.DisplayComplexDialogBox("ModifyTopologyMismatch", dtmTopologyInfo, driveTopologyInfo);
                     // Accepts only an int Yes in the first element of a result with at least two
                     // entries. Anything else resets the firmware compatibility value to 0 and
                     // returns false.
                     if ((retVal_2 != null) && (retVal_2.Length > 1 && (retVal_2[0] is int && ((int)retVal_2[0] == (int)DialogBoxResult.Yes))))
                     {
-                        object[] SafetyModuleretVal = ((DeviceBrick)_deviceBrick).functionManager.DisplayComplexDialogBoxNoBorder("ModifyTopologySafetyDialogBox", false, MsgStyle.RETURNCANCEL);
+                        object[] SafetyModuleretVal = ((DeviceBrick)_deviceBrick).FunctionManager.DisplayComplexDialogBoxNoBorder("ModifyTopologySafetyDialogBox", false, MsgStyle.RETURNCANCEL);
                         // Any answer other than "0" in the safety dialog counts as confirmation.
                         if (SafetyModuleretVal != null && SafetyModuleretVal[0].ToString() != "0")
                         {

@@ -150,7 +150,7 @@ namespace OpalSystemServices.Identification
                 ,MDL_path + "PRM#CRC2" + ATB_Value
                 ,MDL_path + "PRM#O3CT" + ATB_Value
                 ,MDL_path + "PRM#O3CG" + ATB_Value
-                ,"MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|CFG#OB3_Temp|PRM#OB3_Identification" + "ATB#OB3_SM_Version"
+                ,"MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|CFG#OB3_Temp|PRM#OB3_Identification" + "|ATB#OB3_SM_Version"
                  ,SLOTC_SFTY_PWD_CONF_PATH+ "PRM#SFMPWDA" + ATB_Value
                 ,SLOTC_SFTY_PWD_CONF_PATH + "PRM#SFMPWDB" + ATB_Value
                 ,SLOTC_SFTY_PWD_CONF_PATH + "PRM#SFMPWDC" + ATB_Value

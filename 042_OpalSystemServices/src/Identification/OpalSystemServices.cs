@@ -83,15 +83,12 @@ namespace OpalSystemServices.Identification
                 // the kernel changes.
                 if ((m_MPs3PmPort == null && m_SystemDevice.Kernel != null) || (m_MPs3PmPort != null && m_MPs3PmPort.Released))
                 {
-                    // The existence check builds the element id from the kernel's DomainId, but
-                    // the fetch below uses a fixed "OPAL" prefix, so both only name the same
-                    // element when DomainId is "OPAL".
                     if (m_SystemDevice.Kernel != null &&
                          (m_SystemDevice.Kernel.ElementsProvider.ContainsElement(m_SystemDevice.Kernel.DomainId + "#DEV#Drive#DeviceModule.CD.ParameterModel")))
                     {
                         m_MPs3PmPort =
                             m_SystemDevice.Kernel.ElementsProvider
-                                .GetElement<ParametersManagerBrick>("OPAL#DEV#Drive#DeviceModule.CD.ParameterModel")
+                                .GetElement<ParametersManagerBrick>(m_SystemDevice.Kernel.DomainId + "#DEV#Drive#DeviceModule.CD.ParameterModel")
                                 .parameterManagerPort as CommonParametersManager.IDtmParametersManagerPort;
                     }
                 }
@@ -379,7 +376,7 @@ namespace OpalSystemServices.HelpFileService
                     Message = Properties.Resources.HELP_FILE_NOT_VALID;
                 }
 
-                _systemDeviceBrick.functionManager.DisplayMessageDialogBox(msgConf, new List<string> { Message });
+                _systemDeviceBrick.FunctionManager.DisplayMessageDialogBox(msgConf, new List<string> { Message });
 
                 // The match is on a substring of the path, so any path containing "ATV340prog"
                 // sets the suppression flag.

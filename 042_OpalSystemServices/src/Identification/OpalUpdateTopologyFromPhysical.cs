@@ -301,7 +301,7 @@ return true;
 
             if (deviceCompatData != null)
             {
-                if (deviceCompatData != null || deviceCompatData.Length > 3)
+                if (deviceCompatData != null && deviceCompatData.Length > 3)
                 {
                     try
                     {
@@ -341,7 +341,7 @@ return true;
                         }
                         // For the second value the user is asked, and answering Yes rejects the
                         // drive as unsupported.
-                        if (systemDevice.functionManager.DisplayMessageDialogBox(new MsgConf(MsgIco.Question, MsgStyle.Default, MsgBt.Yes | MsgBt.No, OpalSystemServices.Properties.Resources.COMMAND_DISCONNECT_SAFETY_DIALOGBOX_TITLE), new System.Collections.Generic.List<string> { OpalSystemServices.Properties.Resources.Message_C1CTMismatch }) == MsgBt.Yes)
+                        if (systemDevice.FunctionManager.DisplayMessageDialogBox(new MsgConf(MsgIco.Question, MsgStyle.Default, MsgBt.Yes | MsgBt.No, OpalSystemServices.Properties.Resources.COMMAND_DISCONNECT_SAFETY_DIALOGBOX_TITLE), new System.Collections.Generic.List<string> { OpalSystemServices.Properties.Resources.Message_C1CTMismatch }) == MsgBt.Yes)
                         {
                             isEC1Supported = false;
                         }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.Linq;
 using RENLAVO.SysDev.Architecture;
+using CommonDtmServices.ImportExport;
 using ArchitectureLayer.Services;
 using ArchitectureLayer.Architecture;
 using ParametersManager.Valorizations.Attributes;
@@ -13,6 +14,7 @@ using ParametersManager.Valorizations.Configurations;
 using CommonDtmShared.Common;
 using ParametersManager.Valorizations.Parameters;
 using System.IO.Compression;
+using DllCheckSumManager;
 using Ionic.Zip;
 using OpalChecksumManager;
 using CommonDtmShared.FactorySettings;
@@ -22,7 +24,7 @@ namespace OpalSystemServices.ImportExport
 {
     public class OpalExportDtmDataService : ExportDtmDataService
     {
-        private const string ETHERNET_TYPE = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#EthernetType";
+        private const string ETHERNET_TYPE = "MDL#Environment|CFG#ApplicativeStates|ATB#EthernetType";
         private IAttribute ethernetTypeAtt;
         private IDeviceBrick deviceBrick;
         /// <summary>
@@ -236,7 +238,7 @@ namespace OpalSystemServices.ImportExport
 
             var instance = new DriveFunctionsUtility();
             //Populate Factory Settings Mode
-            mode = instance.GetFactorySettingsModeFromCgty(deviceBrick as DeviceBrick);
+            var mode = instance.GetFactorySettingsModeFromCgty(deviceBrick as DeviceBrick);
             IsCustomConf1Exists = instance.ReadDeviceStateParamOffline(deviceBrick, "CusConf1Value");
             IsCustomConf2Exists = instance.ReadDeviceStateParamOffline(deviceBrick, "CusConf2Value");
             IsCustomConf3Exists = instance.ReadDeviceStateParamOffline(deviceBrick, "CusConf3Value");

@@ -276,7 +276,7 @@ namespace OpalSystemServices.ImportExport
                                             String[] results = FileName.Split('/');
                                             if (results[0].Equals("Custom") || results[0].Equals("OEM"))
                                             {
-                                                if (results[1].Contains("Conf") && results.Length == 3)
+                                                if (results.Length == 3 && results[1].Contains("Conf"))
                                                 {
                                                     confFileName = results[0] + "/" + results[1];
                                                     confRefFileName = results[2].Split('.')[0];
@@ -431,7 +431,7 @@ namespace OpalSystemServices.ImportExport
 
         private void SetEthernetOptionWithMulitipleChoiceOfReference(Dictionary<string, ReferenceInfo> matchingReferences)
         {
-            object[] selectedReferenceData = ((DeviceBrick)_systemDevice).functionManager.DisplayComplexDialogBoxNoBorder("SelectReferenceForImportDialog", new object[] { matchingReferences, helperTool.GetAttributeValue("Firmware Version") });
+            object[] selectedReferenceData = ((DeviceBrick)_systemDevice).FunctionManager.DisplayComplexDialogBoxNoBorder("SelectReferenceForImportDialog", new object[] { matchingReferences, helperTool.GetAttributeValue("Firmware Version") });
             /// Update the entered data to Table
             if (selectedReferenceData != null && selectedReferenceData.Length != 0)
             {

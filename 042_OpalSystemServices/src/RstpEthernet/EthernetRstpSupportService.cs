@@ -18,7 +18,7 @@ namespace OpalSystemServices.src.RstpEthernet
         private readonly IDeviceBrick _currentDevice;
         private IAttribute _supportRstpAttrib;
         private const int RstpSupportVgp = 11; // Vgp >= 11
-        private const double EthernetCardVersionSupportNewRstp = 1.15;
+        private static readonly Version EthernetCardVersionSupportNewRstp = new Version(1, 15);
         private string _ethernetCardVersion;
 
         /// <summary>
@@ -77,10 +77,9 @@ namespace OpalSystemServices.src.RstpEthernet
         {
             bool retValue = false;
 
-            // double.TryParse uses the current culture, so "1.15" may fail to parse where the
-            // decimal separator is a comma. A failed parse counts as unsupported. Versions compare
-            // as numbers, so "1.2" (1.20) passes while "1.100" (1.1) does not.
-            if (_ethernetCardVersion != null && double.TryParse(_ethernetCardVersion, out double version) &&
+            // The version is "major.minor", each a number: "1.2" is below 1.15. A failed parse counts
+            // as unsupported.
+            if (_ethernetCardVersion != null && Version.TryParse(_ethernetCardVersion, out Version version) &&
                 version >= EthernetCardVersionSupportNewRstp)
             {
                 retValue = true;

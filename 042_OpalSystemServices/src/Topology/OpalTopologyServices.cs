@@ -71,7 +71,7 @@ namespace OpalSystemServices.src.Topology
         /// Position 0 is "empty" and the last entry is "None". The board labels are listed in
         /// between.
         /// </summary>
-        private readonly List<string> _supportedValuesOb1 = new List<string> { "empty", "CANopen Daisy Chain (VW3A3608)", "CANOpen Open Terminal (VW3A3628)", "CANOpen Sub-D9 (VW3A3618)", "DeviceNet (VW3A3609)", "Digital and analog I/O (VW3A3203)", "EtherCAT (VW3A3601)", "Output relay (VW3A3204)", "Powerlink (VW3A3619)", "Profibus DPV1 (VW3A3607)", "Profinet (VW3A3627)", "Profinet (VW3A3627)", "None" };
+        private readonly List<string> _supportedValuesOb1 = new List<string> { "empty", "CANopen Daisy Chain (VW3A3608)", "CANOpen Open Terminal (VW3A3628)", "CANOpen Sub-D9 (VW3A3618)", "DeviceNet (VW3A3609)", "Digital and analog I/O (VW3A3203)", "EtherCAT (VW3A3601)", "Output relay (VW3A3204)", "Powerlink (VW3A3619)", "Profibus DPV1 (VW3A3607)", "Profinet (VW3A3627)", "Profinet (VW3A3647)", "None" };
         private readonly List<string> _supportedValuesOb2 = new List<string> { "empty", "Analog Encoder interface (VW3A3422)", "Digital Encoder interface (VW3A3420)", "Digital and analog I/O (VW3A3203)", "HTL Encoder interface (VW3A3424)", "Output relay (VW3A3204)", "Resolver (VW3A3423)", "None" };
         private readonly List<string> _supportedValuesOb3 = new List<string> { "empty", "CIP Safety (VW3A3809)", "Digital and analog I/O (VW3A3203)", "Safety Module Advanced (VW3A3802)", "Output relay (VW3A3204)", "PROFIsafe (VW3A3807)", "None" };
 
@@ -261,11 +261,10 @@ namespace OpalSystemServices.src.Topology
                     // device is fortis & has ethernet embeded.
                     devicesToBeLoaded.TryGetValue(ethDeviceDescriptionToBeUnloaded, out tmp);
                     // A key that is absent or holds something other than an Ethernet path is
-                    // added. Add throws if the key already exists with a non-Ethernet value, so
-                    // this branch relies on TryGetValue having found nothing.
+                    // set to the Ethernet path.
                     if (string.IsNullOrEmpty(tmp) || !tmp.Contains("Ethernet"))
                     {
-                        devicesToBeLoaded.Add(ethDeviceDescriptionToBeUnloaded, ethernetClientPath);
+                        devicesToBeLoaded[ethDeviceDescriptionToBeUnloaded] = ethernetClientPath;
                     }
                     else
                     {
@@ -302,11 +301,10 @@ namespace OpalSystemServices.src.Topology
 
                     // device is fortis & has sercos embeded.
                     devicesToBeLoaded.TryGetValue(sercosDeviceDescriptionToBeUnloaded, out tmp);
-                    // As with Ethernet, Add throws if the key already holds a non-Sercos value,
-                    // because TryGetValue found it and the key remains in the dictionary.
+                    // As with Ethernet, a key that holds a non-Sercos value is set to the Sercos path.
                     if (string.IsNullOrEmpty(tmp) || !tmp.Contains("Sercos"))
                     {
-                        devicesToBeLoaded.Add(sercosDeviceDescriptionToBeUnloaded, sercosClientPath);
+                        devicesToBeLoaded[sercosDeviceDescriptionToBeUnloaded] = sercosClientPath;
                     }
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using ArchitectureLayer.Services;
 using TIDM = ParametersManager.Valorizations.Attributes;
-using DD = DeviceDescriptor;
 
 
 namespace OpalSystemServices.Upload
@@ -33,14 +32,14 @@ namespace OpalSystemServices.Upload
         /// <summary>
         /// System device
         /// </summary>
-        protected DD.SysDev.Architecture.IDeviceBrick SystemDevice;
+        protected RENLAVO.SysDev.Architecture.IDeviceBrick SystemDevice;
 
         private TIDM.IAttribute isPs3Attribute;
 
         /// <summary>
         /// Constructor
         /// </summary>
-        public OpalUploadProduct(DD.SysDev.Architecture.IDeviceBrick serviceOwner) : base("UploadSystem", serviceOwner)
+        public OpalUploadProduct(RENLAVO.SysDev.Architecture.IDeviceBrick serviceOwner) : base("UploadSystem", serviceOwner)
         {
             this.SystemDevice = serviceOwner;
             this.identificationTools = new OpalSystemServices.Identification.IdentificationTools(this.SystemDevice);
@@ -51,7 +50,7 @@ namespace OpalSystemServices.Upload
         {
             try
             {
-                systemDeviceBrick = this.SystemDevice as DD.SysDev.Architecture.SystemDeviceBrick;
+                systemDeviceBrick = this.SystemDevice as RENLAVO.SysDev.Architecture.SystemDeviceBrick;
 
                 // The host tool check applies only when the owner is a SystemDeviceBrick and not
                 // running in the PS3 FDT frame.
@@ -104,7 +103,7 @@ namespace OpalSystemServices.Upload
 
             if (this.SystemDevice != null && this.SystemDevice.SubDevices != null && this.SystemDevice.SubDevices.Count > 0)
             {
-                foreach (DD.SysDev.Architecture.IDeviceBrick device in this.SystemDevice.SubDevices.Values)
+                foreach (RENLAVO.SysDev.Architecture.IDeviceBrick device in this.SystemDevice.SubDevices.Values)
                 {
                     // Recorded before the service check, so after the loop this holds the last
                     // sub-device visited, even one without an upload service; AfterRun ends the
@@ -134,9 +133,9 @@ namespace OpalSystemServices.Upload
         }
 
 
-        private DD.SysDev.Architecture.IDeviceBrick currentDevice;
+        private RENLAVO.SysDev.Architecture.IDeviceBrick currentDevice;
 
-        private DD.SysDev.Architecture.SystemDeviceBrick systemDeviceBrick;
+        private RENLAVO.SysDev.Architecture.SystemDeviceBrick systemDeviceBrick;
 
         public override object[] AfterRun(bool interupted, params object[] arguments)
         {

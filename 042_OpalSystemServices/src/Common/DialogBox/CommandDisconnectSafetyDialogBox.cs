@@ -11,10 +11,12 @@ using GUILibraryInterfaces.Common.PropertyModel;
 
 using GUIManager;
 
+using GUIDeviceLibrary.SafetyPopup;
 
 using RENLAVO.SysDev.Architecture;
 using DD.FM;
 
+using DD.FM.Architecture.SafetyParams;
 
 namespace OpalSystemServices.Common.DialogBox
 {
