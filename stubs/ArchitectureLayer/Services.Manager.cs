@@ -1,4 +1,4 @@
-// Stand-in for the DTM kernel's services layer: the services manager as the parts name it, and the languages manager they look for.
+// Stand-in for the DTM kernel's services layer: the services manager as the parts name it.
 using System.Globalization;
 
 namespace ArchitectureLayer.Services
@@ -16,14 +16,5 @@ namespace ArchitectureLayer.Services
 
     public partial class ServicesManager : IServicesManager
     {
-    }
-}
-
-namespace ArchitectureLayer.Languages
-{
-    /// <summary>A languages manager element: the language of the user interface as a Windows locale id ("1033").</summary>
-    public interface ILanguagesManager
-    {
-        string GetCurrentLanguageId();
     }
 }

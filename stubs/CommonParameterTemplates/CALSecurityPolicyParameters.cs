@@ -42,6 +42,7 @@ namespace CommonParameterTemplates
             foreach (IAttribute attribute in GetAttributes())
             {
                 attribute.Modified = false;
+                appliedValues[attribute.Id] = attribute.AsObject();
             }
         }
     }

@@ -79,7 +79,7 @@ namespace CommonParameterTemplates
     /// their own, its Value carries the ReadOnly and Modified flags as properties, and any attribute change is told
     /// through AttributeChanged.
     /// </summary>
-    public class DeviceParameter : BaseDeviceParameter
+    public partial class DeviceParameter : BaseDeviceParameter
     {
         private static readonly string[] ValueFlags = { "ReadOnly", "ModifiedFS", "ModifiedCV", "ModifiedEx" };
 

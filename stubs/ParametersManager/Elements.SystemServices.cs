@@ -36,6 +36,7 @@ namespace ParametersManager.Valorizations.Attributes
     public partial interface IAttribute
     {
         void UpdateRange(string range);
+        void ApplyChanges();
         string PersistedValueAsDisplayedValue();
     }
 

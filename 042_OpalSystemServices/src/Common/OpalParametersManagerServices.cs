@@ -1556,7 +1556,7 @@ namespace OpalSystemServices.Common
                 if (calParameter != null)
                 {
                     var modifiedChanged = calParameter.IsAttributeModified(attributeId);
-                    if (IsPersistable(attributeId, customParameter.Parent as IConfiguration))
+                    if (IsPersistable(customParameter.GetAttribute(attributeId), customParameter.Parent as IConfiguration))
                     {
                         // When a value returns to its saved state while notifications are delayed,
                         // a final notification is still sent at the end of the delay.
