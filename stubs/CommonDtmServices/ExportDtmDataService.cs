@@ -14,14 +14,11 @@ namespace CommonDtmServices.ImportExport
 {
     /// <summary>
     /// Exports the DTM's data: a derived service maps each file of the drive's model to its drive path
-    /// (EncodeTheDataToDownload, BuildConfigDependantFiles); the package is a zip of Conf.pck (each file as a 1-byte name
-    /// length, the name, a 4-byte big-endian length and the data), PrdConfigPackCompat.cfg and MANIFEST.MF.
+    /// (EncodeTheDataToDownload, BuildConfigDependantFiles); they make one configuration package (ConfPackage).
     /// </summary>
     public abstract class ExportDtmDataService : SynchronousService
     {
         public const string serviceId = "ExportDtmDataService";
-        public const string CompatibilityFile = "PrdConfigPackCompat.cfg";
-        public const string ManifestFile = "MANIFEST.MF";
         private const string DowngradedComPath = "MDL#Environment|CFG#States|CFG#AdditionnalStates|CFG#CommunicationMode|PRM#DowngradedCom|ATB#value";
         private const string DowngradedModePath = "MDL#Environment|CFG#States|CFG#AdditionnalStates|CFG#CommunicationMode|PRM#DowngradedMode|ATB#value";
 
@@ -50,32 +47,7 @@ namespace CommonDtmServices.ImportExport
         /// <summary>The package of the files gathered so far.</summary>
         protected byte[] PrePareConfPackageFile()
         {
-            var confPack = new MemoryStream();
-            foreach (KeyValuePair<string, byte[]> file in dictionaryOfFileNameAndData.Where(f => f.Key != CompatibilityFile && f.Key != ManifestFile))
-            {
-                byte[] name = Encoding.ASCII.GetBytes(file.Key);
-                confPack.WriteByte((byte)name.Length);
-                confPack.Write(name, 0, name.Length);
-                confPack.Write(new[] { (byte)(file.Value.Length >> 24), (byte)(file.Value.Length >> 16), (byte)(file.Value.Length >> 8), (byte)file.Value.Length }, 0, 4);
-                confPack.Write(file.Value, 0, file.Value.Length);
-            }
-            var package = new MemoryStream();
-            using (var zip = new ZipArchive(package, ZipArchiveMode.Create, true))
-            {
-                AddEntry(zip, "Conf.pck", confPack.ToArray());
-                byte[] data;
-                if (dictionaryOfFileNameAndData.TryGetValue(CompatibilityFile, out data)) AddEntry(zip, CompatibilityFile, data);
-                if (dictionaryOfFileNameAndData.TryGetValue(ManifestFile, out data)) AddEntry(zip, ManifestFile, data);
-            }
-            return package.ToArray();
-        }
-
-        private static void AddEntry(ZipArchive zip, string name, byte[] data)
-        {
-            using (Stream entry = zip.CreateEntry(name).Open())
-            {
-                entry.Write(data, 0, data.Length);
-            }
+            return ConfPackage.Build(dictionaryOfFileNameAndData);
         }
 
         /// <summary>True while the drive is reached in a downgraded communication.</summary>
@@ -89,6 +61,50 @@ namespace CommonDtmServices.ImportExport
         protected string DowngradedMode()
         {
             return systemDeviceBrick?.ExtraDataParametersManager?.GetAttribute(DowngradedModePath)?.AsString() ?? string.Empty;
+        }
+    }
+}
+
+namespace CommonDtmServices.ImportExport
+{
+    /// <summary>
+    /// A drive's configuration package: a zip of Conf.pck (each file as a 1-byte name length, the name, a 4-byte
+    /// big-endian length and the data), PrdConfigPackCompat.cfg and MANIFEST.MF.
+    /// </summary>
+    public static class ConfPackage
+    {
+        public const string CompatibilityFile = "PrdConfigPackCompat.cfg";
+        public const string ManifestFile = "MANIFEST.MF";
+
+        /// <summary>The package of the files by drive path (the compatibility file and the manifest by name).</summary>
+        public static byte[] Build(IDictionary<string, byte[]> files)
+        {
+            var confPack = new MemoryStream();
+            foreach (KeyValuePair<string, byte[]> file in files.Where(f => f.Key != CompatibilityFile && f.Key != ManifestFile))
+            {
+                byte[] name = Encoding.ASCII.GetBytes(file.Key);
+                confPack.WriteByte((byte)name.Length);
+                confPack.Write(name, 0, name.Length);
+                confPack.Write(new[] { (byte)(file.Value.Length >> 24), (byte)(file.Value.Length >> 16), (byte)(file.Value.Length >> 8), (byte)file.Value.Length }, 0, 4);
+                confPack.Write(file.Value, 0, file.Value.Length);
+            }
+            var package = new MemoryStream();
+            using (var zip = new ZipArchive(package, ZipArchiveMode.Create, true))
+            {
+                AddEntry(zip, "Conf.pck", confPack.ToArray());
+                byte[] data;
+                if (files.TryGetValue(CompatibilityFile, out data)) AddEntry(zip, CompatibilityFile, data);
+                if (files.TryGetValue(ManifestFile, out data)) AddEntry(zip, ManifestFile, data);
+            }
+            return package.ToArray();
+        }
+
+        private static void AddEntry(ZipArchive zip, string name, byte[] data)
+        {
+            using (Stream entry = zip.CreateEntry(name).Open())
+            {
+                entry.Write(data, 0, data.Length);
+            }
         }
     }
 }

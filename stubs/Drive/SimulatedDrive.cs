@@ -202,15 +202,15 @@ namespace Drive
             return found ? new object[] { true, (byte[])Files[path].Clone() } : new object[] { false };
         }
 
-        /// <summary>Args: the path (or transfer args) then the bytes; the file is stored.</summary>
+        /// <summary>Args: the path then the bytes, or transfer args (FilePath, DataToTransfer); the file is stored: {true, null} or {false, message}.</summary>
         private object[] DownloadFile(object[] arguments)
         {
             string path = FilePath(arguments);
-            byte[] data = arguments.OfType<byte[]>().FirstOrDefault();
-            if (path == null || data == null) return new object[] { false };
+            byte[] data = arguments.OfType<byte[]>().FirstOrDefault() ?? TransferData(arguments);
+            if (path == null || data == null) return new object[] { false, "No file or no data to download" };
             Files[path] = (byte[])data.Clone();
             Trace("download " + path + " (" + data.Length + " bytes)");
-            return new object[] { true };
+            return new object[] { true, null };
         }
 
         private object[] DeleteFile(object[] arguments)

@@ -75,9 +75,9 @@ namespace OpalSystemServices.Common
         /// <summary>
         /// The motor running
         /// </summary>
-        private const string MOTOR_RUNNING = "MDL#Environment|CFG#States|CFG#DeviceStates|PRM#MotorRunning|ATB#value";
+        private const string MOTOR_RUNNING = "MDL#Environment|CFG#DeviceStates|PRM#MotorRunning|ATB#value";
 
-        private const string DCINJECTION_RUNNING = "MDL#Environment|CFG#States|CFG#DeviceStates|PRM#CurrentInjection|ATB#value";
+        private const string DCINJECTION_RUNNING = "MDL#Environment|CFG#DeviceStates|PRM#CurrentInjection|ATB#value";
 
         /// <summary>
         /// The autotune running

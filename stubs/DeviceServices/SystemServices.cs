@@ -1,0 +1,88 @@
+// Stand-ins for the services that the system services (042) run by id and that no part holds: the download of the project to the drive, the import of a spreadsheet's configuration text, the secure connection manager.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using ArchitectureLayer.Services;
+using CommonDtmServices.ImportExport;
+using FMP.FileTransfert;
+using ParametersManager.Valorizations.Configurations;
+using ParametersManager.Valorizations.Model;
+using RENLAVO.SysDev.Architecture;
+
+namespace DeviceServices
+{
+    /// <summary>
+    /// Downloads the project to the drive: the files of the drive's model (DeviceParameters), each as its encoder writes
+    /// it, in one configuration package written to User:/Drive/Conf/ConfPackage.cfg. The result is [true] once the
+    /// drive took it.
+    /// </summary>
+    public class DownloadDevice : SynchronousService
+    {
+        public const string PackagePath = "User:/Drive/Conf/ConfPackage.cfg";
+
+        public DownloadDevice(IDeviceBrick owner) : base("DownloadDevice", owner) { }
+
+        protected override object[] DoExecute(params object[] arguments)
+        {
+            var device = (IDeviceBrick)ServiceOwner;
+            IModel model = device.ParametersManager?.GetModel("DeviceParameters");
+            if (model == null || device.ProtocolsManager == null) return new object[] { false };
+            var files = new Dictionary<string, byte[]>();
+            foreach (KeyValuePair<string, string> file in model.GetSupportedFileDetails())
+            {
+                string path = file.Key + ".cfg" == ConfPackage.CompatibilityFile ? ConfPackage.CompatibilityFile : "/Custom/Conf0/" + file.Key + ".cfg";
+                byte[] content = model.GetFileContent(file.Key, file.Value, string.Empty);
+                if (content != null) files[path] = content;
+            }
+            var transfer = new FileTransferArgs { FilePath = PackagePath, FileOpenMode = "w", DataToTransfer = ConfPackage.Build(files) };
+            object[] result = device.ProtocolsManager.ExecuteCommunicationService("DownloadFile", new object[] { transfer });
+            bool done = result != null && result.Length > 0 && result[0] is bool && (bool)result[0];
+            if (!done) kernel.ServicesManager.NotifyError(ErrorLevel.Error, "The drive refused the configuration package");
+            return new object[] { done };
+        }
+    }
+
+    /// <summary>
+    /// Imports a configuration given as text, as a spreadsheet exports it: one parameter a line, its id then its value
+    /// (separated by ';', a tab or '='), set in the drive's RAM configuration. The result is [true] when every line named a
+    /// parameter that took its value.
+    /// </summary>
+    public class ImportDataFromExcelService : SynchronousService
+    {
+        public ImportDataFromExcelService(IDeviceBrick owner) : base("ImportDataFromExcelService", owner) { }
+
+        protected override object[] DoExecute(params object[] arguments)
+        {
+            string text = arguments != null && arguments.Length > 0 ? arguments[0] as string : null;
+            IConfiguration ram = ((IDeviceBrick)ServiceOwner).ParametersManager?.GetModel("DeviceParameters")?.GetConfiguration("RAM");
+            if (text == null || ram == null) return new object[] { false };
+            bool allSet = true;
+            foreach (string line in text.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] cells = line.Split(new[] { ';', '\t', '=' }, 2);
+                if (cells.Length < 2 || cells[0].Trim().Length == 0) continue;
+                var value = ram.GetParameter(cells[0].Trim())?.GetAttribute("Value");
+                allSet &= value != null && value.ChangeFromDisplayedString(this, cells[1].Trim(), true);
+            }
+            return new object[] { allSet };
+        }
+    }
+
+    /// <summary>
+    /// The secure connection manager (an internal service): its requests ("IsCALSupportedInDrive",
+    /// "SetSecureChannelPolicy" with the enabled flag and the slot, "SetSecureUserPolicy" with the rules and the slot) go
+    /// to the drive; the result is the drive's answer.
+    /// </summary>
+    public class SecureConnectManagerService : SynchronousService
+    {
+        public SecureConnectManagerService(IDeviceBrick owner) : base("SecureConnectManagerService", owner) { }
+
+        protected override object[] DoExecute(params object[] arguments)
+        {
+            string request = arguments != null && arguments.Length > 0 ? Convert.ToString(arguments[0], CultureInfo.InvariantCulture) : null;
+            object[] requestArguments = new object[Math.Max(0, (arguments?.Length ?? 0) - 1)];
+            if (arguments != null && arguments.Length > 1) Array.Copy(arguments, 1, requestArguments, 0, requestArguments.Length);
+            return request == null ? null : ((IDeviceBrick)ServiceOwner).ProtocolsManager?.ExecuteCommunicationService(request, requestArguments);
+        }
+    }
+}
