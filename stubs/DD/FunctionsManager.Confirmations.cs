@@ -1,4 +1,4 @@
-// Stand-in for the frame's functions manager: dialogs shown without a border, and the frame's own confirmation dialogs that the parts open by id.
+// Stand-in for the frame's functions manager: the frame's own confirmation dialogs that the parts open by id.
 using System.Collections;
 using System.Linq;
 using System.Windows.Forms;
@@ -6,15 +6,6 @@ using GUILibraryInterfaces.DialogBox;
 
 namespace DD.FM.Architecture
 {
-    public partial class FunctionsManagerBrick
-    {
-        /// <summary>The same dialog as DisplayComplexDialogBox; only the frame's window around it has no border.</summary>
-        public object[] DisplayComplexDialogBoxNoBorder(string dialogId, params object[] userData)
-        {
-            return DisplayComplexDialogBox(dialogId, userData);
-        }
-    }
-
     /// <summary>
     /// A confirmation of the frame: the texts of its user data with the buttons Yes and No, or OK alone when the user
     /// data asks for the OK style. Result is [the chosen DialogBoxResult as a number, the user data]; until the user

@@ -1,4 +1,4 @@
-// Stand-in for the frame's system device: editing a topology, the topology services run around its application and the device modules it loads, the frame's identity and its notifications.
+// Stand-in for the frame's system device: editing a topology, the topology services run around its application and the device modules it loads, its notifications.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -34,17 +34,8 @@ namespace RENLAVO.SysDev.Architecture
     {
         public const string ModuleToLoadAttribute = "DeviceModuleToLoad";
         public const string ModuleDescriptionFile = "Module.xml";
-        private const string IsPS3FdtPath = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#IsPS3Fdt";
-
         /// <summary>The device module loaded for each device key ("DEV#Drive$DEV#Ethernet" → data\OpalDtm.Emb.Ethernet).</summary>
         public Dictionary<string, string> LoadedModules { get; } = new Dictionary<string, string>();
-
-        /// <summary>True when the frame that hosts the DTM is the PS3 FDT frame, as the environment model says.</summary>
-        public bool IsPS3FDT()
-        {
-            IAttribute isPS3Fdt = ExtraDataParametersManager?.GetAttribute(IsPS3FdtPath);
-            return isPS3Fdt != null && isPS3Fdt.AsBoolean();
-        }
 
         /// <summary>Starts an edit of the topology: the topology being edited (System_Temp) is set from the current one.</summary>
         public void PrepareForEditTopology(bool editing)

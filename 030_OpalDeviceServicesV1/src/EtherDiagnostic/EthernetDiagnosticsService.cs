@@ -512,7 +512,7 @@ namespace OpalDeviceServicesV1.EtherDiagnostic
         /// </summary>
         private void UpdateModel(string paramName, string paramValue)
         {
-            if (ethernetTypeAttrib != null || !string.IsNullOrEmpty(paramName))
+            if (ethernetTypeAttrib != null && !string.IsNullOrEmpty(paramName))
             {
                 if (!ethernetTypeAttrib.AsString().Equals("None"))
                 {
@@ -556,7 +556,7 @@ namespace OpalDeviceServicesV1.EtherDiagnostic
 
             string xmlFileNmae = "";
 
-            if (ethernetTypeAttrib!=null || !(ethernetTypeAttrib.AsString()).Equals("None") || activeNode!=null )
+            if (ethernetTypeAttrib!=null && !(ethernetTypeAttrib.AsString()).Equals("None") && activeNode!=null )
             {
                 switch (activeNode.AsString())
                 {                    
