@@ -85,7 +85,8 @@ namespace OpalDtm.Example
                     }
                     return Show(result);
                 case "get":
-                    return Show(host.Element(words[1]) is IAttribute read ? read.AsString() : host.Element(words[1]));
+                    string path = string.Join(" ", words.Skip(1));
+                    return Show(host.Element(path) is IAttribute read ? read.AsString() : host.Element(path));
                 case "set":
                     var written = host.Element(words[1]) as IAttribute ?? throw new ArgumentException("no attribute " + words[1]);
                     written.ChangeFromString(null, string.Join(" ", words.Skip(2)), true);

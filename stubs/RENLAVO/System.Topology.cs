@@ -144,10 +144,13 @@ namespace RENLAVO.SysDev.System
 
     /// <summary>
     /// Updates the topology from the drive: the argument is [[isChecksum, CheckTopologyResponse]]; the response says
-    /// whether the drive matched the topology (IsTopologyMatch) before UpdateTopologyData runs. The result is [bool].
+    /// whether the drive matched the topology (IsTopologyMatch) before UpdateTopologyData runs. Without a response, the
+    /// device's CheckPhysicalTopology runs first, as the frame runs it before an update. The result is [bool].
     /// </summary>
     public abstract class UpdateTopologyFromPhysical : SynchronousService
     {
+        public const string CheckPhysicalTopologyId = "CheckPhysicalTopology";
+
         protected readonly SystemDeviceBrick systemDevice;
         protected readonly IParametersManagerPort parametersManager;
         protected readonly IProtocolsManagerPort protocolsManager;
@@ -168,6 +171,13 @@ namespace RENLAVO.SysDev.System
         protected override object[] DoExecute(params object[] arguments)
         {
             object response = (arguments != null && arguments.Length > 0 ? arguments[0] as object[] : null)?.Skip(1).FirstOrDefault();
+            var device = ServiceOwner as IDeviceBrick;
+            if (response == null && device != null && device.InitSynchronousDeviceService(CheckPhysicalTopologyId))
+            {
+                response = device.ExecuteSynchronousDeviceService(CheckPhysicalTopologyId)?.FirstOrDefault();
+                device.EndSynchronousDeviceService(CheckPhysicalTopologyId);
+                arguments = new object[] { new object[] { false, response } };
+            }
             object match = response?.GetType().GetProperty("TopologyMatch")?.GetValue(response);
             IsTopologyMatch = match is bool && (bool)match;
             return new object[] { UpdateTopologyData(arguments) };
