@@ -41,6 +41,8 @@ namespace OpalDtm.Example
             if (drive != null) drive.Log += text => Console.WriteLine("  drive: " + text);
             DtmHost host = DtmHost.Start(data, drive);
             if (mode != null) host.SetMode(mode.Value);
+            // With a display, the message boxes that the parts open are answered as the dialogs are.
+            if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY"))) host.AnswerMessageBoxes();
             answers.ForEach(host.Kernel.DialogAnswers.Enqueue);
             host.Kernel.ServicesManager.Notified += (name, content) => Console.WriteLine("  event " + name + ": " + content);
 

@@ -6,15 +6,16 @@ using ArchitectureLayer.Services;
 using CommonDtmServices.ImportExport;
 using FMP.FileTransfert;
 using ParametersManager.Valorizations.Configurations;
+using ParametersManager.Valorizations.Files;
 using ParametersManager.Valorizations.Model;
 using RENLAVO.SysDev.Architecture;
 
 namespace DeviceServices
 {
     /// <summary>
-    /// Downloads the project to the drive: the files of the drive's model (DeviceParameters), each as its encoder writes
-    /// it, in one configuration package written to User:/Drive/Conf/ConfPackage.cfg. The result is [true] once the
-    /// drive took it.
+    /// Downloads the project to the drive: the files of the drive's model (DeviceParameters) that have an encoder, each as
+    /// the encoder writes it, in one configuration package written to User:/Drive/Conf/ConfPackage.cfg. The result is
+    /// [true] once the drive took it.
     /// </summary>
     public class DownloadDevice : SynchronousService
     {
@@ -30,6 +31,7 @@ namespace DeviceServices
             var files = new Dictionary<string, byte[]>();
             foreach (KeyValuePair<string, string> file in model.GetSupportedFileDetails())
             {
+                if (string.IsNullOrEmpty((model.GetIFileContent(file.Key, file.Value) as FileContent)?.EncoderName)) continue;
                 string path = file.Key + ".cfg" == ConfPackage.CompatibilityFile ? ConfPackage.CompatibilityFile : "/Custom/Conf0/" + file.Key + ".cfg";
                 byte[] content = model.GetFileContent(file.Key, file.Value, string.Empty);
                 if (content != null) files[path] = content;
