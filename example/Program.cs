@@ -18,7 +18,8 @@ namespace OpalDtm.Example
     /// sets the DTM's mode (--mode Online), queues dialog answers (--answer VALUE), then runs the commands given as
     /// arguments or typed on standard input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;,
     /// set &lt;path&gt; &lt;value&gt;, file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase], port &lt;device&gt; &lt;Method&gt; [args…].
-    /// A service argument "true"/"false" is a boolean, "@device" a device; one starting with '&lt;' is XML to the end of the line.
+    /// A service argument "true"/"false" is a boolean, "@device" a device, "bytes:FILE" the file's bytes; one starting with
+    /// '&lt;' is XML to the end of the line.
     /// step &lt;device&gt; &lt;ServiceId&gt; [n] runs n steps (1 by default) of a loop service on this thread.
     /// </summary>
     public static class Program
@@ -107,8 +108,8 @@ namespace OpalDtm.Example
         }
 
         /// <summary>
-        /// The words after the service id: "true"/"false" are booleans; "@device" is that device; one starting with '&lt;' is
-        /// XML up to the end of the line.
+        /// The words after the service id: "true"/"false" are booleans; "@device" is that device; "bytes:FILE" the file's
+        /// bytes; one starting with '&lt;' is XML up to the end of the line.
         /// </summary>
         private static object[] ServiceArguments(DtmHost host, string line, string[] words)
         {
@@ -121,7 +122,8 @@ namespace OpalDtm.Example
                     break;
                 }
                 arguments.Add(words[i] == "true" || words[i] == "false" ? (object)(words[i] == "true")
-                              : words[i].StartsWith("@") ? host.Device(words[i].Substring(1)) : words[i]);
+                              : words[i].StartsWith("@") ? host.Device(words[i].Substring(1))
+                              : words[i].StartsWith("bytes:") ? File.ReadAllBytes(words[i].Substring(6)) : (object)words[i]);
             }
             return arguments.ToArray();
         }
