@@ -176,6 +176,16 @@ namespace OpalDtm.Example
             if (value == null) return "null";
             if (value is string text) return text;
             if (value is IEnumerable items) return "{ " + string.Join(", ", items.Cast<object>().Select(Show)) + " }";
+            Type type = value.GetType();
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(KeyValuePair<,>))
+            {
+                return Show(type.GetProperty("Key").GetValue(value)) + " = " + Show(type.GetProperty("Value").GetValue(value));
+            }
+            // An object that does not say what it holds (a check's response) shows its properties.
+            if (type.GetMethod("ToString", Type.EmptyTypes).DeclaringType == typeof(object))
+            {
+                return type.Name + " { " + string.Join(", ", type.GetProperties().Select(p => p.Name + " = " + Show(p.GetValue(value)))) + " }";
+            }
             return value.ToString();
         }
 

@@ -121,15 +121,10 @@ namespace ParametersManager.Services
             return true;
         }
 
-        /// <summary>Applies the modifications: the before, apply and after steps, in this order; false when one refuses.</summary>
+        /// <summary>Applies the modifications: the before, apply and after steps, in this order, each once the one before agreed.</summary>
         public bool ApplyActionRequest()
         {
-            if (!OnBeforeApplyActionRequest())
-            {
-                return false;
-            }
-            bool applied = OnApplyActionRequest();
-            return OnAfterApplyActionRequest() && applied;
+            return OnBeforeApplyActionRequest() && OnApplyActionRequest() && OnAfterApplyActionRequest();
         }
 
         public bool CancelActionRequest()
