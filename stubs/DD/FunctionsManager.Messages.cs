@@ -16,16 +16,27 @@ namespace DD.FM
         Information,
         MSGICO_INFORMATION = Information,
         icInformation = Information,
-        icError
+        INFORMATION = Information,
+        icError,
+        Question
     }
 
-    /// <summary>The style of a message box; btOK is the style with the OK button alone.</summary>
+    /// <summary>The style of a message box; btOK (OK, Information) is the style with the OK button alone.</summary>
     public enum MsgStyle
     {
         SystemModal,
         None,
         MSGSTYLE_CUSTOM,
-        btOK
+        btOK,
+        OK = btOK,
+        Information = btOK,
+        OkCancel,
+        YesNoCancel,
+        RETURNCANCEL,
+        MsgStyle_YES,
+        MsgStyle_RETRY,
+        Default,
+        Warning
     }
 
     /// <summary>The buttons of a message box; the answer is one of them.</summary>
@@ -35,7 +46,13 @@ namespace DD.FM
         BTOk_Ok = 1,
         OK = BTOk_Ok,
         MSGBT_OK = BTOk_Ok,
-        btCancel = 2
+        Ok = BTOk_Ok,
+        Btn_OK = BTOk_Ok,
+        BTOK = BTOk_Ok,
+        btCancel = 2,
+        BTCANCEL = btCancel,
+        Yes = 4,
+        No = 8
     }
 
     /// <summary>How a message box looks: icon, style, buttons and title.</summary>

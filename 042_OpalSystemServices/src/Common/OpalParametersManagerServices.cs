@@ -7,14 +7,11 @@ using System.Text;
 using System.Text.RegularExpressions;
 using ArchitectureLayer.SecureCommunication;
 using ArchitectureLayer.Services;
-using CommonDtmServices;
-using CommonDtmShared.CommunicationManager;
 using CommonDtmShared.DeviceConfigurationCountersImpl;
 using CommonParameterTemplates;
 using CommonParametersManager;
 using DD.FM;
 using RENLAVO.SysDev.Architecture;
-using DeviceLibrary.ServiceImplementations;
 using FMP.FileTransfert;
 using GUILibraryInterfaces.DataObjects.Common;
 using KernelInterfaces.Techno;
@@ -23,13 +20,11 @@ using OpalSystemServices.ServiceHelper;
 using ParametersManager.Architecture;
 using ParametersManager.Descriptors;
 using ParametersManager.Descriptors.DataTypes;
-using ParametersManager.FlyingEvents;
 using ParametersManager.Services;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Attributes.Enum;
 using ParametersManager.Valorizations.Attributes.Mixed;
-using ParametersManager.Valorizations.Attributes.Numerical;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
@@ -37,13 +32,8 @@ using ParametersManager.Valorizations.Parameters;
 using Tools.CyberSecurity;
 using Parameter = ParametersManager.Valorizations.Parameters.Parameter;
 using ParametersManagerServices = ParametersManager.Services.ParametersManagerServices;
-using EthernetProtocol = OpalDtmKernelPanels.Models.EthernetProtocol;
-using DtmParametersManager;
-using RENLAVO.SysDev.Services;
-using RENLAVO.SysDev.ServicesImplementations;
 using OpalParametersManager;
 using System.IO;
-using FMP.ServerManagerControl.Core.Connectivity;
 
 namespace OpalSystemServices.Common
 {
@@ -85,9 +75,9 @@ namespace OpalSystemServices.Common
         /// <summary>
         /// The motor running
         /// </summary>
-        private const string MOTOR_RUNNING = "MDL#Environment|CFG#States|CFG#DeviceStates|PRM#MotorRunning|ATB#value";
+        private const string MOTOR_RUNNING = "MDL#Environment|CFG#DeviceStates|PRM#MotorRunning|ATB#value";
 
-        private const string DCINJECTION_RUNNING = "MDL#Environment|CFG#States|CFG#DeviceStates|PRM#CurrentInjection|ATB#value";
+        private const string DCINJECTION_RUNNING = "MDL#Environment|CFG#DeviceStates|PRM#CurrentInjection|ATB#value";
 
         /// <summary>
         /// The autotune running
@@ -982,7 +972,7 @@ namespace OpalSystemServices.Common
 
                     }
 
-                    if (systemDeviceBrick != null && systemDeviceBrick.functionManager != null && isApplyActionRestricted)
+                    if (systemDeviceBrick != null && systemDeviceBrick.FunctionManager != null && isApplyActionRestricted)
                     {
                         // The resource culture is set before reading message texts, so the dialog
                         // uses the UI language.
@@ -994,7 +984,7 @@ namespace OpalSystemServices.Common
 
                         var dmlSettings = new MsgConf(MsgIco.Information, MsgStyle.OK, MsgBt.Btn_OK, Resources.Message_Title_Apply_Action);
                         var messageLists = new List<string> { Resources.Message_ModificationNotAllowed };
-                        systemDeviceBrick.functionManager.DisplayMessageDialogBox(dmlSettings, messageLists);
+                        systemDeviceBrick.FunctionManager.DisplayMessageDialogBox(dmlSettings, messageLists);
                         applyActionAllowed = false;
                     }
                 }     
@@ -1566,7 +1556,7 @@ namespace OpalSystemServices.Common
                 if (calParameter != null)
                 {
                     var modifiedChanged = calParameter.IsAttributeModified(attributeId);
-                    if (IsPersistable(attributeId, customParameter.Parent as IConfiguration))
+                    if (IsPersistable(customParameter.GetAttribute(attributeId), customParameter.Parent as IConfiguration))
                     {
                         // When a value returns to its saved state while notifications are delayed,
                         // a final notification is still sent at the end of the delay.
@@ -1909,7 +1899,7 @@ namespace OpalSystemServices.Common
             {
                 if (kernel.ElementsProvider.ContainsElement(kernel.DomainId + "#DEV#Drive#DeviceModule.CD.ParameterModel"))
                 {
-                    var brick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>("OPAL#DEV#Drive#DeviceModule.CD.ParameterModel");
+                    var brick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(kernel.DomainId + "#DEV#Drive#DeviceModule.CD.ParameterModel");
                     if (brick != null)
                     {
                         if (brick.GetElement("MDL#DeviceParameters|CFG#RAM|PRM#PAN" + index + "|ATB#Value") is IAttribute panAttribute)
@@ -2020,14 +2010,14 @@ namespace OpalSystemServices.Common
         private void ShowMessage(MsgConf msgSettings, List<string> messagesList)
         {
             var driveBrick = systemDeviceBrick;
-            if (driveBrick != null && driveBrick.functionManager != null)
+            if (driveBrick != null && driveBrick.FunctionManager != null)
             {
                 var applicationLanguage = kernel.ServicesManager.GetUICulture();
                 if (applicationLanguage != null)
                 {
                     Resources.Culture = applicationLanguage;
                 }
-                driveBrick.functionManager.DisplayMessageDialogBox(msgSettings, messagesList);
+                driveBrick.FunctionManager.DisplayMessageDialogBox(msgSettings, messagesList);
             }
         }
 
@@ -2120,7 +2110,7 @@ namespace OpalSystemServices.Common
                 {
                     if (kernel != null && kernel.ElementsProvider.ContainsElement(kernel.DomainId + "#DEV#Drive#DeviceModule.CD.ParameterModel"))
                     {
-                        _mPs3PmPort = kernel.ElementsProvider.GetElement<ParametersManagerBrick>("OPAL#DEV#Drive#DeviceModule.CD.ParameterModel").parameterManagerPort as IDtmParametersManagerPort;
+                        _mPs3PmPort = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(kernel.DomainId + "#DEV#Drive#DeviceModule.CD.ParameterModel").parameterManagerPort as IDtmParametersManagerPort;
                     }
                 }
                 return _mPs3PmPort;

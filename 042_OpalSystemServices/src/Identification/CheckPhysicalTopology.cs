@@ -2,43 +2,18 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using ArchitectureLayer.Architecture.Attributes;
-using DD.FileDistributor.Architecture;
 using ArchitectureLayer.Services;
-using ArchitectureLayer.Architecture.Events;
-using DD.DC.Architecture;
-using DD.DC.FileManager.Resources;
 using RENLAVO.SysDev.Architecture;
-using Framework.Utils.DeviceProtocols.DD;
 using ParametersManager.Valorizations.Attributes;
-using Utils;
-using Utils.Entities;
-using GUIDeviceLibrary;
-using FilesManager.Infos;
 using System.Globalization;
-using DD.ProtocolSerializationManager;
-using Utils.Events;
 using GUILibraryInterfaces.DialogBox;
 using DriveTransportServices.DriveTransportTypes;
 using System.Runtime;
 using RENLAVO.SysDev.System;
-using SystemDeviceApplicationLibrary;
 using ParametersManager.Architecture;
 using System.Xml.Serialization;
-using KernelInterfaces.Arguments.Messages.Data;
-using KernelInterfaces.Arguments.Messages;
-using ParametersManager.Architecture.Data;
-using Common.PDPSSerializer;
-using Utils.Serialization;
-using std;
-using KernelInterfaces.Arguments;
-using Utils.Message;
 using DD.FM.Architecture;
-using RENLAVO.SysDev.System.Design.SystemDeviceApplicationProvider.Entities;
 using Ionic.Zip;
-using ProtocolSerializationManager;
-using ProtocolsManager.Architecture;
-using KernelInterfaces.Properties;
-using GUIDeviceLibrary.Interfaces;
 using DD.FM;
 
 namespace OpalSystemServices.Identification
@@ -352,7 +327,7 @@ namespace OpalSystemServices.Identification
                                                     // UI culture.
                                                     Properties.Resources.Culture = culture;
                                                 }
-                                                MsgBt returnvalue = ((DeviceBrick)_deviceBrick).functionManager.DisplayMessageDialogBox(new MsgConf(
+                                                MsgBt returnvalue = ((DeviceBrick)_deviceBrick).FunctionManager.DisplayMessageDialogBox(new MsgConf(
                                                                       MsgIco.INFORMATION, MsgStyle.RETURNCANCEL,
                                                                       MsgBt.BTOK, Properties.Resources.COMMAND_DISCONNECT_SAFETY_DIALOGBOX_TITLE),
                                                                       new List<string>
@@ -371,7 +346,7 @@ namespace OpalSystemServices.Identification
                                             }
                                             else
                                             {
-                                                ((DeviceBrick)_deviceBrick).functionManager.DisplayComplexDialogBox("InconsistentTopology", new object[] { projectMismatchData, driveMismatchData });
+                                                ((DeviceBrick)_deviceBrick).FunctionManager.DisplayComplexDialogBox("InconsistentTopology", new object[] { projectMismatchData, driveMismatchData });
                                             }
                                         }
 
@@ -488,7 +463,7 @@ namespace OpalSystemServices.Identification
                 }
                 else
                 {
-                    Object[] returnValue = ((DeviceBrick)_deviceBrick)?.functionManager.DisplayComplexDialogBoxNoBorder("UpwardCompError",
+                    Object[] returnValue = ((DeviceBrick)_deviceBrick)?.FunctionManager.DisplayComplexDialogBoxNoBorder("UpwardCompError",
                         Properties.Resources.MessageDriveFirmware, Properties.Resources.CompatibilityErrorMessage, Properties.Resources.Warning_New);
 
                     // Only a Yes answer triggers the reset. Any other answer leaves retVal false,
@@ -884,13 +859,13 @@ namespace OpalSystemServices.Identification
                 {
                     IAttribute firmwarecompParam = _systemDevice.ExtraDataParametersManager.GetAttribute(FIRMWARECOMPATIBILITY);
 
-                    object[] retVal_2 = ((DeviceBrick)_deviceBrick).functionManager.DisplayComplexDialogBox("ModifyTopologyMismatch", dtmTopologyInfo, driveTopologyInfo);
+                    object[] retVal_2 = ((DeviceBrick)_deviceBrick).FunctionManager.DisplayComplexDialogBox("ModifyTopologyMismatch", dtmTopologyInfo, driveTopologyInfo);
                     // Accepts only an int Yes in the first element of a result with at least two
                     // entries. Anything else resets the firmware compatibility value to 0 and
                     // returns false.
                     if ((retVal_2 != null) && (retVal_2.Length > 1 && (retVal_2[0] is int && ((int)retVal_2[0] == (int)DialogBoxResult.Yes))))
                     {
-                        object[] SafetyModuleretVal = ((DeviceBrick)_deviceBrick).functionManager.DisplayComplexDialogBoxNoBorder("ModifyTopologySafetyDialogBox", false, MsgStyle.RETURNCANCEL);
+                        object[] SafetyModuleretVal = ((DeviceBrick)_deviceBrick).FunctionManager.DisplayComplexDialogBoxNoBorder("ModifyTopologySafetyDialogBox", false, MsgStyle.RETURNCANCEL);
                         // Any answer other than "0" in the safety dialog counts as confirmation.
                         if (SafetyModuleretVal != null && SafetyModuleretVal[0].ToString() != "0")
                         {

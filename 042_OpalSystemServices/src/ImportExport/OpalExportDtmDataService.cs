@@ -4,38 +4,27 @@ using System.Collections.Generic;
 using System.Linq;
 using RENLAVO.SysDev.Architecture;
 using CommonDtmServices.ImportExport;
-using CommonParametersManager.Common;
-using CommonDtmServices.WebDevice;
-using ArchitectureLayer.Common;
 using ArchitectureLayer.Services;
 using ArchitectureLayer.Architecture;
 using ParametersManager.Valorizations.Attributes;
-using OpalSystemServices.Report;
 using OpalSystemServices.Identification;
 using CommonParametersManager;
-using OpalParametersManager.ParametersManagers;
-using CommonDtmShared.Logger;
 using CommonDtmShared;
 using ParametersManager.Valorizations.Configurations;
-using OpalDtmKernel;
-using OpalDtmKernel.Parameters;
 using CommonDtmShared.Common;
 using ParametersManager.Valorizations.Parameters;
-using CommonDtmShared.Interface;
 using System.IO.Compression;
 using DllCheckSumManager;
 using Ionic.Zip;
 using OpalChecksumManager;
 using CommonDtmShared.FactorySettings;
-using SystemDevice.Devices.Capability;
-using Tools.Tools.Kernel;
 using System.Windows.Forms;
 
 namespace OpalSystemServices.ImportExport
 {
     public class OpalExportDtmDataService : ExportDtmDataService
     {
-        private const string ETHERNET_TYPE = "MDL#Environment|CFG#States|CFG#ApplicativeStates|ATB#EthernetType";
+        private const string ETHERNET_TYPE = "MDL#Environment|CFG#ApplicativeStates|ATB#EthernetType";
         private IAttribute ethernetTypeAtt;
         private IDeviceBrick deviceBrick;
         /// <summary>
@@ -249,7 +238,7 @@ namespace OpalSystemServices.ImportExport
 
             var instance = new DriveFunctionsUtility();
             //Populate Factory Settings Mode
-            mode = instance.GetFactorySettingsModeFromCgty(deviceBrick as DeviceBrick);
+            var mode = instance.GetFactorySettingsModeFromCgty(deviceBrick as DeviceBrick);
             IsCustomConf1Exists = instance.ReadDeviceStateParamOffline(deviceBrick, "CusConf1Value");
             IsCustomConf2Exists = instance.ReadDeviceStateParamOffline(deviceBrick, "CusConf2Value");
             IsCustomConf3Exists = instance.ReadDeviceStateParamOffline(deviceBrick, "CusConf3Value");

@@ -10,12 +10,7 @@ using GUILibraryInterfaces.DialogBox;
 using GUILibraryInterfaces.Common.PropertyModel;
 
 using GUIManager;
-using GUIManager.Controls;
 
-using GUIDeviceLibrary.Device;
-using GUIDeviceLibrary.Alarm;
-using GUIDeviceLibrary.Connection;
-using GUIDeviceLibrary.Identification;
 using GUIDeviceLibrary.SafetyPopup;
 
 using RENLAVO.SysDev.Architecture;
