@@ -7,7 +7,7 @@ namespace DD.FM.Architecture
     /// <summary>A function of the functions model: BeforeRun, ExecuteFunction, then AfterRun, whose result says whether it ran.</summary>
     public abstract partial class FunctionService : AsynchronousService
     {
-        protected readonly string functionModelId;
+        protected string functionModelId;
         private bool executed;
 
         protected FunctionService(string functionModelId, string serviceId, IArchitectureElement serviceOwner)

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using ArchitectureLayer.Architecture;
 using DD.FM.Architecture;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.Device;
 using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;

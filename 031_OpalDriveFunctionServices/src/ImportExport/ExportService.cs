@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using DD.FM;
 using DD.FM.Architecture;
-using RENLAVO.SysDev.Device;
 using System.Security.Cryptography;
 using System.IO;
 using ArchitectureLayer.Architecture;
@@ -12,7 +11,6 @@ using ParametersManager.Valorizations.Attributes;
 
 using ParametersManager.Valorizations.Model;
 using GUILibraryInterfaces.DialogBox;
-using KernelInterfaces.Common.UI;
 using System.Windows.Forms;
 
 using CommonDtmShared;
@@ -176,9 +174,9 @@ namespace OpalDriveFunctionServices.ImportExport
 
                             // Message Configuration
                             var messageConfiguration = new MsgConf();
-                            messageConfiguration.defaultResultButton = MsgBt.BT_OK;
-                            messageConfiguration.buttonsList = MsgStyle.MSG_STYLE_OK;
-                            messageConfiguration.iconType = MsgIco.MSG_ICO_INFO;
+                            messageConfiguration.defaultResultButton = MsgBt.OK;
+                            messageConfiguration.buttonsList = MsgStyle.OK;
+                            messageConfiguration.iconType = MsgIco.Information;
 
                             // Message Title
                             messageConfiguration.title = Properties.Resource.Message_Title_Export_Configuration;

@@ -6,16 +6,12 @@ using System.Text;
 using System.Threading;
 using ArchitectureLayer.Services;
 using ArchitectureLayer.Architecture;
-using CommonDtmFunctions.Services;
-using CommonDtmPresenter.Common;
 using CommonDtmShared;
 using CommonDtmShared.Common;
 using CommonDtmShared.Protection;
 using DD.FM;
 using DD.FM.Architecture;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.Communication.Services;
-using RENLAVO.SysDev.Device;
 using FMP.FileTransfert;
 using GUILibraryInterfaces.DialogBox;
 using Ionic.Zip;
@@ -288,9 +284,9 @@ namespace OpalDriveFunctionServices.ImportExport
 
                             MsgConf msgConfig = new MsgConf
                             {
-                                defaultResultButton = MsgBt.ok,
-                                buttonsList = MsgStyle.okButton,
-                                iconType = MsgIco.error,
+                                defaultResultButton = MsgBt.Ok,
+                                buttonsList = MsgStyle.OK,
+                                iconType = MsgIco.icError,
                                 title = Resource.Message_Title_ImportConfiguration
                             };
 
@@ -380,9 +376,9 @@ namespace OpalDriveFunctionServices.ImportExport
                 }
                 MsgConf messageConfigImportFailure = new MsgConf
                 {
-                    defaultResultButton = MsgBt.ok,
-                    buttonsList = MsgStyle.okButton,
-                    iconType = MsgIco.error,
+                    defaultResultButton = MsgBt.Ok,
+                    buttonsList = MsgStyle.OK,
+                    iconType = MsgIco.icError,
                     title = Resource.Message_Title_ImportConfiguration
                 };
                 if (functionManager != null)
@@ -462,8 +458,8 @@ namespace OpalDriveFunctionServices.ImportExport
                 messageConfigurationProtected = new MsgConf
                 {
                     title = Resource.PROTECTION,
-                    iconType = MsgIco.error,
-                    buttonsList = MsgStyle.okButton
+                    iconType = MsgIco.icError,
+                    buttonsList = MsgStyle.OK
                 };
 
                 List<String> message = new List<string>
@@ -562,9 +558,9 @@ namespace OpalDriveFunctionServices.ImportExport
                     }
                     MsgConf msgConfig = new MsgConf
                     {
-                        defaultResultButton = MsgBt.ok,
-                        buttonsList = MsgStyle.okButton,
-                        iconType = MsgIco.error,
+                        defaultResultButton = MsgBt.Ok,
+                        buttonsList = MsgStyle.OK,
+                        iconType = MsgIco.icError,
                         title = Resource.Message_Title_ImportConfiguration
                     };
                     String defaultMessage = String.Empty;
@@ -608,9 +604,9 @@ namespace OpalDriveFunctionServices.ImportExport
                 }
                 MsgConf messageConfigImportConfirm = new MsgConf
                 {
-                    defaultResultButton = MsgBt.yes,
-                    buttonsList = MsgStyle.yesCancelButton,
-                    iconType = MsgIco.question,
+                    defaultResultButton = MsgBt.Yes,
+                    buttonsList = MsgStyle.YesNoCancel,
+                    iconType = MsgIco.Question,
                     title = Resource.Message_Title_ImportConfiguration
                 };
 
@@ -622,11 +618,11 @@ namespace OpalDriveFunctionServices.ImportExport
 
                     //For Yes,store the file to device . For Cancel Operation,return from from here.
                     //For No return false without performing any operation.
-                    if (msgResult == MsgBt.yes)
+                    if (msgResult == MsgBt.Yes)
                     {
                         downloadFile = true;
                     }
-                    else if (msgResult == MsgBt.cancel)
+                    else if (msgResult == MsgBt.btCancel)
                     {
                         CancelTheOperation = true;
                     }
@@ -671,9 +667,9 @@ namespace OpalDriveFunctionServices.ImportExport
                             }
                             MsgConf confirmationOfImportingConf = new MsgConf
                             {
-                                defaultResultButton = MsgBt.ok,
-                                buttonsList = MsgStyle.okButton,
-                                iconType = MsgIco.error,
+                                defaultResultButton = MsgBt.Ok,
+                                buttonsList = MsgStyle.OK,
+                                iconType = MsgIco.icError,
                                 title = Resource.Message_Title_ImportConfiguration
                             };
                             if (functionManager != null)

@@ -8,7 +8,6 @@ using System.Diagnostics;
 using ArchitectureLayer.Architecture;
 using CommonDtmFunctions.OfflineFdrTransfer;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.DriveFunctions.Architecture;
 using OpalDriveFunctionServices;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;
@@ -18,7 +17,6 @@ using ParametersManager.Valorizations.Parameters;
 using DllCheckSumManager;
 using CommonDtmShared;
 using static CommonDtmShared.FactorySettings.FactorySettingsOptions;
-using RENLAVO.SysDev.Architecture.CommonHandling.TypeDefinition;
 using ParametersManager.Valorizations.Groups;
 using CommonParametersManager;
 
@@ -393,9 +391,9 @@ namespace OpalDriveFunctionServices.OfflineFDR
             string strCmdText = null;
             bool checkProcessStart = false;
             string directory = null;
-            if (((ArchitectureElement)_deviceBrick).Kernel != null)
+            if (((IArchitectureElement)_deviceBrick).Kernel != null)
             {
-                string absoluteDir = ((ArchitectureElement)_deviceBrick).Kernel.GetFullAbsoluteBinPath("");
+                string absoluteDir = ((IArchitectureElement)_deviceBrick).Kernel.GetFullAbsoluteBinPath("");
                 try
                 {
                     // A fresh GUID folder per call keeps concurrent or repeated runs from sharing

@@ -6,13 +6,11 @@ using System.Collections.Generic;
 using ArchitectureLayer.Architecture;
 using CommonDtmPresenter.Personalisation;
 using RENLAVO.SysDev.Architecture;
-using RENLAVO.SysDev.DriveFunctions.Architecture;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations;
 using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Groups;
-using ParametersManager.Valorizations.Menus;
 using ParametersManager.Valorizations.Model;
 using ParametersManager.Valorizations.Parameters;
 
