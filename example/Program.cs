@@ -9,6 +9,7 @@ using Drive;
 using Host;
 using KernelInterfaces.Architecture;
 using ParametersManager.Valorizations.Attributes;
+using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 
 namespace OpalDtm.Example
@@ -86,12 +87,13 @@ namespace OpalDtm.Example
                     // A one-shot asynchronous service (a function) ends before the next command; a loop goes on.
                     if (device.GetService(words[2]) is AsynchronousService function && !(function is AsynchronousServiceLoop))
                     {
-                        while (function.IsRunning) System.Threading.Thread.Sleep(10);
+                        while (function.IsRunning) { System.Windows.Forms.Application.DoEvents(); System.Threading.Thread.Sleep(10); }
                     }
                     return Show(result);
                 case "get":
                     string path = string.Join(" ", words.Skip(1));
-                    return Show(host.Element(path) is IAttribute read ? read.AsString() : host.Element(path));
+                    object element = host.Element(path);
+                    return Show(element is IAttribute read ? read.AsString() : element is IGroup group ? group.GetParameters().Select(p => p.Id) : element);
                 case "set":
                     var written = host.Element(words[1]) as IAttribute ?? throw new ArgumentException("no attribute " + words[1]);
                     written.ChangeFromString(null, string.Join(" ", words.Skip(2)), true);

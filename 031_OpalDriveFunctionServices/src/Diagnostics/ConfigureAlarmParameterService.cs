@@ -56,8 +56,7 @@ namespace OpalDriveFunctionServices.Diagnostics
         private readonly FunctionsManagerBrick _functionsManagerBrick;
         private readonly IModel _deviceModel;
         /// <summary>
-        /// Neither list is cleared in PopulateAllParameters, so every further run of the function
-        /// appends another full copy of the menu tree to this list.
+        /// Rebuilt on each run: PopulateAllParameters clears it first.
         /// </summary>
         readonly List<ConfigureParams> _allParameters = new List<ConfigureParams>();
         /// <summary>
@@ -100,6 +99,7 @@ namespace OpalDriveFunctionServices.Diagnostics
       /// </summary>
       private void PopulateAllParameters()
       {
+          _allParameters.Clear();
           if (_deviceModel != null)
           {
               var parentGroup = _deviceModel.GetGroup(FullMenuParamGroup);

@@ -55,7 +55,7 @@ namespace OpalDriveFunctionServices.Diagnostics
         private readonly FunctionsManagerBrick _functionsManagerBrick;
         private readonly IModel _deviceModel;
         /// <summary>
-        /// Never cleared, so repeated runs append duplicate menu trees to it.
+        /// Rebuilt on each run: PopulateAllParameters clears it first.
         /// </summary>
         readonly List<ConfigureParams> _allParameters = new List<ConfigureParams>();
         readonly List<ConfigureParams> _configureParameters = new List<ConfigureParams>();
@@ -92,6 +92,7 @@ namespace OpalDriveFunctionServices.Diagnostics
       /// </summary>
       private void PopulateAllParameters()
       {
+          _allParameters.Clear();
           if (_deviceModel != null)
           {
               var parentGroup = _deviceModel.GetGroup(FullMenuParamGroup);
@@ -216,9 +217,9 @@ namespace OpalDriveFunctionServices.Diagnostics
                   _functionsManagerBrick.DisplayComplexDialogBox(ConfigureParametersDialog, arguments)[0] as
                   object[];
 
-              // A one-element result passes this check, and the read of index 1 below then needs a
-              // second element whenever the status is "OK".
-              if ((configurationResult != null) && (configurationResult.Length != 0))
+              // The result holds a status and the selected parameters; anything shorter leaves the
+              // stored group unchanged.
+              if ((configurationResult != null) && (configurationResult.Length >= 2))
               {
                   if (configurationResult[0] as string == "OK")
                   {

@@ -99,7 +99,8 @@ namespace OpalDriveFunctionServices.ImportExport
             "CfgCommonNotFactVar.cfg", 
             "CfgCommonPrm.cfg" , 
             "CfgParametersProtectionVar.cfg" , 
-            "CfgHmiConfigurationsNameVar.cfg"
+            "CfgHmiConfigurationsNameVar.cfg",
+            "CfgBaseNotFactVar.cfg"
             };
 
             if (systemDeviceBrick != null && systemDeviceBrick.ExtraDataParametersManager != null)
@@ -138,9 +139,8 @@ namespace OpalDriveFunctionServices.ImportExport
                     object[] ifSafetyModuleIsPreset = CheckIfSafetyModuleIsPresent();
                     RemoveSafetyModuleTokenExists(ifSafetyModuleIsPreset);
 
-                    // ".cfg" is appended only when there is a different extension. A name with no
-                    // extension is kept as is.
-                    if (!string.IsNullOrEmpty(selectedFileextension) && !selectedFileextension.Equals(".cfg", StringComparison.CurrentCultureIgnoreCase))
+                    // ".cfg" is appended when the name has no extension or a different one.
+                    if (!selectedFileextension.Equals(".cfg", StringComparison.CurrentCultureIgnoreCase))
                         fileDialogSetting.SelectedFile += ".cfg";
 
                     var filePath = fileDialogSetting.SelectedFile;
@@ -385,7 +385,7 @@ namespace OpalDriveFunctionServices.ImportExport
                                 process.WaitForExit(5);
                             }
 
-                            Trace.WriteLine("FMP : minizip.exe process has exited ? = {0}", process.HasExited.ToString());
+                            Trace.WriteLine(string.Format("FMP : minizip.exe process has exited ? = {0}", process.HasExited.ToString()));
 
                             if (process.HasExited)
                             {
@@ -811,7 +811,7 @@ namespace OpalDriveFunctionServices.ImportExport
                     dictionaryOfFileNamesAndTheirVersion.Remove("CfgSafetyConfigurationVar");
                     dictionaryOfFileNamesAndTheirVersion.Remove("CfgSafetyCustomVar");
                 }
-                else if (!tokenPresent && dictionaryOfFileNamesAndTheirVersion.ContainsKey("CfgSafetyCustomVar"))
+                else if (!tokenPresent && dictionaryOfFileNamesAndTheirVersion.ContainsKey("CfgSafetyConfigurationVar"))
                 {
                     dictionaryOfFileNamesAndTheirVersion.Remove("CfgSafetyConfigurationVar");
                 }

@@ -469,6 +469,7 @@ namespace OpalDriveFunctionServices.ImportExport
                 deviceBrick.FunctionManager.DisplayMessageDialogBox(messageConfigurationProtected, message);
             }
             else if (driveState == ProtectionOptions.DriveState.Unprotected
+                     || driveState == ProtectionOptions.DriveState.ProtectedUnlocked
                      || driveState == ProtectionOptions.DriveState.Unknown
                      || dlr == (int)Dlr.Write.IsAllowed
                      )
@@ -575,7 +576,6 @@ namespace OpalDriveFunctionServices.ImportExport
                             defaultMessage = Resource.Message_ImportFailedToDevice;
                         }
                     }
-                    if (downloadStatus)
                     if (functionManager != null)
                         {
                             functionManager.DisplayMessageDialogBox(msgConfig,
