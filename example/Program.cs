@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using ArchitectureLayer.Services;
+using DD.FM.Architecture;
 using Drive;
 using Host;
 using KernelInterfaces.Architecture;
@@ -20,7 +21,8 @@ namespace OpalDtm.Example
     /// set &lt;path&gt; &lt;value&gt;, file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase], port &lt;device&gt; &lt;Method&gt; [args…].
     /// A service argument "true"/"false" is a boolean, "@device" a device, "bytes:FILE" the file's bytes; one starting with
     /// '&lt;' is XML to the end of the line.
-    /// step &lt;device&gt; &lt;ServiceId&gt; [n] runs n steps (1 by default) of a loop service on this thread.
+    /// step &lt;device&gt; &lt;ServiceId&gt; [n] runs n steps (1 by default) of a loop service on this thread; dialog &lt;id&gt; [data…]
+    /// shows a registered dialog.
     /// </summary>
     public static class Program
     {
@@ -98,6 +100,8 @@ namespace OpalDtm.Example
                     return RunFile(host, words);
                 case "port":
                     return RunPort(host, words);
+                case "dialog":
+                    return RunDialog(host, words);
                 case "step":
                     var owner = host.Device(words[1]) ?? throw new ArgumentException("no device " + words[1]);
                     var loop = owner.GetService(words[2]) as AsynchronousServiceLoop ?? throw new ArgumentException("no loop service " + words[2]);
@@ -126,6 +130,39 @@ namespace OpalDtm.Example
                               : words[i].StartsWith("bytes:") ? File.ReadAllBytes(words[i].Substring(6)) : (object)words[i]);
             }
             return arguments.ToArray();
+        }
+
+        /// <summary>
+        /// dialog &lt;id&gt; [data…]: the dialog that data/DeviceDescription.xml registers under the id, shown by the functions
+        /// manager with the data as its user data ("Type.Member" a value of that public enumeration, "a|b" a list of texts,
+        /// true/false a boolean, else the text); the run's answers play on it. Prints its result (null when cancelled).
+        /// </summary>
+        private static string RunDialog(DtmHost host, string[] words)
+        {
+            var functions = host.Kernel.ElementsProvider.GetElements<FunctionsManagerBrick>().FirstOrDefault() ?? throw new ArgumentException("no functions manager");
+            return Show(functions.DisplayComplexDialogBox(words[1], words.Skip(2).Select(DialogData).ToArray()));
+        }
+
+        private static object DialogData(string word)
+        {
+            if (word == "true" || word == "false") return word == "true";
+            if (word.Contains("|")) return word.Split('|').ToList();
+            int dot = word.LastIndexOf('.');
+            Type enumeration = dot <= 0 ? null : AppDomain.CurrentDomain.GetAssemblies().SelectMany(PublicTypes)
+                .FirstOrDefault(type => type.IsEnum && type.Name == word.Substring(0, dot) && Enum.IsDefined(type, word.Substring(dot + 1)));
+            return enumeration != null ? Enum.Parse(enumeration, word.Substring(dot + 1)) : word;
+        }
+
+        private static IEnumerable<Type> PublicTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetExportedTypes();
+            }
+            catch (Exception)
+            {
+                return new Type[0];
+            }
         }
 
         /// <summary>
