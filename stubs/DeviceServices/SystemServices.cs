@@ -14,8 +14,8 @@ namespace DeviceServices
 {
     /// <summary>
     /// Downloads the project to the drive: the files of the drive's model (DeviceParameters) that have an encoder, each as
-    /// the encoder writes it, in one configuration package written to User:/Drive/Conf/ConfPackage.cfg. The result is
-    /// [true] once the drive took it.
+    /// the encoder writes it, in one configuration package (with the project's compatibility file and the manifest) written
+    /// to User:/Drive/Conf/ConfPackage.cfg. The result is [true] once the drive took it.
     /// </summary>
     public class DownloadDevice : SynchronousService
     {
@@ -36,11 +36,33 @@ namespace DeviceServices
                 byte[] content = model.GetFileContent(file.Key, file.Value, string.Empty);
                 if (content != null) files[path] = content;
             }
+            files[ConfPackage.CompatibilityFile] = CompatibilityData(device.ParentDevice);
+            files[ConfPackage.ManifestFile] = CommonDtmServices.Properties.Resources.MANIFEST;
             var transfer = new FileTransferArgs { FilePath = PackagePath, FileOpenMode = "w", DataToTransfer = ConfPackage.Build(files) };
             object[] result = device.ProtocolsManager.ExecuteCommunicationService("DownloadFile", new object[] { transfer });
             bool done = result != null && result.Length > 0 && result[0] is bool && (bool)result[0];
             if (!done) kernel.ServicesManager.NotifyError(ErrorLevel.Error, "The drive refused the configuration package");
             return new object[] { done };
+        }
+
+        private static readonly string[] CompatibilityWords = { "PN0", "PN1", "SPN", "SFE1", "SFE2", "SFE3", "SFE4", "VGP", "VFDC", "C1CT", "CTVU",
+            "NCV", "VCAL", "PWVU", "PWT", "O1CT", "O1CG", "O2CT", "O2CG", "CODA", "CODB", "CODC", "OCCT", "CRC1", "CRC2", "O3CT", "O3CG" };
+
+        /// <summary>
+        /// The project's compatibility file: an 8-byte header, the words of the drive's current identification (big-endian,
+        /// in the order the importer parses them) and a 4-byte check.
+        /// </summary>
+        private static byte[] CompatibilityData(IDeviceBrick system)
+        {
+            var data = new byte[8 + CompatibilityWords.Length * 2 + 4];
+            for (int index = 0; index < CompatibilityWords.Length; index++)
+            {
+                var word = system?.ParametersManager?.GetAttribute("MDL#Topology|CFG#System_Current|CFG#Drive_Current|PRM#Drive_Identification|ATB#Drive_" + CompatibilityWords[index]);
+                ushort value = word == null ? (ushort)0 : Convert.ToUInt16(word.AsString(), CultureInfo.InvariantCulture);
+                data[8 + index * 2] = (byte)(value >> 8);
+                data[9 + index * 2] = (byte)value;
+            }
+            return data;
         }
     }
 
