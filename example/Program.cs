@@ -18,13 +18,14 @@ namespace OpalDtm.Example
     /// The host's part: builds the DTM from data/'s device description, loads the simulated drive (--drive FILE),
     /// sets the DTM's mode (--mode Online), queues dialog answers (--answer VALUE), then runs the commands given as
     /// arguments or typed on standard input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;,
-    /// set &lt;path&gt; &lt;value&gt;, file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase], port &lt;device&gt; &lt;Method&gt; [args…].
+    /// set &lt;path&gt; &lt;value&gt;, file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase], port &lt;device&gt; &lt;Method&gt; [args…],
+    /// panel &lt;panel id&gt; [png file], request &lt;panel id&gt; get|set|action &lt;id&gt; [value].
     /// A service argument "true"/"false" is a boolean, "@device" a device, "bytes:FILE" the file's bytes; one starting with
     /// '&lt;' is XML to the end of the line.
     /// step &lt;device&gt; &lt;ServiceId&gt; [n] runs n steps (1 by default) of a loop service on this thread; dialog &lt;id&gt; [data…]
     /// shows a registered dialog.
     /// </summary>
-    public static class Program
+    public static partial class Program
     {
         public static int Main(string[] args)
         {
@@ -65,6 +66,7 @@ namespace OpalDtm.Example
                     Console.WriteLine("error: " + (e.InnerException ?? e).Message);
                 }
             }
+            ClosePanels(host);
             return failures == 0 ? 0 : 1;
         }
 
@@ -98,6 +100,10 @@ namespace OpalDtm.Example
                     return Show(written.AsString());
                 case "file":
                     return RunFile(host, words);
+                case "panel":
+                    return RunPanel(host, words);
+                case "request":
+                    return RunRequest(host, line, words);
                 case "port":
                     return RunPort(host, words);
                 case "dialog":

@@ -8,7 +8,7 @@ using Attribute = ParametersManager.Valorizations.Attributes.Attribute;
 namespace ParametersManager.Valorizations.Parameters
 {
     /// <summary>A parameter whose values the parameters manager shows and converts itself.</summary>
-    public interface ICustomParameter : IParameter
+    public partial interface ICustomParameter : IParameter
     {
     }
 }
@@ -31,7 +31,7 @@ namespace CommonParameterTemplates
     /// and per OEM configuration (OemConf0Value…OemConf3Value), made with the Value's type when the Value joins, and
     /// the class of settings it belongs to (ParamType).
     /// </summary>
-    public class BaseDeviceParameter : Parameter, ICustomParameter
+    public class BaseDeviceParameter : CustomParameter
     {
         private static readonly string[] ConfigurationCopies =
         {
@@ -87,9 +87,6 @@ namespace CommonParameterTemplates
             : base(id, parent)
         {
         }
-
-        /// <summary>Raised when an attribute of the parameter changes, before the attribute's own listeners hear it.</summary>
-        public event EventHandler<AttributeChangedEventArgs> AttributeChanged;
 
         public string DisplayedValue
         {
@@ -182,12 +179,6 @@ namespace CommonParameterTemplates
                     if (attribute.GetProperty(flag) == null) attribute.SetProperty(flag, "false");
                 }
             }
-        }
-
-        protected override void OnAttributeValueChanged(object sender, Attribute attribute)
-        {
-            base.OnAttributeValueChanged(sender, attribute);
-            AttributeChanged?.Invoke(this, new AttributeChangedEventArgs(attribute.Id));
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for the parameters manager: list attributes (supported values, modules to load), typed properties, attributes made by a data type, a configuration's own attributes and persistence, linked parameters, groups keyed by local id, the brick as its own port.
+// Stand-in for the parameters manager: list attributes (supported values, modules to load), typed properties, attributes made by a data type, a configuration's own attributes and persistence, linked parameters, the brick as its own port.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -132,23 +132,6 @@ namespace ParametersManager.Valorizations.Configurations
 
         /// <summary>The attributes kept with the project; null when all of them are.</summary>
         public List<string> PersistentParameterAttributes { get; set; }
-    }
-}
-
-namespace ParametersManager.Valorizations.Groups
-{
-    public partial interface IGroup
-    {
-        void AddParameter(IParameter parameter, string localId);
-    }
-
-    public partial class Group
-    {
-        /// <summary>Adds a parameter once; its local id is its id, as GetParametersByLocalId reads it.</summary>
-        public void AddParameter(IParameter parameter, string localId)
-        {
-            if (parameter != null && !Contains(parameter)) AddParameter(parameter);
-        }
     }
 }
 
