@@ -1,4 +1,4 @@
-// Stand-in for the parameters manager: list attributes (supported values, modules to load), typed properties, attributes made by a data type, a configuration's own attributes and persistence, linked parameters, groups keyed by local id, the brick as its own port.
+// Stand-in for the parameters manager: list attributes (supported values, modules to load), typed properties, attributes made by a data type, a configuration's own attributes and persistence, linked parameters, the brick as its own port.
 using System;
 using System.Collections.Generic;
 using System.Linq;
