@@ -19,14 +19,14 @@ namespace OpalDtm.Tests.DriveFunctions
         public void TheChosenFaultParametersReplaceTheGroup()
         {
             DtmHost host = TestHost.Start();
-            // The empty group starts from the menu's default parameters (ACC, DEC, HSP); the answer ticks TDC1.
-            host.Kernel.DialogAnswers.Enqueue("TDC1");
+            // The empty group starts from the menu's default parameters (ACC, DEC, HSP); the answer ticks LSP.
+            host.Kernel.DialogAnswers.Enqueue("LSP");
             host.RunFunction("ConfigureFaultParameterService");
-            Assert.Equal(new[] { "ACC", "DEC", "HSP", "TDC1" }, Group(host, "DiagnosticCurrentFaultParameters"));
+            Assert.Equal(new[] { "ACC", "DEC", "HSP", "LSP" }, Group(host, "DiagnosticCurrentFaultParameters"));
 
             host.Kernel.DialogAnswers.Enqueue("ACC");
             host.RunFunction("ConfigureFaultParameterService");
-            Assert.Equal(new[] { "DEC", "HSP", "TDC1" }, Group(host, "DiagnosticCurrentFaultParameters"));
+            Assert.Equal(new[] { "DEC", "HSP", "LSP" }, Group(host, "DiagnosticCurrentFaultParameters"));
             Assert.Empty(Group(host, "DiagnosticCurrentAlarmParameters"));
         }
 
