@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using Drive;
@@ -8,10 +9,17 @@ using static OpalDtm.Tests.Connection.ConfPackage;
 namespace OpalDtm.Tests.DriveFunctions
 {
     // J32: ImportService lands a configuration package in the project and, synchronized, stores it in the drive.
-    public class ImportServiceTests
+    public class ImportServiceTests : IDisposable
     {
+        private readonly string directory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+
+        public void Dispose()
+        {
+            Directory.Delete(directory, true);
+        }
+
         /// <summary>A project with IC04 5 in configuration 0 and ACC 75 in configuration 1, packed as a file of the user's.</summary>
-        private static string PackageFile(string directory, string o1ct = null)
+        private string PackageFile(string o1ct = null)
         {
             DtmHost donor = TestHost.Start();
             donor.Attribute(DriveFunctionsHost.Ram + "IC04|ATB#Value").ChangeFrom(null, 5);
@@ -30,23 +38,20 @@ namespace OpalDtm.Tests.DriveFunctions
         [Fact]
         public void ThePackagesFilesLandInTheModel()
         {
-            string directory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
             DtmHost host = TestHost.Start();
-            host.Kernel.DialogAnswers.Enqueue(PackageFile(directory));
+            host.Kernel.DialogAnswers.Enqueue(PackageFile());
 
             host.RunFunction("ImportService");
 
             Assert.Equal("5", Value(host, "IC04"));
             Assert.Equal("75", Value(host, "ACC"));
             Assert.Contains(host.MessageBoxes(), text => text.Contains("Message_ImportSuccesful"));
-            Directory.Delete(directory, true);
         }
 
         [Fact]
         public void SynchronizedThePackageIsStoredInTheDriveBetweenUnlockAndRelock()
         {
-            string directory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            string package = PackageFile(directory);
+            string package = PackageFile();
             var drive = new SimulatedDrive { Password = "1234", Locked = true };
             var log = new System.Collections.Generic.List<string>();
             drive.Log += log.Add;
@@ -63,22 +68,20 @@ namespace OpalDtm.Tests.DriveFunctions
             Assert.True(drive.Locked);
             Assert.Equal("5", Value(host, "IC04"));
             Assert.Contains(host.MessageBoxes(), text => text.Contains("Message_ImportSuccesfulToDevice"));
-            Directory.Delete(directory, true);
         }
 
         [Fact]
         public void APackageOfAnotherOptionCardOrOfAnotherEntryCountIsRefused()
         {
-            string directory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
             DtmHost host = TestHost.Start();
-            host.Kernel.DialogAnswers.Enqueue(PackageFile(directory, "ADV"));
+            host.Kernel.DialogAnswers.Enqueue(PackageFile("ADV"));
             host.RunFunction("ImportService");
             Assert.Equal("0", Value(host, "IC04"));
             Assert.Contains(host.MessageBoxes(), text => text.Contains("Message_ImportNotCompatibleWithProject"));
 
             // A fourth entry in the zip: nothing is decoded.
             string fourEntries = Path.Combine(directory, "Four.cfg");
-            using (var zip = Ionic.Zip.ZipFile.Read(PackageFile(directory)))
+            using (var zip = Ionic.Zip.ZipFile.Read(PackageFile()))
             {
                 zip.AddEntry("Extra.txt", new byte[] { 1 });
                 zip.Save(fourEntries);
@@ -87,14 +90,12 @@ namespace OpalDtm.Tests.DriveFunctions
             host.RunFunction("ImportService");
             Assert.Equal("0", Value(host, "IC04"));
             Assert.Equal("30", Value(host, "ACC"));
-            Directory.Delete(directory, true);
         }
 
         [Fact]
         public void AnUnlockedDriveTakesThePackageAndAFailedDownloadIsReported()
         {
-            string directory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            string package = PackageFile(directory);
+            string package = PackageFile();
             var drive = new SimulatedDrive { Password = "1234", Locked = false };
             DtmHost host = TestHost.Start(drive);
             host.Attribute(TestHost.Synchronized).ChangeFrom(null, "YES");
@@ -114,7 +115,6 @@ namespace OpalDtm.Tests.DriveFunctions
 
             Assert.False(drive.Files.ContainsKey(DrivePath));
             Assert.Contains(host.MessageBoxes(), text => text.Contains("Message_ImportFailedToDevice"));
-            Directory.Delete(directory, true);
         }
     }
 }
