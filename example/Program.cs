@@ -5,10 +5,12 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using ArchitectureLayer.Services;
+using DD.FM.Architecture;
 using Drive;
 using Host;
 using KernelInterfaces.Architecture;
 using ParametersManager.Valorizations.Attributes;
+using ParametersManager.Valorizations.Groups;
 using ParametersManager.Valorizations.Model;
 
 namespace OpalDtm.Example
@@ -19,8 +21,10 @@ namespace OpalDtm.Example
     /// arguments or typed on standard input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;,
     /// set &lt;path&gt; &lt;value&gt;, file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase], port &lt;device&gt; &lt;Method&gt; [args…],
     /// panel &lt;panel id&gt; [png file], request &lt;panel id&gt; get|set|action &lt;id&gt; [value].
-    /// A service argument "true"/"false" is a boolean, "@device" a device; one starting with '&lt;' is XML to the end of the line.
-    /// step &lt;device&gt; &lt;ServiceId&gt; [n] runs n steps (1 by default) of a loop service on this thread.
+    /// A service argument "true"/"false" is a boolean, "@device" a device, "bytes:FILE" the file's bytes; one starting with
+    /// '&lt;' is XML to the end of the line.
+    /// step &lt;device&gt; &lt;ServiceId&gt; [n] runs n steps (1 by default) of a loop service on this thread; dialog &lt;id&gt; [data…]
+    /// shows a registered dialog.
     /// </summary>
     public static partial class Program
     {
@@ -42,6 +46,8 @@ namespace OpalDtm.Example
             if (drive != null) drive.Log += text => Console.WriteLine("  drive: " + text);
             DtmHost host = DtmHost.Start(data, drive);
             if (mode != null) host.SetMode(mode.Value);
+            // With a display, the message boxes that the parts open are answered as the dialogs are.
+            if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY"))) host.AnswerMessageBoxes();
             answers.ForEach(host.Kernel.DialogAnswers.Enqueue);
             host.Kernel.ServicesManager.Notified += (name, content) => Console.WriteLine("  event " + name + ": " + content);
 
@@ -80,14 +86,17 @@ namespace OpalDtm.Example
                     var device = host.Device(words[1]) ?? throw new ArgumentException("no device " + words[1]);
                     var launcher = new PrintingLauncher();
                     object[] result = host.RunService(device, words[2], ServiceArguments(host, line, words), launcher);
-                    // A one-shot asynchronous service (a function) ends before the next command; a loop goes on.
+                    // A one-shot asynchronous service (a function) ends before the next command, the message boxes it opens
+                    // answered meanwhile; a loop goes on.
                     if (device.GetService(words[2]) is AsynchronousService function && !(function is AsynchronousServiceLoop))
                     {
-                        while (function.IsRunning) System.Threading.Thread.Sleep(10);
+                        while (function.IsRunning) { System.Windows.Forms.Application.DoEvents(); System.Threading.Thread.Sleep(10); }
                     }
                     return Show(result);
                 case "get":
-                    return Show(host.Element(words[1]) is IAttribute read ? read.AsString() : host.Element(words[1]));
+                    string path = string.Join(" ", words.Skip(1));
+                    object element = host.Element(path);
+                    return Show(element is IAttribute read ? read.AsString() : element is IGroup group ? group.GetParameters().Select(p => p.Id) : element);
                 case "set":
                     var written = host.Element(words[1]) as IAttribute ?? throw new ArgumentException("no attribute " + words[1]);
                     written.ChangeFromString(null, string.Join(" ", words.Skip(2)), true);
@@ -100,6 +109,8 @@ namespace OpalDtm.Example
                     return RunRequest(host, line, words);
                 case "port":
                     return RunPort(host, words);
+                case "dialog":
+                    return RunDialog(host, words);
                 case "step":
                     var owner = host.Device(words[1]) ?? throw new ArgumentException("no device " + words[1]);
                     var loop = owner.GetService(words[2]) as AsynchronousServiceLoop ?? throw new ArgumentException("no loop service " + words[2]);
@@ -110,8 +121,8 @@ namespace OpalDtm.Example
         }
 
         /// <summary>
-        /// The words after the service id: "true"/"false" are booleans; "@device" is that device; one starting with '&lt;' is
-        /// XML up to the end of the line.
+        /// The words after the service id: "true"/"false" are booleans; "@device" is that device; "bytes:FILE" the file's
+        /// bytes; one starting with '&lt;' is XML up to the end of the line.
         /// </summary>
         private static object[] ServiceArguments(DtmHost host, string line, string[] words)
         {
@@ -124,9 +135,43 @@ namespace OpalDtm.Example
                     break;
                 }
                 arguments.Add(words[i] == "true" || words[i] == "false" ? (object)(words[i] == "true")
-                              : words[i].StartsWith("@") ? host.Device(words[i].Substring(1)) : words[i]);
+                              : words[i].StartsWith("@") ? host.Device(words[i].Substring(1))
+                              : words[i].StartsWith("bytes:") ? File.ReadAllBytes(words[i].Substring(6)) : (object)words[i]);
             }
             return arguments.ToArray();
+        }
+
+        /// <summary>
+        /// dialog &lt;id&gt; [data…]: the dialog that data/DeviceDescription.xml registers under the id, shown by the functions
+        /// manager with the data as its user data ("Type.Member" a value of that public enumeration, "a|b" a list of texts,
+        /// true/false a boolean, else the text); the run's answers play on it. Prints its result (null when cancelled).
+        /// </summary>
+        private static string RunDialog(DtmHost host, string[] words)
+        {
+            var functions = host.Kernel.ElementsProvider.GetElements<FunctionsManagerBrick>().FirstOrDefault() ?? throw new ArgumentException("no functions manager");
+            return Show(functions.DisplayComplexDialogBox(words[1], words.Skip(2).Select(DialogData).ToArray()));
+        }
+
+        private static object DialogData(string word)
+        {
+            if (word == "true" || word == "false") return word == "true";
+            if (word.Contains("|")) return word.Split('|').ToList();
+            int dot = word.LastIndexOf('.');
+            Type enumeration = dot <= 0 ? null : AppDomain.CurrentDomain.GetAssemblies().SelectMany(PublicTypes)
+                .FirstOrDefault(type => type.IsEnum && type.Name == word.Substring(0, dot) && Enum.IsDefined(type, word.Substring(dot + 1)));
+            return enumeration != null ? Enum.Parse(enumeration, word.Substring(dot + 1)) : word;
+        }
+
+        private static IEnumerable<Type> PublicTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetExportedTypes();
+            }
+            catch (Exception)
+            {
+                return new Type[0];
+            }
         }
 
         /// <summary>
@@ -177,6 +222,16 @@ namespace OpalDtm.Example
             if (value == null) return "null";
             if (value is string text) return text;
             if (value is IEnumerable items) return "{ " + string.Join(", ", items.Cast<object>().Select(Show)) + " }";
+            Type type = value.GetType();
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(KeyValuePair<,>))
+            {
+                return Show(type.GetProperty("Key").GetValue(value)) + " = " + Show(type.GetProperty("Value").GetValue(value));
+            }
+            // An object that does not say what it holds (a check's response) shows its properties.
+            if (type.GetMethod("ToString", Type.EmptyTypes).DeclaringType == typeof(object))
+            {
+                return type.Name + " { " + string.Join(", ", type.GetProperties().Select(p => p.Name + " = " + Show(p.GetValue(value)))) + " }";
+            }
             return value.ToString();
         }
 

@@ -3,10 +3,9 @@ using ParametersManager.Valorizations.Configurations;
 using RENLAVO.SysDev.Architecture;
 using ArchitectureLayer.Services;
 using CommonDtmShared;
-using CommonDtmShared.Services.CommParameterEnums;
+using static OpalDeviceServicesV1.Common.OpalParameterEnums;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Model;
-using RENLAVO.SysDev.Services.Config;
 
 namespace OpalSystemServices.Common
 {
