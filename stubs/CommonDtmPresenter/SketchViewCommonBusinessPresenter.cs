@@ -23,8 +23,9 @@ namespace CommonDtmPresenter.Common
     /// "SketchviewControlsInfo", which runs Initialize): each control gets its parameter's long label, displayed value
     /// (the engine's value with its unit), enumeration labels, limits and writability, and follows the parameter's Value,
     /// whose changes go to the panel as "SetControlValue" events; the topology's drive family goes along as the control
-    /// value "DriveFamily". SetInfo "ControlValue" writes a control's value (WriteEditModeValue); GetInfo
-    /// "SketchviewControlsInfo" gives the controls back; a PerformAction request goes to ExecuteAction.
+    /// value "DriveFamily". SetInfo "ControlValue" writes a control's value (WriteEditModeValue) and sends the panel the
+    /// value then shown; GetInfo "SketchviewControlsInfo" gives the controls back; a PerformAction request goes to
+    /// ExecuteAction.
     /// </summary>
     public partial class SketchViewCommonBusinessPresenter : SketchViewBaseBusinessPresenter
     {
@@ -184,7 +185,9 @@ namespace CommonDtmPresenter.Common
                     return new SetInfoRsp(panelId) { InfoId = infoId, Success = Initialize(newValue as Dictionary<string, SketchviewControlInfo>) };
                 case "ControlValue":
                     var controlInfo = newValue as SketchviewControlInfo;
-                    return new SetInfoRsp(panelId) { InfoId = infoId, Success = controlInfo != null && WriteEditModeValue(controlInfo, false, true) != null };
+                    object shown = controlInfo != null ? WriteEditModeValue(controlInfo, false, true) : null;
+                    if (shown != null) OnNotificationLinkedDataHasChanged(controlInfo.Id, shown);
+                    return new SetInfoRsp(panelId) { InfoId = infoId, Success = shown != null };
                 default:
                     return base.SetInfoIdValue(infoId, newValue);
             }
