@@ -18,8 +18,9 @@ namespace CommonDtmPanels.Common
     /// A sketch view of the frame's wizard: given its context when the GUI manager joins its HMI presenter
     /// (OnSetContext), built (BuildLayout: its controls are handed to the business presenter and shown with the values it
     /// gives), activated when it is shown (OnSetActive), destroyed (DestroyLayout) and unloaded when it is disposed
-    /// (Unload). A control the user leaves is written through the business presenter (OnSketchviewControl_Validated);
-    /// the values it sends come through SetControlValue. The frame shows Title, Description and Image above the panel.
+    /// (Unload). A control the user changed is written through the business presenter when it is left
+    /// (OnSketchviewControl_Validated); the values the presenter sends come through SetControlValue. The frame shows
+    /// Title, Description and Image above the panel.
     /// </summary>
     public partial class SketchViewCommonPanel : SketchViewBase
     {
@@ -33,6 +34,7 @@ namespace CommonDtmPanels.Common
 
         private readonly Dictionary<string, SketchviewUserControl> sketchviewControls = new Dictionary<string, SketchviewUserControl>();
         private readonly HashSet<string> labelledControls = new HashSet<string>();
+        private readonly Dictionary<string, string> shownValues = new Dictionary<string, string>();
 
         public string Title { get; set; }
 
@@ -111,6 +113,7 @@ namespace CommonDtmPanels.Common
             if (controlInfo?.Id == null || !sketchviewControls.TryGetValue(controlInfo.Id, out control)) return;
             if (controlInfo.EnumItems != null) control.EnumItems = controlInfo.EnumItems;
             control.Value = Convert.ToString(controlInfo.Value, CultureInfo.InvariantCulture);
+            shownValues[control.Name] = control.Value;
             control.MinValue = Convert.ToString(controlInfo.MinValue, CultureInfo.InvariantCulture);
             control.MaxValue = Convert.ToString(controlInfo.MaxValue, CultureInfo.InvariantCulture);
             control.ValueControlEnabled = controlInfo.ValueControlEnabled;
@@ -137,11 +140,12 @@ namespace CommonDtmPanels.Common
             foreach (SketchviewUserControl control in SketchviewControls(controls)) sketchviewControls[control.Name] = control;
         }
 
-        /// <summary>Writes the control's value through the business presenter.</summary>
+        /// <summary>Writes the control's value through the business presenter, when it is not the value last shown.</summary>
         protected virtual void OnSketchviewControl_Validated(object sender, EventArgs e)
         {
             var control = sender as SketchviewUserControl;
-            if (control == null || hmiPresenter == null) return;
+            string shown;
+            if (control == null || hmiPresenter == null || shownValues.TryGetValue(control.Name, out shown) && shown == control.Value) return;
             hmiPresenter.SendSetInfoRequest("ControlValue", new SketchviewControlInfo
             {
                 Id = control.Name,
