@@ -19,7 +19,8 @@ namespace OpalDtm.Example
     /// arguments or typed on standard input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;,
     /// set &lt;path&gt; &lt;value&gt;, file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase], port &lt;device&gt; &lt;Method&gt; [args…],
     /// panel &lt;panel id&gt; [png file], request &lt;panel id&gt; get|set|action &lt;id&gt; [value].
-    /// A service argument "true"/"false" is a boolean, "@device" a device; one starting with '&lt;' is XML to the end of the line.
+    /// A service argument "true"/"false" is a boolean, "@device" a device, "bytes:FILE" the file's bytes; one starting with
+    /// '&lt;' is XML to the end of the line.
     /// step &lt;device&gt; &lt;ServiceId&gt; [n] runs n steps (1 by default) of a loop service on this thread.
     /// </summary>
     public static partial class Program
@@ -42,6 +43,8 @@ namespace OpalDtm.Example
             if (drive != null) drive.Log += text => Console.WriteLine("  drive: " + text);
             DtmHost host = DtmHost.Start(data, drive);
             if (mode != null) host.SetMode(mode.Value);
+            // With a display, the message boxes that the parts open are answered as the dialogs are.
+            if (!string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DISPLAY"))) host.AnswerMessageBoxes();
             answers.ForEach(host.Kernel.DialogAnswers.Enqueue);
             host.Kernel.ServicesManager.Notified += (name, content) => Console.WriteLine("  event " + name + ": " + content);
 
@@ -87,7 +90,8 @@ namespace OpalDtm.Example
                     }
                     return Show(result);
                 case "get":
-                    return Show(host.Element(words[1]) is IAttribute read ? read.AsString() : host.Element(words[1]));
+                    string path = string.Join(" ", words.Skip(1));
+                    return Show(host.Element(path) is IAttribute read ? read.AsString() : host.Element(path));
                 case "set":
                     var written = host.Element(words[1]) as IAttribute ?? throw new ArgumentException("no attribute " + words[1]);
                     written.ChangeFromString(null, string.Join(" ", words.Skip(2)), true);
@@ -110,8 +114,8 @@ namespace OpalDtm.Example
         }
 
         /// <summary>
-        /// The words after the service id: "true"/"false" are booleans; "@device" is that device; one starting with '&lt;' is
-        /// XML up to the end of the line.
+        /// The words after the service id: "true"/"false" are booleans; "@device" is that device; "bytes:FILE" the file's
+        /// bytes; one starting with '&lt;' is XML up to the end of the line.
         /// </summary>
         private static object[] ServiceArguments(DtmHost host, string line, string[] words)
         {
@@ -124,7 +128,8 @@ namespace OpalDtm.Example
                     break;
                 }
                 arguments.Add(words[i] == "true" || words[i] == "false" ? (object)(words[i] == "true")
-                              : words[i].StartsWith("@") ? host.Device(words[i].Substring(1)) : words[i]);
+                              : words[i].StartsWith("@") ? host.Device(words[i].Substring(1))
+                              : words[i].StartsWith("bytes:") ? File.ReadAllBytes(words[i].Substring(6)) : (object)words[i]);
             }
             return arguments.ToArray();
         }
@@ -177,6 +182,16 @@ namespace OpalDtm.Example
             if (value == null) return "null";
             if (value is string text) return text;
             if (value is IEnumerable items) return "{ " + string.Join(", ", items.Cast<object>().Select(Show)) + " }";
+            Type type = value.GetType();
+            if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(KeyValuePair<,>))
+            {
+                return Show(type.GetProperty("Key").GetValue(value)) + " = " + Show(type.GetProperty("Value").GetValue(value));
+            }
+            // An object that does not say what it holds (a check's response) shows its properties.
+            if (type.GetMethod("ToString", Type.EmptyTypes).DeclaringType == typeof(object))
+            {
+                return type.Name + " { " + string.Join(", ", type.GetProperties().Select(p => p.Name + " = " + Show(p.GetValue(value)))) + " }";
+            }
             return value.ToString();
         }
 
