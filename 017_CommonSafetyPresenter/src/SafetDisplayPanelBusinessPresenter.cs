@@ -3,7 +3,6 @@ using CommonParametersManager;
 using DriveTransportServices.DriveTransportTypes;
 using RENLAVO.SysDev;
 using RENLAVO.SysDev.Architecture;
-using GUILibraryInterfaces.GUIPanels;
 using KernelInterfaces.Techno;
 using ParametersManager.Architecture;
 using ParametersManager.Valorizations.Attributes;

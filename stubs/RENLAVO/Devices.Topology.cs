@@ -34,6 +34,7 @@ namespace RENLAVO.SysDev.Architecture
             {
                 brick.TopologyApplied();
             }
+            TopologyApplied?.Invoke();
         }
 
         private void Copy(IConfiguration from, IConfiguration to, string fromSuffix = "_Temp", string toSuffix = "_Current")

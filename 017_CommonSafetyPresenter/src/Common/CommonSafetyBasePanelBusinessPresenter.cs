@@ -10,13 +10,11 @@ namespace CommonSafetyPresenter.Common
     using ParametersManager.Valorizations.Attributes.Mixed;
     using ParametersManager.Valorizations.Configurations;
     using ParametersManager.Valorizations.Model;
-    using UIMessagesLibrary.DefaultMessages;
     using UIMessagesLibrary.UISpecificMessages;
     using KernelInterfaces.Techno;
     using CommonDtmPresenter.Module.ConfViewer.Common;
     using CommonDtmShared.Common;
     using CommonDtmPresenter.Common;
-    using CommonDtmPresenter.Module.ConfViewer.Common.Utils;
 
     /// <summary>
     /// Base business presenter for the panels displaying and editing the safety parameters

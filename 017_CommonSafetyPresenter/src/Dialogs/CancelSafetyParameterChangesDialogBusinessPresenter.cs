@@ -9,7 +9,6 @@ namespace CommonSafetyPresenter.Dialogs
     using GUILibraryInterfaces.UIPresenter;
     using KernelInterfaces.Techno;
     using CommonDtmPresenter.Module.ConfViewer.Common;
-    using CommonDtmPresenter.Common;
     using ParametersManager.Valorizations.Model;
 
     /// <summary>

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using DD.Messages.Envelops.DescribeResponse.DescriptiveData;
 using RENLAVO.SysDev.Architecture;
 using GUIDeviceLibrary.TopologyPanel2;
-using KernelInterfaces.SystemDevice;
 using KernelInterfaces.Techno;
 using OpalDtmKernelPresenters.Helpers;
 using ParametersManager.Valorizations.Attributes;
@@ -716,7 +714,7 @@ namespace OpalDtmKernelPresenters.TopologyPanel
             {
                 object[] returnValue = functionManager.DisplayComplexDialogBoxNoBorder("ModifyTopologySafetyDialogBox",
                 new object[] { false,
-                    DD.FM.MsgStyle.microMsgStyleX48RapidOKCancel });
+                    DD.FM.MsgStyle.OkCancel });
 
                 if (returnValue != null
                         && returnValue.Length != 0
@@ -745,7 +743,7 @@ namespace OpalDtmKernelPresenters.TopologyPanel
                 if (functionManager != null)
                 {
                     object[] returnValue = functionManager.DisplayComplexDialogBoxNoBorder("ModifyTopologySafetyDialogBox",
-                    new object[] { false,DD.FM.MsgStyle.microMsgStyleX48RapidOKCancel,"Downgrade"});
+                    new object[] { false,DD.FM.MsgStyle.OkCancel,"Downgrade"});
                     if (returnValue != null
                             && returnValue.Length != 0
                             && returnValue[0].ToString() != DIALOG_CANCEL)
