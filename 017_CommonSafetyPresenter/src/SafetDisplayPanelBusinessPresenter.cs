@@ -226,14 +226,13 @@ namespace CommonSafetyPresenter
                     // parse the byte array and reterive the SSTA value
                     if (String.Equals("SSTA", paramId))
                     {
-                        // Adds two bytes arithmetically rather than combining them; for example
-                        // bytes 0x01 and 0x02 give 3.
-                        return GetCodeAndHexString("SSTA", "RAM", (data[6] + data[7]));
+                        // Bytes 6 and 7 form the word, low byte first, as the object's other words.
+                        return GetCodeAndHexString("SSTA", "RAM", BitConverter.ToUInt16(data, 6));
                     }
                     // parse the byte array and reterive the SFCA Value
                     else
                     {
-                        return GetCodeAndHexString("SFCA", "RAM", (data[8] + data[9]));
+                        return GetCodeAndHexString("SFCA", "RAM", BitConverter.ToUInt16(data, 8));
                     }
                 }
             }
@@ -296,8 +295,8 @@ namespace CommonSafetyPresenter
             if (optionSlotBAttribute != null)
             {
                 connectedDevice = !optionSlotBAttribute.AsString().Equals("None");
-                // Each call adds another handler to the same attribute, so repeated queries raise
-                // repeated events; ReleasePresenter removes only one.
+                // The handler is attached once, however often the slot is asked for.
+                optionSlotBAttribute.ValueChanged -= OptionSlotBAttribute_ValueChanged;
                 optionSlotBAttribute.ValueChanged += new IAttributeValueChangedHandler(OptionSlotBAttribute_ValueChanged);
             } return connectedDevice;
         }

@@ -30,6 +30,7 @@ namespace DD.FM.Architecture
                 dialog.SetUserData(userData);
                 window.Show();
                 Application.DoEvents();
+                DialogShown?.Invoke(dialogId, dialog);
                 string answer = (Kernel as Kernel)?.NextDialogAnswer();
                 bool accepted = answer != "Cancel" && (answer == null || dialog.Choose(answer)) && dialog.ValidateOk();
                 window.Close();

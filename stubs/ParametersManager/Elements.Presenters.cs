@@ -1,4 +1,4 @@
-// Stand-in for the parameters manager: the code naming a value of an enumeration, and a model given as XML by a panel.
+// Stand-in for the parameters manager: the code naming a value of an enumeration, 64-bit words, and a model given as XML by a panel.
 using System.IO;
 using System.Xml;
 
@@ -11,6 +11,12 @@ namespace ParametersManager.Valorizations.Attributes
         {
             return CodeOf(value);
         }
+    }
+
+    /// <summary>A 64-bit word (the safety module's password word).</summary>
+    public class UInt64Attribute : Attribute
+    {
+        public UInt64Attribute(string id, IElement parent) : base(id, parent, typeof(ulong)) { }
     }
 }
 

@@ -189,9 +189,8 @@ namespace CommonSafetyPresenter.Common
                     long maxLong;
                     long.TryParse(maxValue.AsObject().ToString(), out maxLong);
 
-                    // The scaling works on the full edited text. If that text still carries a
-                    // unit, its decimal parse fails and it is returned unscaled.
-                    var valueToBePersisted = GetRawValueFromEditModeValue(editValue, parameterId);
+                    // The scaling works on the edited text without its unit.
+                    var valueToBePersisted = GetRawValueFromEditModeValue(strippedValue, parameterId);
 
                     decimal valueConverted;
                     decimal.TryParse(valueToBePersisted, out valueConverted);
@@ -208,7 +207,7 @@ namespace CommonSafetyPresenter.Common
                 }
                 else
                 {
-                    value.ChangeFromDisplayedString(this, editValue, true);
+                    value.ChangeFromDisplayedString(this, strippedValue, true);
                 }
 
                 // The stored value is read back rather than echoing the input, so the control

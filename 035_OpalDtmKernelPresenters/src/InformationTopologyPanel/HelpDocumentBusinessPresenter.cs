@@ -338,8 +338,8 @@ namespace OpalDtmKernelPresenters.InformationTopologyPanel
                 fieldbusReferenceAndHelpFileReferenceDict.Add("VW3A3608", "NVE61655");// HW-DataSheet
                 fieldbusReferenceAndHelpFileReferenceDict.Add("VW3A3618", "NVE61655");// HW-DataSheet
                 fieldbusReferenceAndHelpFileReferenceDict.Add("VW3A3628", "NVE61655");// HW-DataSheet
-                fieldbusReferenceAndHelpFileReferenceDict.Add("VW3A3619", "NVE61681 ");// HW-DataSheet
-                fieldbusReferenceAndHelpFileReferenceDict.Add("VW3A3601", "NVE61686 ");// HW-DataSheet
+                fieldbusReferenceAndHelpFileReferenceDict.Add("VW3A3619", "NVE61681");// HW-DataSheet
+                fieldbusReferenceAndHelpFileReferenceDict.Add("VW3A3601", "NVE61686");// HW-DataSheet
                 fieldbusReferenceAndHelpFileReferenceDict.Add("VW3A3422", "VW3A3422");// Catalog reference
                 fieldbusReferenceAndHelpFileReferenceDict.Add("VW3A3420", "VW3A3420");// Catalog reference
                 fieldbusReferenceAndHelpFileReferenceDict.Add("VW3A3424", "VW3A3424");// Catalog reference

@@ -211,8 +211,7 @@ namespace OpalDtmKernelPresenters.InformationTopologyPanel
         /// </summary>
         public override UiResponseMessage TreatCurrentRequest(UiRequestMessage request)
         {
-            // Only GetInfoRqst produces a response. PerformActionRqst is acted on, but its
-            // PerformActionRspExt is not returned, so the caller receives null for actions.
+            // GetInfoRqst and PerformActionRqst produce a response; other requests get null.
             UiResponseMessage result = null;
 
             if (request != null)
@@ -255,6 +254,7 @@ namespace OpalDtmKernelPresenters.InformationTopologyPanel
                         default:
                             break;
                     }
+                    result = actionRes;
                 }
             }
 
