@@ -84,7 +84,7 @@ namespace OpalDtm.Example
         /// <summary>
         /// request &lt;panel id&gt; get|set|action &lt;id&gt; [value]: a request to the panel's presenter, and its answer. A get
         /// passes its words as arguments; a set or action value is text, or "&lt;type&gt; &lt;json&gt;" for an object of that
-        /// class (List&lt;class&gt; for a list).
+        /// class (List&lt;class&gt; for a list, Dictionary&lt;string,class&gt; for a map).
         /// </summary>
         private static string RunRequest(DtmHost host, string line, string[] words)
         {
@@ -122,6 +122,8 @@ namespace OpalDtm.Example
         {
             Match list = Regex.Match(name, @"^List<(.+)>$");
             if (list.Success) return RequestType(list.Groups[1].Value) is Type item ? typeof(List<>).MakeGenericType(item) : null;
+            Match map = Regex.Match(name, @"^Dictionary<string,(.+)>$");
+            if (map.Success) return RequestType(map.Groups[1].Value) is Type value ? typeof(Dictionary<,>).MakeGenericType(typeof(string), value) : null;
             if (!name.Contains(".")) return null;
             try
             {

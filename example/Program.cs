@@ -18,7 +18,8 @@ namespace OpalDtm.Example
     /// sets the DTM's mode (--mode Online), queues dialog answers (--answer VALUE), then runs the commands given as
     /// arguments or typed on standard input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;,
     /// set &lt;path&gt; &lt;value&gt;, file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase], port &lt;device&gt; &lt;Method&gt; [args…],
-    /// panel &lt;panel id&gt; [png file], request &lt;panel id&gt; get|set|action &lt;id&gt; [value], dialogs [folder].
+    /// panel &lt;panel id&gt; [png file], request &lt;panel id&gt; get|set|action &lt;id&gt; [value], dialogs [folder],
+    /// call &lt;panel id&gt; &lt;Method&gt; [args…].
     /// A service argument "true"/"false" is a boolean, "@device" a device, "bytes:FILE" the file's bytes; one starting with
     /// '&lt;' is XML to the end of the line.
     /// step &lt;device&gt; &lt;ServiceId&gt; [n] runs n steps (1 by default) of a loop service on this thread.
@@ -104,6 +105,8 @@ namespace OpalDtm.Example
                     return RunRequest(host, line, words);
                 case "dialogs":
                     return RunDialogs(host, words);
+                case "call":
+                    return RunCall(host, words);
                 case "port":
                     return RunPort(host, words);
                 case "step":
