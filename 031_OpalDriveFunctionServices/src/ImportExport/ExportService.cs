@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using DD.FM;
 using DD.FM.Architecture;
-using RENLAVO.SysDev.Device;
 using System.Security.Cryptography;
 using System.IO;
 using ArchitectureLayer.Architecture;
@@ -12,7 +11,6 @@ using ParametersManager.Valorizations.Attributes;
 
 using ParametersManager.Valorizations.Model;
 using GUILibraryInterfaces.DialogBox;
-using KernelInterfaces.Common.UI;
 using System.Windows.Forms;
 
 using CommonDtmShared;
@@ -101,7 +99,8 @@ namespace OpalDriveFunctionServices.ImportExport
             "CfgCommonNotFactVar.cfg", 
             "CfgCommonPrm.cfg" , 
             "CfgParametersProtectionVar.cfg" , 
-            "CfgHmiConfigurationsNameVar.cfg"
+            "CfgHmiConfigurationsNameVar.cfg",
+            "CfgBaseNotFactVar.cfg"
             };
 
             if (systemDeviceBrick != null && systemDeviceBrick.ExtraDataParametersManager != null)
@@ -140,9 +139,8 @@ namespace OpalDriveFunctionServices.ImportExport
                     object[] ifSafetyModuleIsPreset = CheckIfSafetyModuleIsPresent();
                     RemoveSafetyModuleTokenExists(ifSafetyModuleIsPreset);
 
-                    // ".cfg" is appended only when there is a different extension. A name with no
-                    // extension is kept as is.
-                    if (!string.IsNullOrEmpty(selectedFileextension) && !selectedFileextension.Equals(".cfg", StringComparison.CurrentCultureIgnoreCase))
+                    // ".cfg" is appended when the name has no extension or a different one.
+                    if (!selectedFileextension.Equals(".cfg", StringComparison.CurrentCultureIgnoreCase))
                         fileDialogSetting.SelectedFile += ".cfg";
 
                     var filePath = fileDialogSetting.SelectedFile;
@@ -176,9 +174,9 @@ namespace OpalDriveFunctionServices.ImportExport
 
                             // Message Configuration
                             var messageConfiguration = new MsgConf();
-                            messageConfiguration.defaultResultButton = MsgBt.BT_OK;
-                            messageConfiguration.buttonsList = MsgStyle.MSG_STYLE_OK;
-                            messageConfiguration.iconType = MsgIco.MSG_ICO_INFO;
+                            messageConfiguration.defaultResultButton = MsgBt.OK;
+                            messageConfiguration.buttonsList = MsgStyle.OK;
+                            messageConfiguration.iconType = MsgIco.Information;
 
                             // Message Title
                             messageConfiguration.title = Properties.Resource.Message_Title_Export_Configuration;
@@ -387,7 +385,7 @@ namespace OpalDriveFunctionServices.ImportExport
                                 process.WaitForExit(5);
                             }
 
-                            Trace.WriteLine("FMP : minizip.exe process has exited ? = {0}", process.HasExited.ToString());
+                            Trace.WriteLine(string.Format("FMP : minizip.exe process has exited ? = {0}", process.HasExited.ToString()));
 
                             if (process.HasExited)
                             {
@@ -813,7 +811,7 @@ namespace OpalDriveFunctionServices.ImportExport
                     dictionaryOfFileNamesAndTheirVersion.Remove("CfgSafetyConfigurationVar");
                     dictionaryOfFileNamesAndTheirVersion.Remove("CfgSafetyCustomVar");
                 }
-                else if (!tokenPresent && dictionaryOfFileNamesAndTheirVersion.ContainsKey("CfgSafetyCustomVar"))
+                else if (!tokenPresent && dictionaryOfFileNamesAndTheirVersion.ContainsKey("CfgSafetyConfigurationVar"))
                 {
                     dictionaryOfFileNamesAndTheirVersion.Remove("CfgSafetyConfigurationVar");
                 }
