@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using CommonDtmShared.Common;
 using CommonDtmShared.SafetyModule;
@@ -17,15 +16,6 @@ namespace OpalDtm.Tests.Safety
     {
         private const string SafetyParameters = "{domain}#DEV#Drive$DEV#OB3#DeviceModule.CD.ParameterModel|MDL#DeviceParameters|CFG#SafetyParameters|PRM#";
         private const string Editor = "SafetyParametersPanel";
-
-        private static DtmHost Host(string drive)
-        {
-            string path = Path.GetTempFileName();
-            File.WriteAllText(path, "<Drive>" + drive + "</Drive>");
-            var simulated = SimulatedDrive.Load(path);
-            File.Delete(path);
-            return TestHost.Start(simulated);
-        }
 
         private static string Value(DtmHost host, string parameter)
         {
@@ -83,7 +73,7 @@ namespace OpalDtm.Tests.Safety
         [Fact]
         public void TheDisplayReadsTheSafetyIosStatusAndErrorsFromTheDrive()
         {
-            DtmHost host = Host("<Object id='625' value='00 00 00 00 00 01 00 00 00 00 00' /><Object id='626' value='00 00 00 00 00 00 00 00 00 00 01' />"
+            DtmHost host = Shared.SafetyModuleTests.Host("<Object id='625' value='00 00 00 00 00 01 00 00 00 00 00' /><Object id='626' value='00 00 00 00 00 00 00 00 00 00 01' />"
                                 + "<Object id='0x2405' value='01 00 00 00 00 00 01 02 04 00' />"
                                 + string.Concat(Enumerable.Range(0, 10).Select(i => "<Parameter address='" + (64400 + i) + "' value='" + (i == 3 ? 7 : 0) + "' />")));
             const string Display = "SafetyDisplayPanel";
@@ -106,7 +96,7 @@ namespace OpalDtm.Tests.Safety
         [Fact]
         public void TheConfigurationIsSentToTheModuleWhichValidatesAndConfirmsIt()
         {
-            DtmHost host = Host("<Safety status='1' crc1='0' crc2='0' locked='true' password='' />");
+            DtmHost host = Shared.SafetyModuleTests.Host("<Safety status='1' crc1='0' crc2='0' locked='true' password='' />");
             const string Transfer = "TransferSafetyConfigPanel";
 
             var offline = (PerformActionRspExt)host.Request(Transfer, new PerformActionRqst(Transfer) { ActionId = "Download_SafetyConfiguration" });

@@ -10,7 +10,7 @@ namespace OpalDtm.Tests.Shared
     // safety transfer presenter sends them; each request is followed with GetAsyncServiceStatus until it is done.
     public class SafetyModuleTests
     {
-        private static DtmHost Host(string safety)
+        internal static DtmHost Host(string safety)
         {
             string path = Path.GetTempFileName();
             File.WriteAllText(path, "<Drive>" + safety + "</Drive>");
