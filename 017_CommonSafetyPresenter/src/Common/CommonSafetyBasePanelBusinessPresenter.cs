@@ -10,13 +10,11 @@ namespace CommonSafetyPresenter.Common
     using ParametersManager.Valorizations.Attributes.Mixed;
     using ParametersManager.Valorizations.Configurations;
     using ParametersManager.Valorizations.Model;
-    using UIMessagesLibrary.DefaultMessages;
     using UIMessagesLibrary.UISpecificMessages;
     using KernelInterfaces.Techno;
     using CommonDtmPresenter.Module.ConfViewer.Common;
     using CommonDtmShared.Common;
     using CommonDtmPresenter.Common;
-    using CommonDtmPresenter.Module.ConfViewer.Common.Utils;
 
     /// <summary>
     /// Base business presenter for the panels displaying and editing the safety parameters
@@ -191,9 +189,8 @@ namespace CommonSafetyPresenter.Common
                     long maxLong;
                     long.TryParse(maxValue.AsObject().ToString(), out maxLong);
 
-                    // The scaling works on the full edited text. If that text still carries a
-                    // unit, its decimal parse fails and it is returned unscaled.
-                    var valueToBePersisted = GetRawValueFromEditModeValue(editValue, parameterId);
+                    // The scaling works on the edited text without its unit.
+                    var valueToBePersisted = GetRawValueFromEditModeValue(strippedValue, parameterId);
 
                     decimal valueConverted;
                     decimal.TryParse(valueToBePersisted, out valueConverted);
@@ -210,7 +207,7 @@ namespace CommonSafetyPresenter.Common
                 }
                 else
                 {
-                    value.ChangeFromDisplayedString(this, editValue, true);
+                    value.ChangeFromDisplayedString(this, strippedValue, true);
                 }
 
                 // The stored value is read back rather than echoing the input, so the control
