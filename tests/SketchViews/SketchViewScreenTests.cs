@@ -4,6 +4,7 @@ using System.Linq;
 using BindingFlags = System.Reflection.BindingFlags;
 using System.Windows.Forms;
 using CommonDtmPanels.Common;
+using CommonDtmShared.Common;
 using Drive;
 using GUILibraryInterfaces.BaseClassContainer;
 using Host;
@@ -62,6 +63,25 @@ namespace OpalDtm.Tests.SketchViews
             Enter(Control(panel, "UNS"), "230 V");
             Assert.Equal("230", host.Attribute(PanelHost.Ram + "UNS|ATB#Value").AsString());
             Assert.Equal(new[] { "478", "4.78 kW" }, new[] { host.Attribute(PanelHost.Ram + "NPR|ATB#Value").AsString(), Control(panel, "NPR").Value });
+        }
+
+        [Fact]
+        public void AnotherActivationRecalculatesThePowerNoMoreOftenPerEdit()
+        {
+            DtmHost host = TestHost.Start();
+            var events = host.Events("MotorCharacteristicsAdvancedPanel");
+            var panel = Open<SketchViewCommonPanel>(host, "MotorCharacteristicsAdvancedPanel");
+            Func<string, int> powerUpdates = voltage =>
+            {
+                events.Clear();
+                Enter(Control(panel, "UNS"), voltage);
+                return events.OfType<EventInfo>().Count(e => ((SketchviewControlInfo)e.Value).ParameterCode == "NPR");
+            };
+
+            int once = powerUpdates("230 V");
+            panel.OnSetActive(new System.ComponentModel.CancelEventArgs());
+
+            Assert.Equal(once, powerUpdates("240 V"));
         }
 
         [Fact]
