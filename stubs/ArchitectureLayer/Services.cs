@@ -177,11 +177,6 @@ namespace ArchitectureLayer.Services
             waitTime = milliseconds;
         }
 
-        public int WaitTime
-        {
-            get { return waitTime; }
-        }
-
         protected abstract void DoOneStep();
 
         protected override void OnRun(params object[] arguments)

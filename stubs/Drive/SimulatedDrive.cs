@@ -79,11 +79,6 @@ namespace Drive
             }
         }
 
-        public void AddHandler(string request, Func<object[], object[]> handler)
-        {
-            handlers[request] = handler;
-        }
-
         /// <summary>The addresses or ids of a request: ushorts given one by one, in arrays or in lists.</summary>
         public static List<ushort> Ids(object[] arguments)
         {

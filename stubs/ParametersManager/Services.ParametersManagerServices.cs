@@ -54,12 +54,6 @@ namespace ParametersManager.Services
         /// <summary>While true, the container is told of changes only once the delay ends.</summary>
         public bool DelayNotificationsToContainer { get; private set; }
 
-        /// <summary>True while some modification keeps the editing blocked (ManageBlockedMode).</summary>
-        public bool IsBlocked
-        {
-            get { return blockedBy.Count > 0; }
-        }
-
         public override bool BeforeExecute()
         {
             dtmMode = owner?.ExtraDataParametersManager?.GetAttribute(DtmModePath)?.AsString();

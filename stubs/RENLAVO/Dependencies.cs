@@ -19,12 +19,6 @@ namespace RENLAVO.SysDev.Architecture
             return groupId != null && enabledByGroup.ContainsKey(groupId);
         }
 
-        public bool IsEnabled(string groupId)
-        {
-            bool enabled;
-            return groupId != null && enabledByGroup.TryGetValue(groupId, out enabled) && enabled;
-        }
-
         public void DisableDependencies(string groupId)
         {
             if (GroupExists(groupId)) enabledByGroup[groupId] = false;
