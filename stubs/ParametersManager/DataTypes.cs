@@ -21,23 +21,21 @@ namespace ParametersManager.Descriptors.DataTypes
 
         public Type ValueType { get; private set; }
 
-        /// <summary>The data type of a value type (one instance each); integer enumerations get EnumType.</summary>
-        public static DataType For(Type valueType, bool enumeration)
+        /// <summary>The data type of a value type (one instance each).</summary>
+        public static DataType For(Type valueType)
         {
             lock (known)
             {
-                Type key = enumeration ? typeof(Enums.EnumType<>).MakeGenericType(valueType) : valueType;
                 DataType dataType;
-                if (!known.TryGetValue(key, out dataType))
+                if (!known.TryGetValue(valueType, out dataType))
                 {
-                    dataType = enumeration ? (DataType)Activator.CreateInstance(key)
-                             : valueType == typeof(string) ? new StringType()
+                    dataType = valueType == typeof(string) ? new StringType()
                              : valueType == typeof(ushort) ? new UInt16Type()
                              : valueType == typeof(short) ? new Int16Type()
                              : valueType == typeof(uint) ? new UInt32Type()
                              : valueType == typeof(int) ? new Int32Type()
                              : new DataType(valueType);
-                    known[key] = dataType;
+                    known[valueType] = dataType;
                 }
                 return dataType;
             }
@@ -114,7 +112,7 @@ namespace ParametersManager.Valorizations.Attributes
         /// <summary>The data type of the value; enumerations and mixed values report their own.</summary>
         protected virtual IDataType GetDataType()
         {
-            return ParametersManager.Descriptors.DataTypes.DataType.For(ValueType, false);
+            return ParametersManager.Descriptors.DataTypes.DataType.For(ValueType);
         }
     }
 

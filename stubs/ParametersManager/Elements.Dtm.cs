@@ -48,13 +48,19 @@ namespace ParametersManager.Valorizations.Attributes
         public Attribute CloneAs(string id)
         {
             var clone = (Attribute)Activator.CreateInstance(GetType(), id, Parent);
-            foreach (KeyValuePair<string, string> possibleValue in PossibleValues)
-            {
-                clone.AddPossibleValue(possibleValue.Key, possibleValue.Value, Format(CodeNumber(possibleValue.Key)));
-            }
+            CopyPossibleValuesTo(clone);
             clone.ChangeFrom(null, AsObject(), false);
             clone.Modified = false;
             return clone;
+        }
+
+        /// <summary>Gives another attribute this one's codes, labels and the numbers they stand for.</summary>
+        internal void CopyPossibleValuesTo(Attribute target)
+        {
+            foreach (KeyValuePair<string, string> possibleValue in PossibleValues)
+            {
+                target.AddPossibleValue(possibleValue.Key, possibleValue.Value, Format(CodeNumber(possibleValue.Key)));
+            }
         }
 
         /// <summary>Converts a value to the attribute's type.</summary>
@@ -200,9 +206,12 @@ namespace ParametersManager.Valorizations.Attributes.Enum
             return codeValues.TryGetValue(code, out number) ? (object)number : null;
         }
 
+        /// <summary>An enumeration type of its own, listing this attribute's codes and labels.</summary>
         protected override IDataType GetDataType()
         {
-            return ParametersManager.Descriptors.DataTypes.DataType.For(ValueType, true);
+            var dataType = (DataType)Activator.CreateInstance(typeof(ParametersManager.Descriptors.DataTypes.Enums.EnumType<>).MakeGenericType(ValueType));
+            dataType.Codes = this;
+            return dataType;
         }
     }
 
@@ -246,7 +255,9 @@ namespace ParametersManager.Valorizations.Attributes.Mixed
 
         protected override IDataType GetDataType()
         {
-            return (IDataType)Activator.CreateInstance(typeof(MixedType<>).MakeGenericType(ValueType));
+            var dataType = (DataType)Activator.CreateInstance(typeof(MixedType<>).MakeGenericType(ValueType));
+            dataType.Codes = this;
+            return dataType;
         }
     }
 

@@ -68,11 +68,15 @@ namespace ParametersManager.Descriptors.DataTypes
 {
     public partial class DataType
     {
-        /// <summary>A new attribute of this data type holding the value.</summary>
+        /// <summary>For an enumeration or mixed type, the attribute whose codes and labels the type lists.</summary>
+        internal Attribute Codes { get; set; }
+
+        /// <summary>A new attribute of this data type (with its codes and labels) holding the value.</summary>
         public IExtendedAttribute InstantiateAttribute(string id, bool notify, string value)
         {
             string kind = this is Enums.AbstractEnumType ? "Enum" : this is Mixed.AbstractMixedType ? "Mixed" : string.Empty;
             Attribute attribute = ParametersManagerBrick.CreateAttribute(id, TypeName(ValueType) + kind);
+            Codes?.CopyPossibleValuesTo(attribute);
             attribute.ChangeFrom(null, value, notify);
             return attribute;
         }

@@ -181,9 +181,18 @@ namespace ParametersManager.Valorizations.Attributes
             }
         }
 
+        /// <summary>Sets the value; false when it is no value of the attribute's type or outside its range.</summary>
         public bool ChangeFrom(object sender, object newValue, bool notify = true)
         {
-            object converted = Coerce(newValue);
+            object converted;
+            try
+            {
+                converted = Coerce(newValue);
+            }
+            catch (Exception e) when (e is FormatException || e is OverflowException)
+            {
+                return false;
+            }
             if (!InRange(converted)) return false;
             bool changed;
             lock (sync)
@@ -213,15 +222,26 @@ namespace ParametersManager.Valorizations.Attributes
             return ChangeFrom(sender, newValue, notify);
         }
 
-        /// <summary>A displayed text (an enumeration label or a value) sets the value it stands for.</summary>
+        /// <summary>
+        /// A displayed text sets the value it stands for: an enumeration label its code; otherwise the text before the
+        /// first space (the unit dropped) as the drive's port turns it into a raw value (the engine's decimals).
+        /// </summary>
         public bool ChangeFromDisplayedString(object sender, string displayed, bool notify = true)
         {
             string code;
             lock (sync)
             {
-                code = possibleValues.FirstOrDefault(p => p.Value == displayed).Key ?? displayed;
+                code = possibleValues.FirstOrDefault(p => p.Value == displayed).Key;
             }
-            return ChangeFrom(sender, code, notify);
+            if (code == null && displayed != null && ValueType != typeof(string))
+            {
+                IElement element = this;
+                while (element != null && !(element is Model.Model)) element = element.Parent;
+                var port = (element as Model.Model)?.Brick?.parameterManagerPort as CommonParametersManager.IDtmParametersManagerPort;
+                code = port == null ? displayed : port.TransformDisplayedValueToRealValue(this, displayed.Split(' ')[0]);
+                if (code == null) return false;
+            }
+            return ChangeFrom(sender, code ?? displayed, notify);
         }
 
         public static string Format(object current)
@@ -287,14 +307,22 @@ namespace ParametersManager.Valorizations.Attributes
             {
                 newValue = Math.Round((double)newValue);
             }
-            // Numbers wrap to the attribute's width as the drive's registers do.
-            if (type == typeof(short)) return unchecked((short)System.Convert.ToInt64(newValue, CultureInfo.InvariantCulture));
-            if (type == typeof(ushort)) return unchecked((ushort)System.Convert.ToInt64(newValue, CultureInfo.InvariantCulture));
-            if (type == typeof(int)) return unchecked((int)System.Convert.ToInt64(newValue, CultureInfo.InvariantCulture));
-            if (type == typeof(uint)) return unchecked((uint)System.Convert.ToInt64(newValue, CultureInfo.InvariantCulture));
-            if (type == typeof(byte)) return unchecked((byte)System.Convert.ToInt64(newValue, CultureInfo.InvariantCulture));
-            if (type == typeof(sbyte)) return unchecked((sbyte)System.Convert.ToInt64(newValue, CultureInfo.InvariantCulture));
+            // Numbers that fit the attribute's width (signed or unsigned) wrap to it as the drive's registers do.
+            if (type == typeof(short)) return unchecked((short)Bits(newValue, 16));
+            if (type == typeof(ushort)) return unchecked((ushort)Bits(newValue, 16));
+            if (type == typeof(int)) return unchecked((int)Bits(newValue, 32));
+            if (type == typeof(uint)) return unchecked((uint)Bits(newValue, 32));
+            if (type == typeof(byte)) return unchecked((byte)Bits(newValue, 8));
+            if (type == typeof(sbyte)) return unchecked((sbyte)Bits(newValue, 8));
             return System.Convert.ChangeType(newValue, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>The number, when it fits in the given count of bits; a wider one throws OverflowException.</summary>
+        private static long Bits(object newValue, int width)
+        {
+            long number = System.Convert.ToInt64(newValue, CultureInfo.InvariantCulture);
+            if (number < -(1L << (width - 1)) || number >= 1L << width) throw new OverflowException();
+            return number;
         }
     }
 

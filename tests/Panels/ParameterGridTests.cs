@@ -34,6 +34,14 @@ namespace OpalDtm.Tests.Panels
             var cell = (CellValueChangedEventArgs)change.EventData;
             Assert.Equal(new[] { rows[0].ParameterPath, "CurrentValue", "5.0 s" }, new[] { cell.RowId, cell.ColumnId, cell.DisplayedValue });
             Assert.Equal("5.0 s", Cell(rows[0], "CurrentValue"));
+
+            // An edited cell is a displayed value: its unit dropped, the engine's decimals applied, past the limits refused.
+            System.Func<string, bool> edit = text => ((SetInfoRsp)host.Request(Grid, new SetInfoRqst(Grid)
+            {
+                InfoId = "CellValueChanged", Value = new CellValueChangedEventArgs(rows[0].ParameterPath, "CurrentValue", text, text, true)
+            })).Success;
+            Assert.Equal(new[] { true, true, false }, new[] { "7.5", "8.8 s", "12345.6" }.Select(edit));
+            Assert.Equal("88", host.Attribute(PanelHost.Ram + "ACC|ATB#Value").AsString());
         }
 
         [Fact]

@@ -31,6 +31,10 @@ namespace OpalDtm.Tests.Panels
 
             Assert.Equal("UpdateUnitsToModel", response.InfoId);
             Assert.Equal(new[] { "FREQ", "RPM" }, new[] { "SUTP", "SUCU" }.Select(p => host.Attribute(PanelHost.Ram + p + "|ATB#Value").AsString()));
+
+            units[1].SelectedValue = "furlongs";
+            host.Request(Dialog, new SetInfoRqst(Dialog) { InfoId = "UpdateUnitsToModel", Value = units });
+            Assert.Equal("RPM", host.Attribute(PanelHost.Ram + "SUCU|ATB#Value").AsString());
         }
     }
 }

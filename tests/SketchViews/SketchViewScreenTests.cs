@@ -63,6 +63,14 @@ namespace OpalDtm.Tests.SketchViews
             Enter(Control(panel, "UNS"), "230 V");
             Assert.Equal("230", host.Attribute(PanelHost.Ram + "UNS|ATB#Value").AsString());
             Assert.Equal(new[] { "478", "4.78 kW" }, new[] { host.Attribute(PanelHost.Ram + "NPR|ATB#Value").AsString(), Control(panel, "NPR").Value });
+
+            // A power past NPR's width (774.43 kW for 900.0 A, 690 V, cos phi 0.72) is refused, as a direct 70000 is.
+            host.Set(PanelHost.Ram + "NCR|ATB#Value", "9000");
+            string power = host.Attribute(PanelHost.Ram + "NPR|ATB#Value").AsString();
+            host.Set(PanelHost.Ram + "UNS|ATB#Value", "690");
+            host.Set(PanelHost.Ram + "COS|ATB#Value", "72");
+            host.Set(PanelHost.Ram + "NPR|ATB#Value", "70000");
+            Assert.Equal(power, host.Attribute(PanelHost.Ram + "NPR|ATB#Value").AsString());
         }
 
         [Fact]

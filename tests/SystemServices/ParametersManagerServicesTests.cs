@@ -21,6 +21,8 @@ namespace OpalDtm.Tests.SystemServices
             var acc = host.Attribute(Ram + "PRM#ACC|ATB#Value");
             Assert.Equal(new object[] { "5.0 s" }, host.Run("System", "ParametersManagerServices", PMServicesType.RawToDisplayed, acc, "50"));
             Assert.Equal(new object[] { "50" }, host.Run("System", "ParametersManagerServices", PMServicesType.DisplayedToRaw, acc, "5.0"));
+            var tcc = host.Attribute(Ram + "PRM#TCC|ATB#Value");
+            Assert.Equal(new object[] { "3-wire control" }, host.Run("System", "ParametersManagerServices", PMServicesType.RawToDisplayed, tcc, "1"));
         }
 
         [Fact]

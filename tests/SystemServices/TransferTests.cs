@@ -95,7 +95,7 @@ namespace OpalDtm.Tests.SystemServices
         public void ASpreadsheetsReferenceAndValuesAreImported()
         {
             byte[] topology = Encoding.ASCII.GetBytes("OPAL3|V1.5|||");
-            byte[] values = Encoding.ASCII.GetBytes("ACC;125\nTCC;3C");
+            byte[] values = Encoding.ASCII.GetBytes("ACC;42.5\nTCC;3C");
             byte[] import = Encoding.ASCII.GetBytes("2").Concat(new byte[] { 2 }).Concat(Encoding.ASCII.GetBytes(topology.Length.ToString()))
                 .Concat(new byte[] { 2 }).Concat(Encoding.ASCII.GetBytes(values.Length.ToString())).Concat(topology).Concat(values).ToArray();
 
@@ -103,7 +103,7 @@ namespace OpalDtm.Tests.SystemServices
             Assert.Equal(new object[] { true }, host.Run("System", "SetDataFromImportExcel", import));
             Assert.Equal("OPAL3", host.Value(Current + "Reference"));
             Assert.Equal("V1.5IEXX", host.Value(Current + "Firmware Version"));
-            Assert.Equal("125", host.Value(Ram + "PRM#ACC|ATB#Value"));
+            Assert.Equal("425", host.Value(Ram + "PRM#ACC|ATB#Value"));
             Assert.Equal("3C", host.Value(Ram + "PRM#TCC|ATB#Value"));
         }
 
