@@ -248,9 +248,12 @@ namespace Operate.Model
             return (attribute as Attribute)?.GetPossibleDisplayedValues() ?? new List<string>();
         }
 
+        /// <summary>The value as shown (decimals and unit), from the parameters manager services; empty when it gives none.</summary>
         protected string GetDisplayModeValue(IAttribute attribute)
         {
-            return attribute?.AsDisplayedValue();
+            object[] values = attribute == null ? null : BusinessPresenter.Kernel.ServicesManager.ExecuteInternalService(
+                "ParametersManagerServices", new object[] { ParametersManager.Services.PMServicesType.DISPLAY_MODE, attribute });
+            return values != null && values.Length > 0 && values[0] != null ? values[0].ToString() : string.Empty;
         }
 
         /// <summary>Gating off has happened: the motor is running, the power stage is on.</summary>

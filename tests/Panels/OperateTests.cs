@@ -31,6 +31,7 @@ namespace OpalDtm.Tests.Panels
 
             Assert.Equal(new[] { "Setting_ACC", "Setting_DEC", "Setting_TCC" }, model.CurrentSettingsParameters.Keys);
             Assert.Equal(new[] { "2-wire control", "3-wire control" }, model.CurrentSettingsParameters["Setting_TCC"].EnumItems);
+            Assert.Equal("3.0 s", model.CurrentSettingsParameters["Setting_ACC"].Value);
             Assert.Equal(new[] { "MotorSetting_UNS", "MotorSetting_FRS" }, model.CurrentMotorSettingsParameters.Keys);
             Assert.Equal(new[] { "STOA", "STOB", "LI1", "LI2", "LI3", "AI1A", "R1", "R2", "DO1", "AO1" }, Terminals(model));
             Assert.Equal("Forward(FRD)", model.CurrentIOParameters["InputOutputTerminal_LI1"].Value);
@@ -41,6 +42,20 @@ namespace OpalDtm.Tests.Panels
             Assert.Equal("UpdateIOControls", ((EventInfo)events.Last()).InfoId);
             host.Set(PanelHost.Ram + "O2CT|ATB#Value", "0");
             Assert.DoesNotContain("LI7", Terminals(model));
+        }
+
+        [Fact]
+        public void TheMonitoredValuesThatTheMonitoringServiceReadsAreListed()
+        {
+            var drive = new Drive.SimulatedDrive();
+            drive.Parameters[3202] = 500;
+            drive.Parameters[3204] = 12;
+            drive.Parameters[1501] = drive.Parameters[1521] = drive.Parameters[7341] = 0;
+            DtmHost host = TestHost.Start(drive);
+            OpalOperateModel model = Model(host);
+            DeviceServices.DeviceServicesHost.Step(host, "OperateMonitoringService");
+
+            Assert.Equal(new[] { "50.0 Hz", "1.2 A" }, model.CurrentMonitoringParameters.Values.Select(p => p.Value));
         }
 
         [Fact]
