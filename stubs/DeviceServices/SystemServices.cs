@@ -1,13 +1,16 @@
-// Stand-ins for the services that the system services (042) run by id and that no part holds: the download of the project to the drive, the import of a spreadsheet's configuration text, the secure connection manager.
+// Stand-ins for the services that the system services (042) and the unit customization (032) run by id and that no part holds: the download of the project to the drive, the import of a spreadsheet's configuration text, the secure connection manager, the write of synchronized parameters.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using ArchitectureLayer.Services;
 using CommonDtmServices.ImportExport;
 using FMP.FileTransfert;
+using ParametersManager.Valorizations.Attributes;
 using ParametersManager.Valorizations.Configurations;
 using ParametersManager.Valorizations.Files;
 using ParametersManager.Valorizations.Model;
+using ParametersManager.Valorizations.Parameters;
 using RENLAVO.SysDev.Architecture;
 
 namespace DeviceServices
@@ -107,6 +110,28 @@ namespace DeviceServices
             object[] requestArguments = new object[Math.Max(0, (arguments?.Length ?? 0) - 1)];
             if (arguments != null && arguments.Length > 1) Array.Copy(arguments, 1, requestArguments, 0, requestArguments.Length);
             return request == null ? null : ((IDeviceBrick)ServiceOwner).ProtocolsManager?.ExecuteCommunicationService(request, requestArguments);
+        }
+    }
+
+    /// <summary>
+    /// The framework's internal service "WriteSynchronizedParameters": the parameters given (a list, the last argument's
+    /// first item) have their values written to the drive, each at its address. The result is [true] when the drive took
+    /// them all, [false] when one has no address or was refused.
+    /// </summary>
+    public class WriteSynchronizedParameters : SynchronousService
+    {
+        public WriteSynchronizedParameters(IDeviceBrick owner) : base("WriteSynchronizedParameters", owner) { }
+
+        protected override object[] DoExecute(params object[] arguments)
+        {
+            var parameters = ((arguments?.LastOrDefault() as object[])?.FirstOrDefault() as IEnumerable<IParameter>)?.ToList();
+            bool written = parameters != null;
+            foreach (IParameter parameter in parameters ?? new List<IParameter>())
+            {
+                IAttribute value = parameter.GetAttribute("Value");
+                written &= value != null && ParametersManager.Services.ParametersManagerServices.WriteToDrive((IDeviceBrick)ServiceOwner, value);
+            }
+            return new object[] { written };
         }
     }
 }

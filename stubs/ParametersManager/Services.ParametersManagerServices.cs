@@ -143,7 +143,7 @@ namespace ParametersManager.Services
             {
                 foreach (IAttribute attribute in modified.Where(a => a.Id == "Value" && (a.Parent as IParameter)?.GetProperty("address") != null))
                 {
-                    if (!WriteToDrive(attribute)) failed.Add(attribute);
+                    if (!WriteToDrive(owner, attribute)) failed.Add(attribute);
                 }
             }
             foreach (IAttribute attribute in modified.Except(failed))
@@ -159,7 +159,8 @@ namespace ParametersManager.Services
             return failed.Count == 0;
         }
 
-        private bool WriteToDrive(IAttribute attribute)
+        /// <summary>Writes a parameter's value to the drive at the parameter's address; false when it has none or the drive refuses.</summary>
+        internal static bool WriteToDrive(IDeviceBrick owner, IAttribute attribute)
         {
             ushort address;
             uint value;

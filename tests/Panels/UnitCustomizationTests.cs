@@ -36,5 +36,20 @@ namespace OpalDtm.Tests.Panels
             host.Request(Dialog, new SetInfoRqst(Dialog) { InfoId = "UpdateUnitsToModel", Value = units });
             Assert.Equal("RPM", host.Attribute(PanelHost.Ram + "SUCU|ATB#Value").AsString());
         }
+
+        [Fact]
+        public void OnlineTheChosenUnitIsWrittenToTheDrive()
+        {
+            var drive = new Drive.SimulatedDrive();
+            drive.Parameters[11001] = drive.Parameters[11002] = 0;
+            DtmHost host = TestHost.Start(drive);
+            host.Set(TestHost.Synchronized, "YES");
+
+            var units = (List<UnitCustomizationData>)host.GetInfo(Dialog, "Initialize");
+            units[1].SelectedValue = "%";
+            host.Request(Dialog, new SetInfoRqst(Dialog) { InfoId = "UpdateUnitsToModel", Value = units });
+
+            Assert.Equal(2u, drive.Parameters[11002]);
+        }
     }
 }
