@@ -330,12 +330,13 @@ namespace ParametersManager.Services
             return relatedAttribute.Range.Accepts(value, editModeValueToCheck, true);
         }
 
-        /// <summary>Writes an edited text (a label or a value); the former value is kept for a cancel.</summary>
+        /// <summary>Writes an edited text (a label or a raw value); the former value is kept for a cancel.</summary>
         protected virtual bool WriteEditModeValueToAttribute(object sender, IAttribute relatedAttribute, string newEditModeValue)
         {
             if (relatedAttribute == null) return false;
             object before = relatedAttribute.AsObject();
-            bool written = relatedAttribute.ChangeFromDisplayedString(sender, newEditModeValue, true);
+            string code = (relatedAttribute as IEnumerableAttribute)?.GetCodeValueFromDisplayedValue(newEditModeValue);
+            bool written = relatedAttribute.ChangeFromString(sender, code ?? newEditModeValue, true);
             if (written && relatedAttribute.Modified && !valuesBeforeModification.ContainsKey(relatedAttribute))
             {
                 valuesBeforeModification[relatedAttribute] = before;

@@ -157,8 +157,15 @@ namespace OpalDtm.Tests.Parameters
 
             Set(host, TestHost.Synchronized, "YES");
             Assert.Equal("1", Value(host, ActiveSet));
+            Assert.Equal(new[] { "400", "20" }, new[] { "HSP", "LSP" }.Select(p => Value(host, Ram + p + "|ATB#Value")));
             Set(host, Ram + "IL1R|ATB#Value", "1");
             Assert.Equal("2", Value(host, ActiveSet));
+            Assert.Equal(new[] { "450", "50" }, new[] { "HSP", "LSP" }.Select(p => Value(host, Ram + p + "|ATB#Value")));
+            // AD01 holding an address that no parameter of SetParametre has switches nothing.
+            Set(host, Ram + "AD01|ATB#Value", "3999");
+            Set(host, Ram + "IL1R|ATB#Value", "0");
+            Assert.Equal(new[] { "450", "20" }, new[] { "HSP", "LSP" }.Select(p => Value(host, Ram + p + "|ATB#Value")));
+            Set(host, Ram + "IL1R|ATB#Value", "1");
             Set(host, Ram + "CHA2|ATB#Value", "C511");
             Set(host, Ram + "CMD5|ATB#Value", "2048");
             Assert.Equal("3", Value(host, ActiveSet));
