@@ -46,12 +46,18 @@ namespace OpalDtm.Example
         {
             GUIManagerBrick gui = Gui(host);
             string panelId = words[1];
-            PanelData data = gui.GetPanelData(panelId) ?? throw new ArgumentException("no panel " + panelId);
-            if (data.ViewType == null) return panelId + ": " + data.Presenter.GetType().Name + ", no view";
             Form form;
             if (!openPanels.TryGetValue(panelId, out form))
             {
-                PanelContainer view = gui.OpenPanel(panelId);
+                PanelContainer view;
+                try
+                {
+                    view = gui.OpenPanel(panelId);
+                }
+                catch (InvalidOperationException)
+                {
+                    return panelId + ": " + gui.GetPanelData(panelId).Presenter.GetType().Name + ", no view";
+                }
                 form = new Form { Text = panelId, ClientSize = view.Size, StartPosition = FormStartPosition.Manual, Location = Point.Empty };
                 view.Dock = DockStyle.Fill;
                 form.Controls.Add(view);

@@ -59,37 +59,51 @@ namespace GUIManager.Architecture
         /// <summary>The panel registered under this id, its business presenter created and initialized; null when none is.</summary>
         public PanelData GetPanelData(string panelId)
         {
+            return GetPanelData(panelId, null);
+        }
+
+        /// <summary>As GetPanelData; a view being opened joins before a new business presenter is initialized, so it hears its first events.</summary>
+        private PanelData GetPanelData(string panelId, Action joinView)
+        {
             if (panelId == null) return null;
             PanelData data;
+            bool created = false;
             lock (panels)
             {
-                if (panels.TryGetValue(panelId, out data)) return data;
-                XmlElement panel = Description().SelectNodes("Panel").OfType<XmlElement>().FirstOrDefault(p => p.GetAttribute("id") == panelId);
-                if (panel == null) return null;
-                string view = panel.GetAttribute("view");
-                data = new PanelData(panel.OuterXml, view.Length > 0 ? DtmHost.FindType(view) : null);
-                data.Presenter = (BaseBusinessPresenter)Activator.CreateInstance(DtmHost.FindType(panel.GetAttribute("presenter")), true);
-                data.Presenter.Attach(kernel, panelId, this);
-                panels[panelId] = data;
+                if (!panels.TryGetValue(panelId, out data))
+                {
+                    XmlElement panel = Description().SelectNodes("Panel").OfType<XmlElement>().FirstOrDefault(p => p.GetAttribute("id") == panelId);
+                    if (panel == null) return null;
+                    string view = panel.GetAttribute("view");
+                    data = new PanelData(panel.OuterXml, view.Length > 0 ? DtmHost.FindType(view) : null);
+                    data.Presenter = (BaseBusinessPresenter)Activator.CreateInstance(DtmHost.FindType(panel.GetAttribute("presenter")), true);
+                    data.Presenter.Attach(kernel, panelId, this);
+                    panels[panelId] = data;
+                    created = true;
+                }
             }
-            data.Presenter.InitializePresenter(panelId);
+            joinView?.Invoke();
+            if (created) data.Presenter.InitializePresenter(panelId);
             return data;
         }
 
-        /// <summary>Creates the panel's view with its HMI presenter joined, and builds its layout.</summary>
+        /// <summary>Creates the panel's view with its HMI presenter joined (before a new business presenter is initialized), and builds its layout.</summary>
         public PanelContainer OpenPanel(string panelId)
         {
-            PanelData data = GetPanelData(panelId) ?? throw new ArgumentException("No panel " + panelId);
-            if (data.ViewType == null) throw new InvalidOperationException("The panel " + panelId + " has no view");
-            var view = (PanelContainer)Activator.CreateInstance(data.ViewType);
-            HMIPresenter presenter = view.CreateHMIPresenter(panelId);
-            presenter.MessageRouter = this;
-            lock (openPresenters)
+            PanelContainer view = null;
+            _ = GetPanelData(panelId, () =>
             {
-                List<HMIPresenter> open;
-                if (!openPresenters.TryGetValue(panelId, out open)) openPresenters[panelId] = open = new List<HMIPresenter>();
-                open.Add(presenter);
-            }
+                Type viewType = GetRegisteredPanel(panelId).ViewType ?? throw new InvalidOperationException("The panel " + panelId + " has no view");
+                view = (PanelContainer)Activator.CreateInstance(viewType);
+                HMIPresenter presenter = view.CreateHMIPresenter(panelId);
+                presenter.MessageRouter = this;
+                lock (openPresenters)
+                {
+                    List<HMIPresenter> open;
+                    if (!openPresenters.TryGetValue(panelId, out open)) openPresenters[panelId] = open = new List<HMIPresenter>();
+                    open.Add(presenter);
+                }
+            }) ?? throw new ArgumentException("No panel " + panelId);
             view.BuildLayout(panelId);
             return view;
         }

@@ -69,11 +69,8 @@ namespace Host
             {
                 brick.LoadData(description.CreateElement("ProjectData"));
             }
-            host.SystemDevice.IsTopologyInitialized = true;
-            foreach (ParametersManagerBrick brick in bricks)
-            {
-                brick.TopologyApplied();
-            }
+            host.SystemDevice.PrepareForEditTopology(true);
+            host.SystemDevice.ApplyTopology(false);
             return host;
         }
 

@@ -105,15 +105,16 @@ namespace OpalDtm.Tests.KernelPresenters
         public void TheHmiPresenterBringsTheReferencesAndTheBoardListsToThePanel()
         {
             DtmHost host = TestHost.Start();
-            ((IExtendedAttribute)host.Attribute(Board1)).GetProperty("SupportedValues").ChangeFromString(null, "empty|EtherNet/IP - ModbusTCP");
 
             var panel = (OpalTopology)host.Gui().OpenPanel(Panel);
-            host.Gui().GetPanelData(Panel).Presenter.InitializePresenter(Panel);
 
             List<ComboBox> boxes = PanelHost.Find<ComboBox>(panel);
             Assert.Equal("Standard", boxes.Single(b => b.Name == "comboBoxFamily").SelectedItem);
             Assert.Contains("OPAL1E", boxes.Single(b => b.Name == "comboBoxReference").Items.Cast<string>());
-            Assert.Equal(new[] { "empty", "EtherNet/IP - ModbusTCP" }, boxes.Single(b => b.Name == "comboBoxOptionBoard1").Items.Cast<string>());
+            var boards = new[] { 1, 2, 3 }.Select(slot => boxes.Single(b => b.Name == "comboBoxOptionBoard" + slot).Items.Cast<string>().ToList()).ToList();
+            Assert.Contains("Profinet (VW3A3627)", boards[0]);
+            Assert.Contains("Resolver (VW3A3423)", boards[1]);
+            Assert.Contains("PROFIsafe (VW3A3807)", boards[2]);
         }
     }
 }

@@ -50,6 +50,7 @@ namespace OpalDtm.Tests.Print
         {
             var host = TestHost.Start();
             host.Attribute(TestHost.Synchronized).ChangeFrom(this, "YES");
+            host.Attribute(SupportRstp).ChangeFrom(this, "NEW");
 
             XElement table = Print(host, "Drive/Ethernet", "ModbusTCPCustom");
             Assert.Equal(new[] { "Print_Rstp_Requested_State", "Start" }, Row(table, "ST0C"));
