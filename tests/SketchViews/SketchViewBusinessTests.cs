@@ -47,7 +47,8 @@ namespace OpalDtm.Tests.SketchViews
             var events = host.Events(Panel);
             var controls = new Dictionary<string, SketchviewControlInfo>
             {
-                ["brh1Control"] = new SketchviewControlInfo { Id = "brh1Control", ParameterCode = "BRH1" }
+                ["brh1Control"] = new SketchviewControlInfo { Id = "brh1Control", ParameterCode = "BRH1" },
+                ["brh5Control"] = new SketchviewControlInfo { Id = "brh5Control", ParameterCode = "BRH5" }
             };
             host.Request(Panel, new SetInfoRqst(Panel) { InfoId = "SketchviewControlsInfo", Value = controls });
             var presenter = (BrakingSequenceSketchViewBusinessPresenter)host.Gui().GetPanelData(Panel).Presenter;
@@ -58,6 +59,10 @@ namespace OpalDtm.Tests.SketchViews
 
             Assert.Contains(events.OfType<EventInfo>(), e => e.InfoId == "SetControlValue" && ((SketchviewControlInfo)e.Value).Value.Equals("True"));
             Assert.True(presenter.SketchviewControlsInfo["brh1Control"].ModifiedFs);
+
+            events.Clear();
+            host.Set(PanelHost.Ram + "BRH5|ATB#Value", "True");
+            Assert.Equal(new[] { "brh5Control" }, events.OfType<EventInfo>().Where(e => e.InfoId == "SetControlValue").Select(e => ((SketchviewControlInfo)e.Value).Id).Distinct());
         }
 
         [Fact]

@@ -21,7 +21,7 @@ namespace OpalSketchViewBusiness.BreakingSequence
   private List<string> brhBitParams = new List<string>() { "BRH0", "BRH1", "BRH2", "BRH3", "BRH4", "BRH5", "BRH6" };
 
   /// <summary>
-  /// linkedAttributeId and sketchviewControlId Mapping
+  /// BRH parameter id and sketchviewControlId Mapping
   /// </summary>
   private Dictionary<string, string> attributeIdCtrlDictionary = null;
 
@@ -55,8 +55,8 @@ namespace OpalSketchViewBusiness.BreakingSequence
   /// </summary>
   private void RegisterBreakingSequenceParameters()
   {
-   // The map is rebuilt on each initialize. Add throws if two controls bind the same BRH
-   // parameter, because both would yield the same attribute id.
+   // The map is rebuilt on each initialize. It is keyed by the BRH parameter, since every value
+   // attribute has the id "Value"; Add throws if two controls bind the same BRH parameter.
    this.attributeIdCtrlDictionary = new Dictionary<string, string>();
    foreach (KeyValuePair<string, SketchviewControlInfo> ctlInfo in this.SketchviewControlsInfo)
    {
@@ -69,7 +69,7 @@ namespace OpalSketchViewBusiness.BreakingSequence
      IAttribute valueAttribute = this.GetAttributeOfParameterFromLinkedConf(paramMnemo, "Value");
      if (valueAttribute != null)
      {
-      this.attributeIdCtrlDictionary.Add(valueAttribute.Id, ctlInfo.Key);
+      this.attributeIdCtrlDictionary.Add(paramMnemo, ctlInfo.Key);
       valueAttribute.ValueChanged += this.ValueAttribute_ValueChanged;
       // added to suport intial load flow
       this.ValueAttribute_ValueChanged(this, valueAttribute);
@@ -107,10 +107,10 @@ namespace OpalSketchViewBusiness.BreakingSequence
   {
 
    // Events from attributes not in the map are ignored.
-   if (this.attributeIdCtrlDictionary != null && this.attributeIdCtrlDictionary.ContainsKey(attribute.Id))
+   if (this.attributeIdCtrlDictionary != null && this.attributeIdCtrlDictionary.ContainsKey(attribute.Parent.Id))
    {
     string attributeValue = attribute.AsString();
-    string ctrlId = this.attributeIdCtrlDictionary[attribute.Id];
+    string ctrlId = this.attributeIdCtrlDictionary[attribute.Parent.Id];
     // The control value is notified first, then its ModifiedFs flag is updated from the same
     // string.
     this.OnNotificationLinkedDataHasChanged(ctrlId, attributeValue);
