@@ -77,6 +77,23 @@ namespace OpalDtm.Example
             return panelId + ": " + string.Join(" | ", Texts(shown));
         }
 
+        /// <summary>click &lt;panel id&gt; &lt;button text&gt;: presses that button of the open panel and prints the texts the panel then shows.</summary>
+        private static string RunClick(string[] words)
+        {
+            Form form;
+            if (!openPanels.TryGetValue(words[1], out form)) throw new ArgumentException("the panel " + words[1] + " is not open");
+            string text = string.Join(" ", words.Skip(2));
+            Button button = Buttons(form).FirstOrDefault(b => b.Text == text) ?? throw new ArgumentException("no button " + text);
+            button.PerformClick();
+            Application.DoEvents();
+            return words[1] + ": " + string.Join(" | ", Texts(form.Controls[0]));
+        }
+
+        private static IEnumerable<Button> Buttons(Control control)
+        {
+            return control.Controls.Cast<Control>().SelectMany(child => child is Button button ? new[] { button } : Buttons(child));
+        }
+
         /// <summary>Closes the panels the run opened (their layouts destroyed).</summary>
         private static void ClosePanels(DtmHost host)
         {

@@ -21,7 +21,7 @@ namespace OpalDtm.Example
     /// arguments or typed on standard input, one a line: service &lt;device&gt; &lt;ServiceId&gt; [args…], get &lt;path&gt;,
     /// set &lt;path&gt; &lt;value&gt;, file get|set|validate &lt;model path&gt; &lt;file&gt; [hex] [confName] [usecase], port &lt;device&gt; &lt;Method&gt; [args…],
     /// panel &lt;panel id&gt; [png file], request &lt;panel id&gt; get|set|action &lt;id&gt; [value], dialogs [folder],
-    /// call &lt;panel id&gt; &lt;Method&gt; [args…].
+    /// call &lt;panel id&gt; &lt;Method&gt; [args…], click &lt;panel id&gt; &lt;button text&gt;.
     /// A service argument "true"/"false" is a boolean, "@device" a device, "bytes:FILE" the file's bytes; one starting with
     /// '&lt;' is XML to the end of the line.
     /// step &lt;device&gt; &lt;ServiceId&gt; [n] runs n steps (1 by default) of a loop service on this thread; dialog &lt;id&gt; [data…]
@@ -112,6 +112,8 @@ namespace OpalDtm.Example
                     return RunDialogs(host, words);
                 case "call":
                     return RunCall(host, words);
+                case "click":
+                    return RunClick(words);
                 case "port":
                     return RunPort(host, words);
                 case "dialog":

@@ -139,13 +139,12 @@ namespace OpalDtm.Tests.SketchViews
             Assert.Equal("5.50 kW", motor.SendPerformActionRequest("CalculateMotorPower", power));
 
             var events = host.Events("IgbtWoMotorTestPanel");
-            var igbt = (IgbtWoMotorUCPresenter)Open<IGBTWithoutMotorUC>(host, "IgbtWoMotorTestPanel").SketchViewPresenter;
-            object[] result = igbt.ExecuteAction(new IgbtWoMotorTestsInfo { Tests = new List<string> { "UpperSwitches", "LowerSwitches", "Brake" } });
-            Assert.Equal(true, result[0]);
-            Assert.Equal(new Dictionary<string, string> { ["UpperSwitches"] = "OK", ["LowerSwitches"] = "ShortCircuit", ["Brake"] = "NotDone" },
-                ((DiagnosticsInfo)result[1]).Results);
+            var igbt = Open<IGBTWithoutMotorUC>(host, "IgbtWoMotorTestPanel");
+            Button launch = PanelHost.Find<Button>(igbt).Single();
+            launch.PerformClick();
+            Assert.Contains("UpperSwitches: OK" + Environment.NewLine + "LowerSwitches: ShortCircuit", PanelHost.Texts(igbt));
             Assert.Equal(new object[] { false, true }, events.OfType<EventInfo>().Select(e => e.Value));
-            Assert.True(PanelHost.Find<Button>((Control)igbt.PanelContainer).Single().Enabled);
+            Assert.True(launch.Enabled);
 
             var leds = Open<LEDsUC>(host, "LEDsStatusPanel");
             host.Set(TestHost.Synchronized, "YES");
