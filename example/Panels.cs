@@ -184,7 +184,7 @@ namespace OpalDtm.Example
             }
         }
 
-        /// <summary>A message or value as text; an object without a text of its own shows its properties.</summary>
+        /// <summary>A message or value as text; an object without a text of its own shows its public fields and properties.</summary>
         private static string Describe(object value)
         {
             switch (value)
@@ -203,8 +203,9 @@ namespace OpalDtm.Example
             }
             Type type = value.GetType();
             if (type.IsPrimitive || type.IsEnum || value.ToString() != type.ToString()) return value.ToString();
-            return "{" + string.Join(", ", type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0)
-                .Select(p => p.Name + " = " + Describe(p.GetValue(value)))) + "}";
+            return "{" + string.Join(", ", type.GetFields(BindingFlags.Public | BindingFlags.Instance).Select(f => f.Name + " = " + Describe(f.GetValue(value)))
+                .Concat(type.GetProperties(BindingFlags.Public | BindingFlags.Instance).Where(p => p.GetIndexParameters().Length == 0)
+                .Select(p => p.Name + " = " + Describe(p.GetValue(value))))) + "}";
         }
     }
 }

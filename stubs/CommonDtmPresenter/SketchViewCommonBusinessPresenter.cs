@@ -23,8 +23,8 @@ namespace CommonDtmPresenter.Common
     /// "SketchviewControlsInfo", which runs Initialize): each control gets its parameter's long label, displayed value
     /// (the engine's value with its unit), enumeration labels, limits and writability, and follows the parameter's Value,
     /// whose changes go to the panel as "SetControlValue" events; the topology's drive family goes along as the control
-    /// value "DriveFamily". SetInfo "ControlValue" writes a control's value (WriteEditModeValue) and sends the panel the
-    /// value then shown; GetInfo "SketchviewControlsInfo" gives the controls back; a PerformAction request goes to
+    /// value "DriveFamily". SetInfo "ControlValue" writes a control's value (WriteEditModeValue); when that leaves the
+    /// value as it was, the panel is sent the value shown; GetInfo "SketchviewControlsInfo" gives the controls back; a PerformAction request goes to
     /// ExecuteAction.
     /// </summary>
     public partial class SketchViewCommonBusinessPresenter : SketchViewBaseBusinessPresenter
@@ -185,8 +185,11 @@ namespace CommonDtmPresenter.Common
                     return new SetInfoRsp(panelId) { InfoId = infoId, Success = Initialize(newValue as Dictionary<string, SketchviewControlInfo>) };
                 case "ControlValue":
                     var controlInfo = newValue as SketchviewControlInfo;
+                    IAttribute written = GetAttributeOfParameterFromLinkedConf(controlInfo?.ParameterCode, "Value");
+                    object before = written?.AsObject();
                     object shown = controlInfo != null ? WriteEditModeValue(controlInfo, false, true) : null;
-                    if (shown != null) OnNotificationLinkedDataHasChanged(controlInfo.Id, shown);
+                    // A changed value reaches the panel through its link; a refused or unchanged one is sent back as shown.
+                    if (shown != null && Equals(before, written?.AsObject())) OnNotificationLinkedDataHasChanged(controlInfo.Id, shown);
                     return new SetInfoRsp(panelId) { InfoId = infoId, Success = shown != null };
                 default:
                     return base.SetInfoIdValue(infoId, newValue);

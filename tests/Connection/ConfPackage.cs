@@ -23,11 +23,17 @@ namespace OpalDtm.Tests.Connection
         /// <summary>The package of raw files and of the files (drive path, model file) that the host's model encodes through its encoders.</summary>
         public static byte[] Build(DtmHost donor, IEnumerable<KeyValuePair<string, string>> files, IDictionary<string, byte[]> rawFiles = null)
         {
-            IModel model = (IModel)donor.Element("{domain}#DEV#Drive#DeviceModule.CD.ParameterModel|MDL#DeviceParameters");
             var entries = (rawFiles ?? new Dictionary<string, byte[]>())
-                .Concat(files.Select(f => new KeyValuePair<string, byte[]>(f.Key, model.GetFileContent(f.Value, "V1", string.Empty))))
+                .Concat(Encoded(donor, files))
                 .Concat(new[] { Pair("/PrdConfigPackCompat.cfg", Compat), Pair("/MANIFEST.MF", Manifest) });
             return Zip(Pair("Conf.pck", Pck(entries)), Pair("PrdConfigPackCompat.cfg", Compat), Pair("MANIFEST.MF", Manifest));
+        }
+
+        /// <summary>The files (drive path, model file) as the host's model encodes them.</summary>
+        public static IEnumerable<KeyValuePair<string, byte[]>> Encoded(DtmHost donor, IEnumerable<KeyValuePair<string, string>> files)
+        {
+            IModel model = (IModel)donor.Element("{domain}#DEV#Drive#DeviceModule.CD.ParameterModel|MDL#DeviceParameters");
+            return files.Select(f => Pair(f.Key, model.GetFileContent(f.Value, "V1", string.Empty))).ToList();
         }
 
         public static byte[] Pck(IEnumerable<KeyValuePair<string, byte[]>> entries)

@@ -175,7 +175,7 @@ namespace OpalDtm.Tests.Connection
         {
             DtmHost donor = TestHost.Start();
             Value(donor, "CO1G").ChangeFrom(null, 0x1234);
-            byte[] confPck = Pck(PackageFiles.Select(f => Pair(f.Key, new byte[0])));
+            byte[] confPck = Pck(Encoded(donor, PackageFiles));
             var host = TestHost.Start(Drive(Zip(Pair("Conf.pck", confPck), Pair("MANIFEST.MF", Manifest))));
 
             host.Run("Drive", "UploadDevice");

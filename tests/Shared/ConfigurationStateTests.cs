@@ -13,8 +13,9 @@ using Operation = CommonDtmShared.DeviceConfigurationCountersImpl.DeviceConfigSt
 
 namespace OpalDtm.Tests.Shared
 {
-    // J67: configuration counters and signatures (026 DeviceConfigStateCounterUtility, ComputeDynamicSignature), on
-    // the drive device as 038's upload and refresh and 030's configuration-state service use them.
+    // J67: configuration counters and signatures on the drive device: 026 DeviceConfigStateCounterUtility as 038's upload
+    // and refresh use it, ComputeDynamicSignature as a library call (only 030's never-called CheckDeviceSignatureState
+    // reaches it in the program).
     public class ConfigurationStateTests
     {
         private const ushort ConfigStatus = 0x9A1;

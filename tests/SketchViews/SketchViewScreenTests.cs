@@ -86,10 +86,11 @@ namespace OpalDtm.Tests.SketchViews
                 return events.OfType<EventInfo>().Count(e => ((SketchviewControlInfo)e.Value).ParameterCode == "NPR");
             };
 
-            int once = powerUpdates("230 V");
+            // 041 recalculates the power when the edited UNS comes back and on the edit itself: one NPR value each.
+            Assert.Equal(2, powerUpdates("230 V"));
             panel.OnSetActive(new System.ComponentModel.CancelEventArgs());
 
-            Assert.Equal(once, powerUpdates("240 V"));
+            Assert.Equal(2, powerUpdates("240 V"));
         }
 
         [Fact]
