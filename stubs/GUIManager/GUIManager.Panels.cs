@@ -87,13 +87,14 @@ namespace GUIManager.Architecture
             return data;
         }
 
-        /// <summary>Creates the panel's view with its HMI presenter joined (before a new business presenter is initialized), and builds its layout.</summary>
+        /// <summary>Creates the panel's view with its HMI presenter joined (before a new business presenter is initialized), and builds its layout; a panel with no view has its presenter initialized, then throws.</summary>
         public PanelContainer OpenPanel(string panelId)
         {
             PanelContainer view = null;
             _ = GetPanelData(panelId, () =>
             {
-                Type viewType = GetRegisteredPanel(panelId).ViewType ?? throw new InvalidOperationException("The panel " + panelId + " has no view");
+                Type viewType = GetRegisteredPanel(panelId).ViewType;
+                if (viewType == null) return;
                 view = (PanelContainer)Activator.CreateInstance(viewType);
                 HMIPresenter presenter = view.CreateHMIPresenter(panelId);
                 presenter.MessageRouter = this;
@@ -104,6 +105,7 @@ namespace GUIManager.Architecture
                     open.Add(presenter);
                 }
             }) ?? throw new ArgumentException("No panel " + panelId);
+            if (view == null) throw new InvalidOperationException("The panel " + panelId + " has no view");
             view.BuildLayout(panelId);
             return view;
         }
