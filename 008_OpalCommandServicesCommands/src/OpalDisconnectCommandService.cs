@@ -42,7 +42,7 @@ namespace OpalCommandServices.Commands
             {
                 var environmentModel = port.GetModel("Environment");
                 // Stays null without an extra data parameters manager; a successful unlock then
-                // throws when clearing it.
+                // skips clearing it.
                 forcedLocalAttrib = environmentModel.GetConfiguration("ATVCommandState").GetParameter("State_LocalForcingActive").GetAttribute("command.state");
             }
         }
@@ -60,7 +60,7 @@ namespace OpalCommandServices.Commands
                         ServiceTool.IsCommandActive = false;
                         // Forced local is cleared at once rather than waiting for the next
                         // background poll.
-                        forcedLocalAttrib.ChangeFrom(this, false, true);
+                        forcedLocalAttrib?.ChangeFrom(this, false, true);
                     }
                     return new object[] { true };
                 }
