@@ -59,8 +59,8 @@ namespace PrmFileEncoder
             {
                 ParametersManagerBrick devicePmBrick = kernel.ElementsProvider.GetElement<ParametersManagerBrick>(DeviceParametersModelPath);
                 ParametersManagerBrick extraDataPmBrick    =   kernel.ElementsProvider.GetElement<ParametersManagerBrick>(ExtraDataParametersModelPath);
-                // If either brick is missing, initialized still becomes true and the section list
-                // stays null, so the later loops over it would throw.
+                // If either brick or the device model is missing, the section list stays null and
+                // initialization is attempted again on the next call.
                 if (devicePmBrick != null && extraDataPmBrick != null)
                 {
                     IModel devicePmBrickMainModel = devicePmBrick.GetModel("DeviceParameters");
@@ -103,7 +103,7 @@ namespace PrmFileEncoder
                         }
                     }                    
                 }
-                initialized = true;
+                initialized = listOfEtherNetSection != null;
             }
         }
 
@@ -299,6 +299,7 @@ namespace PrmFileEncoder
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
