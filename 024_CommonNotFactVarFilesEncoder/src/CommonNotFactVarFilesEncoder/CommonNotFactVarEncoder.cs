@@ -90,13 +90,12 @@ namespace CommonNotFactVarFilesEncoder
                         if (sizeByte != null)
                         {
                             // The buffer takes the attribute's current length, not the field size;
-                            // if the attribute is shorter than the field, the copy loop overruns
-                            // it.
+                            // the copy stops at whichever of the two is shorter.
                             paramValue = new byte[sizeByte.Length];
 
                             // The copy stops at the end of fileData, so a short file leaves the
                             // trailing bytes of paramValue at zero.
-                            for (int i = (int)fileByteOffset, j = 0; i < fileData.Length && j < (int)fileByteSize; i++, j++)
+                            for (int i = (int)fileByteOffset, j = 0; i < fileData.Length && j < (int)fileByteSize && j < paramValue.Length; i++, j++)
                             {
                                 paramValue[j] = fileData[i];
                             }
@@ -216,9 +215,9 @@ namespace CommonNotFactVarFilesEncoder
                             // byte 1, giving big-endian order.
                             for (int posToWrite = startIndex, posToRead = numberOfByte; posToWrite < startIndex + numberOfByte && posToRead >= 0; posToWrite++, posToRead--)
                             {
-                                // The read assumes the attribute value is at least numberOfByte
-                                // long, or the index falls outside the array.
-                                encodedData[posToWrite] = paramAttributeValue[posToRead - 1];
+                                // An attribute value shorter than numberOfByte is padded with
+                                // zero in its high-order bytes.
+                                encodedData[posToWrite] = posToRead - 1 < paramAttributeValue.Length ? paramAttributeValue[posToRead - 1] : (byte)0;
                             }
                         }
                         else
