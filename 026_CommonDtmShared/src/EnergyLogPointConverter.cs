@@ -25,6 +25,10 @@ namespace CommonDtmShared
             string _value = string.Empty;
             // Reading stops at the first EndObject. A key whose value is not a JSON string
             // (number, bool, null) keeps "". For a duplicate key, the last string value wins.
+            if (reader.TokenType == JsonToken.Null)
+            {
+                return null;
+            }
             while (reader.Read())
             {
                 if (reader.TokenType == JsonToken.PropertyName)
