@@ -139,7 +139,7 @@ namespace CommonDtmShared.Ethernet
             {new KeyValuePair<string, string>("61", "Vladivostok Standard Time"), "(GMT+10:00) Vladivostok Standard Time[Vladivostok]"},
             {new KeyValuePair<string, string>("62", "Magadan Standard Time"), "(GMT+11:00) Central Pacific Standard Time[Magadan Solomon Is New Caledonia]"},
             {new KeyValuePair<string, string>("63", "New Zealand Standard Time"), "(GMT+12:00) New Zealand Standard Time[Auckland Wellington]"},
-            {new KeyValuePair<string, string>("64", "Fiji Standard Time)"), "(GMT+12:00) Fiji Standard Time[Fiji Kamchatka Marshall Is]"}
+            {new KeyValuePair<string, string>("64", "Fiji Standard Time"), "(GMT+12:00) Fiji Standard Time[Fiji Kamchatka Marshall Is]"}
         };
     }
 }
