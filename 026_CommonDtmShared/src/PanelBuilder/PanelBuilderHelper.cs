@@ -27,7 +27,17 @@ namespace CommonDtmShared.PanelBuilder
                 {
                     // Several specific cultures share one region, so the same code and name pair
                     // comes up more than once here.
-                    var region = new RegionInfo(culture.LCID);
+                    RegionInfo region;
+                    try
+                    {
+                        region = new RegionInfo(culture.LCID);
+                    }
+                    catch (ArgumentException)
+                    {
+                        // Cultures without a unique numeric id cannot be mapped this way and are skipped.
+                        continue;
+                    }
+
                     var keyValuePair = new KeyValuePair<string, string>(region.Name, region.EnglishName);
 
                     // Contains compares both key and name, so one entry per region is kept and the
