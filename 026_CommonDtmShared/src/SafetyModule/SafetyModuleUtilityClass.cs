@@ -88,7 +88,7 @@ namespace CommonDtmShared.SafetyModule
                     status = true;
                     // Resends the status query with each new request id until the id is null, "0",
                     // or not a value from 0 to 255, which also ends the wait.
-                    while ((resultAction[1] != null) && (resultAction[1].ToString() != "0"))
+                    while ((resultAction != null) && (resultAction.Length > 1) && (resultAction[1] != null) && (resultAction[1].ToString() != "0"))
                     {
                         byte requestId;
                         if (!Byte.TryParse(resultAction[1].ToString(), out requestId))
@@ -123,7 +123,7 @@ namespace CommonDtmShared.SafetyModule
                     status = true;
                     // Waits on the asynchronous request the same way as unlock, with 0x03 as the
                     // service code.
-                    while ((resultAction[1] != null) && (resultAction[1].ToString() != "0"))
+                    while ((resultAction != null) && (resultAction.Length > 1) && (resultAction[1] != null) && (resultAction[1].ToString() != "0"))
                     {
                         byte requestId;
                         if (!Byte.TryParse(resultAction[1].ToString(), out requestId))
@@ -156,7 +156,7 @@ namespace CommonDtmShared.SafetyModule
                     status = true;
                     // Waits on the asynchronous request the same way as unlock, with 0x01 as the
                     // service code.
-                    while ((resultAction[1] != null) && (resultAction[1].ToString() != "0"))
+                    while ((resultAction != null) && (resultAction.Length > 1) && (resultAction[1] != null) && (resultAction[1].ToString() != "0"))
                     {
                         byte requestId;
                         if (!Byte.TryParse(resultAction[1].ToString(), out requestId))
@@ -189,7 +189,7 @@ namespace CommonDtmShared.SafetyModule
                     status = true;
                     // Waits on the asynchronous request the same way as unlock, with 0x04 as the
                     // service code.
-                    while ((resultAction[1] != null) && (resultAction[1].ToString() != "0"))
+                    while ((resultAction != null) && (resultAction.Length > 1) && (resultAction[1] != null) && (resultAction[1].ToString() != "0"))
                     {
                         byte requestId;
                         if (!Byte.TryParse(resultAction[1].ToString(), out requestId))
