@@ -90,6 +90,15 @@ namespace OpalDtm.Tests.DeviceServices
             Assert.Contains("<Parameter id='Subnet' lockedForChanges='true' value='255.0.0.0'/>", current);
             Assert.Contains("<Parameter id='DHCPEnabled' lockedForChanges='true' value='false'/>", current);
             Assert.Contains("<Parameter id='DeviceName' lockedForChanges='true' value='Pump7'/>", current);
+
+            // A name longer than the drive's 16 characters is cut; settings without a name keep it.
+            const string Group = "<CetControlParameters><ParameterGroup id='EthernetParameters'>";
+            Assert.Equal(new object[] { true }, host.Run("Drive", "SetCurrentControlParameters",
+                Group + "<Parameter id='DeviceName' value='Conveyor-Pump-North'/></ParameterGroup></CetControlParameters>"));
+            Assert.Equal(new object[] { true }, host.Run("Drive", "SetCurrentControlParameters",
+                Group + "<Parameter id='Subnet' value='255.255.0.0'/></ParameterGroup></CetControlParameters>"));
+            Assert.Equal("Conveyor-Pump-No", host.Text(TestHost.SystemExtraData + "MDL#Environment|CFG#ProjectInformation|ATB#DeviceName"));
+            Assert.Equal("255", host.Text(Ram + "PRM#IM02|ATB#Value"));
         }
 
         [Fact]

@@ -290,6 +290,10 @@ namespace OpalDeviceServicesV1.Common
                         {
                             string id = null;
                             string value = null;
+                            if (x[i].Attributes == null)
+                            {
+                                continue;
+                            }
                             foreach (var item in x[i].Attributes)
                             {
                                 XmlAttribute attribute = item as XmlAttribute;
@@ -522,16 +526,22 @@ namespace OpalDeviceServicesV1.Common
         /// <param name="devName">name for Device</param>
         private void UpdateDeviceName(string devName)
         {
+            if (devName == null)
+            {
+                return;
+            }
+
             UInt16[] unames = new UInt16[8];
 
             // Sixteen zeroed bytes give trailing zero padding; a name longer than 16 ASCII bytes
-            // makes CopyTo throw.
+            // is cut to its first 16 bytes.
             Byte[] bytes = new Byte[16];
 
             if (devName != null)
             {
                 // Encoding.ASCII turns non-ASCII characters into '?'.
-                System.Text.Encoding.ASCII.GetBytes(devName).CopyTo(bytes, 0);
+                Byte[] nameBytes = System.Text.Encoding.ASCII.GetBytes(devName);
+                Array.Copy(nameBytes, bytes, Math.Min(nameBytes.Length, bytes.Length));
             }
             int counter = 0;
             for (int i = 0; i < 8; i++)
