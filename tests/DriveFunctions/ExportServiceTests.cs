@@ -34,6 +34,16 @@ namespace OpalDtm.Tests.DriveFunctions
             Assert.Equal(new byte[] { 0, 15 }, files["/Custom/Conf0/Consistent.log"]);
             Assert.Contains(host.MessageBoxes(), text => text.StartsWith("Warning"));
             Assert.False(File.Exists(target) || File.Exists(target + ".cfg"));
+
+            // Without a safety token the safety configuration stays out; a later export once one is fitted carries it.
+            Assert.DoesNotContain(files.Keys, name => name.Contains("CfgSafety"));
+            host.Attribute("{domain}#SystemDeviceModule#SystemDeviceModule.CD.ParameterModel|MDL#Topology|CFG#System_Current|CFG#Drive_Current|PRM#Drive_Identification|ATB#Drive_O3CT").ChangeFrom(null, "142");
+            using (host.AnswerMessageBoxes())
+            {
+                host.Kernel.DialogAnswers.Enqueue(target);
+                host.RunFunction("ExportService");
+            }
+            Assert.Contains(Gathered(host, "ExportService", "dictionaryOfFileNameAndData").Keys, name => name.Contains("CfgSafetyConfigurationVar"));
         }
 
         [Fact]

@@ -83,15 +83,16 @@ namespace OpalDriveFunctionServices.ImportExport
         public override bool BeforeRun(params object[] arguments)
         {
 
-            // The file list is loaded only once per instance. Entries removed by
-            // RemoveSafetyModuleTokenExists therefore stay removed in later runs.
-            if (this._parametersManagerPort != null && dictionaryOfFileNamesAndTheirVersion == null)
+            // The file list is reloaded as a copy on every run. Entries removed by
+            // RemoveSafetyModuleTokenExists therefore apply to one run only.
+            if (this._parametersManagerPort != null)
             {
                 this.deviceParameterModel = this._parametersManagerPort.GetModel("DeviceParameters");
 
                 if (this.deviceParameterModel != null)
                 {
-                    dictionaryOfFileNamesAndTheirVersion = deviceParameterModel.GetSupportedFileDetails();
+                    var supportedFileDetails = deviceParameterModel.GetSupportedFileDetails();
+                    dictionaryOfFileNamesAndTheirVersion = supportedFileDetails != null ? new Dictionary<string, string>(supportedFileDetails) : null;
                 }
             }
 

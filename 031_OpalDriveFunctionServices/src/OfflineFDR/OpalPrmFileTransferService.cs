@@ -121,14 +121,15 @@ namespace OpalDriveFunctionServices.OfflineFDR
             {
                 systemDeviceBrick = GetRootDevice(_deviceBrick); // using the system device path to get all the attributes needed
                 IDtmParametersManagerPort dtmParameterManager = _deviceBrick.ParametersManager as IDtmParametersManagerPort;
-                // The supported-file list and the communication card flag are read only on the
-                // first run; later runs reuse them even if the drive changed.
-                if (dtmParameterManager != null && dictionaryOfFileNamesAndTheirVersion == null)
+                // The supported-file list (as a copy) and the communication card flag are read on
+                // every run, so entries that RemoveSafetyModuleTokenExists removes apply to one run only.
+                if (dtmParameterManager != null)
                 {
                     deviceParameterModel = dtmParameterManager.GetModel("DeviceParameters");
                     if (deviceParameterModel != null)
                     {
-                        dictionaryOfFileNamesAndTheirVersion = ((IModel)deviceParameterModel).GetSupportedFileDetails();
+                        var supportedFileDetails = ((IModel)deviceParameterModel).GetSupportedFileDetails();
+                        dictionaryOfFileNamesAndTheirVersion = supportedFileDetails != null ? new Dictionary<string, string>(supportedFileDetails) : null;
                         IExtendedAttribute comCardConfiguration = deviceParameterModel.GetConfiguration("RAM")?.GetParameter("O1CT")?.GetAttribute("Value");
                         communicationCardExists = false;
                         if (comCardConfiguration != null && comCardConfiguration.AsString() == "ADV")

@@ -60,20 +60,21 @@ namespace OpalSystemServices.ImportExport
 
         public override bool BeforeExecute()
         {
-            // The parameters manager and the file list are resolved only once. Later calls reuse
-            // them, so BeforeExecute can be called again from each public entry point.
+            // The parameters manager is resolved only once; the file list is reloaded as a copy on
+            // every call, so entries that RemoveSafetyModuleTokenExists removes apply to one run only.
             if (_parametersManagerPort == null)
             {
                 GetRootDevice();
                 _parametersManagerPort = deviceBrick.ParametersManager as IDtmParametersManagerPort;
             }
-            if (_parametersManagerPort != null && dictionaryOfFileNamesAndTheirVersion == null)
+            if (_parametersManagerPort != null)
             {
                 deviceParameterModel = _parametersManagerPort.GetModel("DeviceParameters");
                 if (deviceParameterModel != null)
                 {
                     //prepare a dictionary with the file names and their versions
-                    dictionaryOfFileNamesAndTheirVersion = deviceParameterModel.GetSupportedFileDetails();
+                    var supportedFileDetails = deviceParameterModel.GetSupportedFileDetails();
+                    dictionaryOfFileNamesAndTheirVersion = supportedFileDetails != null ? new Dictionary<string, string>(supportedFileDetails) : null;
                 }
 
             }
