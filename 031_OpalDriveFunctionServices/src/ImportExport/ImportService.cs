@@ -732,7 +732,13 @@ namespace OpalDriveFunctionServices.ImportExport
                                 if (!dictionaryOfUploadedFilesAndData.ContainsKey(fileName))
                                 {
                                     byte[] buffer = new byte[zipEntry.UncompressedSize];
-                                    zipInputStream.Read(buffer, 0, (int)zipEntry.UncompressedSize);
+                                    int totalRead = 0;
+                                    int bytesRead;
+                                    while (totalRead < buffer.Length &&
+                                           (bytesRead = zipInputStream.Read(buffer, totalRead, buffer.Length - totalRead)) > 0)
+                                    {
+                                        totalRead += bytesRead;
+                                    }
                                     dictionaryOfUploadedFilesAndData.Add(fileName, buffer);
                                 }
                             }
