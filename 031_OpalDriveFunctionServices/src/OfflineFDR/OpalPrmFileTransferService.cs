@@ -227,7 +227,7 @@ namespace OpalDriveFunctionServices.OfflineFDR
                         }
                         else
                         {
-                            if (vgpValue.AsString().Equals("0") && !this.IsShadowDrive())
+                            if (vgpValue != null && vgpValue.AsString().Equals("0") && !this.IsShadowDrive())
                             {
                                 simulatedfilename = "EthernetEmb";
                             }
@@ -413,7 +413,7 @@ namespace OpalDriveFunctionServices.OfflineFDR
                 }
             }
 
-            if (!pathEmpty)
+            if (!pathEmpty && directory != null)
             {
                 string confPackPath = Path.Combine(directory, "ConfPackage.cfg");
                 StringBuilder cmdtxt = new StringBuilder();
@@ -691,7 +691,7 @@ namespace OpalDriveFunctionServices.OfflineFDR
                 {
                     downgradedComAtt = downgradedElement;
                 }
-                retBool = downgradedComAtt.AsBoolean();
+                retBool = downgradedComAtt != null && downgradedComAtt.AsBoolean();
             }
             return retBool;
         }
