@@ -47,13 +47,12 @@ namespace OpalDriveFunctionServices.QrCode
 
             try
             {
-                // The group list is read once; UpdateParameterGroup never returns null, so the
-                // flag is set after the first call even if the model had no group yet and the list
-                // is empty.
+                // The group list is read until the model's group has been found; an empty list
+                // from a missing model or group is read again on the next call.
                 if (!_isTimDelayGroupListUpdated)
                 {
                     _timeDelayGroupParameters = UpdateParameterGroup(TimeDelayGroup);
-                    if (_timeDelayGroupParameters !=null)
+                    if (_isTdcGroupListUpdated)
                     {
                         _isTimDelayGroupListUpdated = true;
                     }
