@@ -370,11 +370,11 @@ namespace OpalDrivePanelPresenters.Operate
           UpdateIOParameterInfo(controlId);
         }
       }
-      // This reads all three slot attributes directly, so it relies on O1CT, O2CT and O3CT all
-      // having been resolved in InitializeModel. A null one throws here.
-      if (o1ctAttribute.AsString() != IOStandardOptionBoard &&
-          o2ctAttribute.AsString() != IOStandardOptionBoard &&
-          o3ctAttribute.AsString() != IOStandardOptionBoard &&
+      // This reads all three slot attributes directly. A slot whose attribute was not resolved in
+      // InitializeModel counts as holding no board.
+      if (o1ctAttribute?.AsString() != IOStandardOptionBoard &&
+          o2ctAttribute?.AsString() != IOStandardOptionBoard &&
+          o3ctAttribute?.AsString() != IOStandardOptionBoard &&
           iostandardOptionBoardGroup != null)
       {
         // Standard I/O board terminals are dropped only when no slot holds that board. With the
@@ -390,9 +390,9 @@ namespace OpalDrivePanelPresenters.Operate
           }
         }
       }
-      if (o1ctAttribute.AsString() != IORelayOptionBoard &&
-          o2ctAttribute.AsString() != IORelayOptionBoard &&
-          o3ctAttribute.AsString() != IORelayOptionBoard &&
+      if (o1ctAttribute?.AsString() != IORelayOptionBoard &&
+          o2ctAttribute?.AsString() != IORelayOptionBoard &&
+          o3ctAttribute?.AsString() != IORelayOptionBoard &&
           iorelayOptionBoardGroup != null)
       {
         foreach (var parameter in iorelayOptionBoardGroup.GetParameters())
@@ -1286,6 +1286,10 @@ namespace OpalDrivePanelPresenters.Operate
                     else if (!assignedValues.Contains(displayVal))
                     {
                       info.Value = displayVal + "(" + value + ") |" + assignedValues;
+                    }
+                    else
+                    {
+                      info.Value = assignedValues;
                     }
 
                     info.AssignedParamCode = string.Empty;
