@@ -21,9 +21,9 @@ namespace OpalDrivePanelPresenters.OperateV2
             {
                 result = base.InitializePresenter(id);
                 
-                // Created once and reused across re-initialization; DeviceModel may be null here,
+                // Created on each initialization so it follows the current DeviceModel; DeviceModel may be null here,
                 // and the handler then holds no group.
-                if (_dpacOptionBoardParametersHandler == null) { _dpacOptionBoardParametersHandler = new OperateDpacOptionBoardParametersHandler(DeviceModel); }
+                _dpacOptionBoardParametersHandler = new OperateDpacOptionBoardParametersHandler(DeviceModel);
 
                 if (DeviceModel != null)
                 {
