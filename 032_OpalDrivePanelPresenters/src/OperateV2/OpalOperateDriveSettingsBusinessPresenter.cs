@@ -23,8 +23,8 @@ namespace OpalDrivePanelPresenters.OperateV2
             {
                 result = base.InitializePresenter(id);
                 
-                // Created once; with a null DeviceModel the handler's group is null.
-                if (_dpacOptionBoardParametersHandler == null) { _dpacOptionBoardParametersHandler = new OperateDpacOptionBoardParametersHandler(DeviceModel); }
+                // Created on each initialization; with a null DeviceModel the handler's group is null.
+                _dpacOptionBoardParametersHandler = new OperateDpacOptionBoardParametersHandler(DeviceModel);
 
                 if (DeviceModel != null)
                 {
