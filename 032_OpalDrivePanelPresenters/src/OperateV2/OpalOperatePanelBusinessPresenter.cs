@@ -94,8 +94,8 @@ namespace OpalDrivePanelPresenters.OperateV2
                     {
                         o3ctAttribute.ValueChanged += OptionboardValueChanged;
                     }
-                    // Called once even if an attribute is null; the resulting
-                    // NullReferenceException is swallowed by the catch below.
+                    // Called once even if an attribute is null; a null attribute
+                    // counts as a slot with no board fitted.
                     UpdateIOTerminalSectionBasedOnOptionBoard();
                 }
             }
@@ -134,23 +134,23 @@ namespace OpalDrivePanelPresenters.OperateV2
             var ioTerminalParameters = SelectedParameterGroup;
 
             // Fitting a board in any of the three slots adds its parameters.
-            if (o1ctAttribute.AsString() == IOStandard || o2ctAttribute.AsString() == IOStandard || o3ctAttribute.AsString() == IOStandard)
+            if (o1ctAttribute?.AsString() == IOStandard || o2ctAttribute?.AsString() == IOStandard || o3ctAttribute?.AsString() == IOStandard)
             {
                 AddParametersInCurrentGroup(ioTerminalParameters, ioStandardOptionBoardGroup);
             }
 
-            if (o1ctAttribute.AsString() == IORelay || o2ctAttribute.AsString() == IORelay || o3ctAttribute.AsString() == IORelay)
+            if (o1ctAttribute?.AsString() == IORelay || o2ctAttribute?.AsString() == IORelay || o3ctAttribute?.AsString() == IORelay)
             {
                 AddParametersInCurrentGroup(ioTerminalParameters, ioRelayOptionBoardGroup);
             }
 
             // Parameters are removed only when no slot reports that board type.
-            if (o1ctAttribute.AsString() != IOStandard && o2ctAttribute.AsString() != IOStandard && o3ctAttribute.AsString() != IOStandard)
+            if (o1ctAttribute?.AsString() != IOStandard && o2ctAttribute?.AsString() != IOStandard && o3ctAttribute?.AsString() != IOStandard)
             {
                 RemoveParametersFromCurrentGroup(ioTerminalParameters, ioStandardOptionBoardGroup);
             }
 
-            if (o1ctAttribute.AsString() != IORelay && o2ctAttribute.AsString() != IORelay && o3ctAttribute.AsString() != IORelay)
+            if (o1ctAttribute?.AsString() != IORelay && o2ctAttribute?.AsString() != IORelay && o3ctAttribute?.AsString() != IORelay)
             {
                 RemoveParametersFromCurrentGroup(ioTerminalParameters, ioRelayOptionBoardGroup);
             }
@@ -160,11 +160,15 @@ namespace OpalDrivePanelPresenters.OperateV2
         }
 
         /// <summary>
-        /// Throws if optionBoardGroup is null, unlike the add path; the group is modified while its
+        /// Does nothing if optionBoardGroup is null, like the add path; the group is modified while its
         /// own parameters are enumerated.
         /// </summary>
         private void RemoveParametersFromCurrentGroup(IGroup currentIOParameters, IGroup optionBoardGroup)
         {
+            if (optionBoardGroup == null)
+            {
+                return;
+            }
             foreach (var param in optionBoardGroup.GetParameters())
             {
                 foreach (var currentParam in currentIOParameters.GetParameters())
@@ -183,9 +187,9 @@ namespace OpalDrivePanelPresenters.OperateV2
             {
                 foreach (var param in optionBoardGroup.GetParameters())
                 {
-                    // The parameter id is checked against the group's id string, not against its
-                    // parameter ids, so it is a substring test.
-                    if (!currentIOParameters.Id.Contains(param.Id))
+                    // The parameter id is checked against the ids of the parameters already in
+                    // the group.
+                    if (!currentIOParameters.GetParameters().Any(p => p.Id == param.Id))
                     {
                         currentIOParameters.AddParameter(param, param.Id);
                     }
