@@ -178,7 +178,7 @@ namespace OpalDrivePanelPresenters.UnitCustomization
                 // changes and back on (true) after them. Both calls share the same guard, so they
                 // always come in pairs.
                 if (listOfParams.Count > 0)
-                    _systemDevice.ExecuteSynchronousDeviceService("ParametersManagerServices", new object[] { PMServicesType.IndicatedAttributeCollection, false });
+                    _systemDevice?.ExecuteSynchronousDeviceService("ParametersManagerServices", new object[] { PMServicesType.IndicatedAttributeCollection, false });
 
                 foreach (var val in updatedVal)
                 {
@@ -195,7 +195,7 @@ namespace OpalDrivePanelPresenters.UnitCustomization
                     }
                 }
                 if (listOfParams.Count > 0)
-                    _systemDevice.ExecuteSynchronousDeviceService("ParametersManagerServices", new object[] { PMServicesType.IndicatedAttributeCollection, true });
+                    _systemDevice?.ExecuteSynchronousDeviceService("ParametersManagerServices", new object[] { PMServicesType.IndicatedAttributeCollection, true });
 
                 // Offline, the change stays in the model only.
                 if (listOfParams.Count > 0 && IsOnline)
