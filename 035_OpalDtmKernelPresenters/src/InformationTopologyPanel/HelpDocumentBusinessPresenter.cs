@@ -301,7 +301,7 @@ namespace OpalDtmKernelPresenters.InformationTopologyPanel
                 }
                 else if (helpContext == "VW3A3807")
                 {
-                    fieldbusManualUrl = "https://docs.vendor.example/ww/en/download/document/BRU32661/";
+                    fieldbusManualUrl = "https://docs.vendor.example/ww/en/download/document/";
                 }
 
                 
