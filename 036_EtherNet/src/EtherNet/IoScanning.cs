@@ -303,8 +303,7 @@ namespace EtherNet.EtherNet
                 }
 
                 deviceParametersGroup = GetGroup(output);
-                // Output words only advance the offset; they are never compared, so only input
-                // mappings can signal a change.
+                // Output words are compared only while no input word has differed.
                 for (int i = StartOutputParamNumber; i <= (StartOutputParamNumber + 31); i++)
                 {
                     byte[] ioScanInputParamValue = new byte[2] { Data[count + 1], Data[count] };
@@ -312,6 +311,8 @@ namespace EtherNet.EtherNet
                     SwapAlternateBytes(ioScanInputParamValue);
                     string paramSuffix = "P" + i.ToString("000");
                     var parameter = deviceParametersGroup.GetParameter(paramSuffix);
+                    if (!isDataMismatch)
+                        isDataMismatch = ValidateDecodeIoScanParamValue(parameter, ioScanInputParamValue);
                 }
                 if (isDataMismatch)
                     typeOfChange = TypeOfDatasetChange.CommunicationData;
