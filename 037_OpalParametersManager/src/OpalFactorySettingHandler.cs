@@ -80,11 +80,12 @@ namespace OpalParametersManager
             get { return _nameArraySize; }
         }
         /// <summary>
-        /// Any exception during the reset is swallowed, which can leave factorySettingisInProgress
-        /// set to true and consistency disabled if the failure happens between those steps.
+        /// Any exception during the reset is swallowed; consistency is re-enabled if it was left
+        /// disabled and factorySettingisInProgress is cleared.
         /// </summary>
         public override void ResetToFactorySettings()
         {
+            bool consistencyDisabled = false;
             try
             {
                 // Read before the reset because the reset can change it; the value decides later
@@ -104,8 +105,10 @@ namespace OpalParametersManager
                 // rewritten without intermediate checks, then turned back on before all parameters
                 // are refreshed.
                 _opalPmBrickObject.DisableConsistency();
+                consistencyDisabled = true;
                 _baseHandlerManager.DtmInterpreter.ResetToFactorySettings();
                 _opalPmBrickObject.EnableConsistency();
+                consistencyDisabled = false;
                 _opalPmBrickObject.UpdateAllParameters();
                 _baseHandlerManager?.DtmParameterVisibilityHandler?.RefreshParameterVisibilityState();
                 if (cTVUParam != null)
@@ -129,6 +132,14 @@ namespace OpalParametersManager
             }
             catch
             {
+                if (_opalPmBrickObject != null)
+                {
+                    if (consistencyDisabled)
+                    {
+                        _opalPmBrickObject.EnableConsistency();
+                    }
+                    _opalPmBrickObject.factorySettingisInProgress = false;
+                }
             }
             finally
             {
