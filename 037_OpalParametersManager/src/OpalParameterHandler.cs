@@ -197,10 +197,9 @@ namespace OpalParametersManager
             // member was found, so a partial setup is tried again on the next call.
             if (!bMembersInitialized)
             {
-                // The test passes if any one of the three is non-null, yet the lines below
-                // dereference both ports, so each must be present for this block to run without
-                // throwing.
-                if (systemDevice != null || systExtraPMPort != null || systDevicePMPort != null)
+                // The lines below dereference both ports, so the block runs only when each is
+                // present.
+                if (systExtraPMPort != null && systDevicePMPort != null)
                 {
                     IModel topologyModel = systDevicePMPort.GetModel("Topology");
 
