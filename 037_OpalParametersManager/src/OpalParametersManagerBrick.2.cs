@@ -54,10 +54,9 @@ namespace OpalParametersManager
             systDevicePMPort = _baseHandlerManager.GetSystemDeviceParameterManagerPort();
 
 
-            // The attribute is read from systExtraPMPort before the null test below, so this line
-            // assumes the port is never null; the later checks on systExtraPMPort do not protect
-            // it.
-            currentComProtocol = systExtraPMPort.GetAttribute(CURRENT_COMM_PROTOCOL);
+            // The attribute is read from systExtraPMPort before the null test below, so
+            // currentComProtocol stays null when the port is not available.
+            currentComProtocol = systExtraPMPort?.GetAttribute(CURRENT_COMM_PROTOCOL);
 
             if (systExtraPMPort != null)
             {
@@ -606,6 +605,7 @@ namespace OpalParametersManager
             // PN0, PN1 and PN2 are listed as parameters for the GP handling to skip.
             listOfParametersToIgnoreFromGp = new List<string> { "PN0", "PN1", "PN2" };
 
+            if (ramConfiguration != null)
             foreach (IParameter parameter in ramConfiguration.GetParameters())
             {
                 if (BrhBitParameters.Contains(parameter.Id))
