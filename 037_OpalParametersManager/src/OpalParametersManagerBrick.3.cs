@@ -195,7 +195,9 @@ namespace OpalParametersManager
                 // Empty mnemonics are skipped.
                 if (!paramMnemo.Equals(string.Empty))
                 {
-                    UpdateRamConfigurationParameter(ramConfiguration.GetParameter(paramMnemo));
+                    IParameter ramParam = ramConfiguration.GetParameter(paramMnemo);
+                    if (ramParam != null)
+                        UpdateRamConfigurationParameter(ramParam);
                 }
             }
         }
