@@ -452,7 +452,7 @@ namespace OpalParametersManager
                 // stored.
                 if (sMnemo == BrhParam)
                 {
-                    if (this.cgtyAttribute.AsString().Equals(OEMValue))
+                    if (this.cgtyAttribute?.AsString()?.Equals(OEMValue) == true)
                     {
                         if (this.isEnableConsistencyInProgress || this.factorySettingisInProgress)
                         {
