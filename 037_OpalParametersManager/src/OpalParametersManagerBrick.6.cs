@@ -526,7 +526,6 @@ namespace OpalParametersManager
                                 if (temp.Contains(mnemoList[i]))
                                 {
                                     mnemoList.RemoveAt(i);
-                                    i = mnemoList.Count - 1;
                                 }
                             }
 
@@ -974,7 +973,7 @@ namespace OpalParametersManager
             configuration = this.deviceModel.GetConfiguration("IOScanningConfiguration");
             if (configuration != null)
             {
-                IAttribute defaultAttribute = configuration.GetParameter(parameter).GetAttribute(AttributeValue);
+                IAttribute defaultAttribute = configuration.GetParameter(parameter)?.GetAttribute(AttributeValue);
                 if (defaultAttribute != null)
                 {
                     string defaultValue = configuration.GetParameter(parameter).GetAttributeValue("OemConf0Value");
