@@ -137,8 +137,8 @@ namespace OpalParametersManager
                         _baseHandlerManager.GpConsistencyHandler.IsGpConsistencyEnable = true;
                     }
 
-                    // If an exception is thrown above, this flag stays true because the catch
-                    // below swallows it.
+                    // If an exception is thrown above, the catch below clears this flag and
+                    // turns consistency back on.
                     _opalPmBrick.modifyTopologyInProgress = false;
                 }
                 else
@@ -238,7 +238,17 @@ namespace OpalParametersManager
 
             }
 
-            catch (Exception) { }
+            catch (Exception ex)
+            {
+                Trace.TraceError(ex.ToString());
+                _opalPmBrick.modifyTopologyInProgress = false;
+                _opalPmBrick.ToplogyUpdateInProgress = false;
+                if (!_baseHandlerManager.GpConsistencyHandler.IsGpConsistencyEnable)
+                {
+                    _baseHandlerManager.GpConsistencyHandler.EnableConsistency();
+                    _baseHandlerManager.GpConsistencyHandler.IsGpConsistencyEnable = true;
+                }
+            }
             finally
             {
                 // The stopwatch is stopped and reset without its elapsed time being read.
