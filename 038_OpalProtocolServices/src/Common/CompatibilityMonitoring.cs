@@ -346,11 +346,11 @@ namespace OpalProtocolServices.Common
             if ((param_VFD != null) && (param_VFD.Length != 0) && ((bool)param_VFD[0]))
             {
                 paramVFDValue = (uint)param_VFD[1];
-                result = true;
             }
             else
             {
                 paramVFDValue = 0;
+                result = false;
             }
 
             driveCompatData[1] = paramVFDValue;
