@@ -471,7 +471,7 @@ namespace OpalProtocolServices.Connect
                 UnZipTheConfPackageFile(confPackageFileData);
                 DecodeThePckAndCompatibilityFiles();
 
-                success = true;
+                success = dictionaryOfFileNameAndData.Count != 0;
             }
 
             if (dictionaryOfFileNamesAndTheirVersion != null &&
@@ -1400,8 +1400,8 @@ namespace OpalProtocolServices.Connect
                         return true;
                     }
                     TypeOfDatasetChange typeOfChange = deviceParameterModel.ValidateFileContent(typeOfEthernet, Version1, configFile, string.Empty);
-                    userCancelled = !ValidateModification(typeOfChange);
-                    success = !userCancelled;
+                    userCancelled = typeOfChange != TypeOfDatasetChange.NoChange && !ValidateModification(typeOfChange);
+                    success = !userCancelled && typeOfChange != TypeOfDatasetChange.NoChange;
                 }
                 else if (kernel != null && kernel.IsControlInterfacePlus && communicationCardExists)
                 {
@@ -1420,8 +1420,8 @@ namespace OpalProtocolServices.Connect
                             }
                         }
                     }
-                    userCancelled = !ValidateModification(typeOfChange);
-                    success = !userCancelled;
+                    userCancelled = typeOfChange != TypeOfDatasetChange.NoChange && !ValidateModification(typeOfChange);
+                    success = !userCancelled && typeOfChange != TypeOfDatasetChange.NoChange;
                 }
                 else
                 {
