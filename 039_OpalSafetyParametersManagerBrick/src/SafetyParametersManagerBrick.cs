@@ -71,7 +71,12 @@ namespace OpalSafetyParametersManagerBrick
 					systemDeviceBrick.dependenciesEngine.DisableDependencies("Safety");
 			}
 			
-			base.LoadingData(dataElement);
+			try
+			{
+				base.LoadingData(dataElement);
+			}
+			finally
+			{
 			
 			if(systemDeviceBrick != null)
 			{
@@ -79,6 +84,7 @@ namespace OpalSafetyParametersManagerBrick
 				// enabled again.
 				if(systemDeviceBrick.dependenciesEngine != null && systemDeviceBrick.dependenciesEngine.GroupExists("Safety"))
 					systemDeviceBrick.dependenciesEngine.EnableDependencies("Safety");
+			}
 			}
         }
 
