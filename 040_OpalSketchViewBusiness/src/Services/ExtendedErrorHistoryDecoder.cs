@@ -410,9 +410,9 @@ namespace OpalSketchViewBusiness.Services
             {
                 for (int i = 0; i < extendedErrorData.Count(); i++)
                 {
-                    // Single throws if two records share an index. In this contiguous branch that
-                    // exception is not caught.
-                    ExtendedErrorHistory error = extendedErrorData.Single(p => p.ErrorIndex == maxErrorIndex);
+                    // The first record with the index is taken. A missing index gives null and is
+                    // skipped.
+                    ExtendedErrorHistory error = extendedErrorData.FirstOrDefault(p => p.ErrorIndex == maxErrorIndex);
                     if (error != null)
                     {
                         extendedErrorContext.Add(error);
@@ -450,8 +450,9 @@ namespace OpalSketchViewBusiness.Services
         private string GetLongLabel(string paramId)
         {
             // The long label is read from the Value attribute's parent parameter. A null attribute
-            // in the dictionary makes this line throw.
-            var param = contextParameterAndAttributeDict[paramId].Parent as IParameter;
+            // in the dictionary gives an empty label.
+            var valueAttr = contextParameterAndAttributeDict[paramId];
+            var param = valueAttr != null ? valueAttr.Parent as IParameter : null;
             if (param != null)
             {
                 var longLabelAttr = param.GetAttribute(LongLabelAttribute);
