@@ -129,10 +129,10 @@ namespace OpalSketchViewHMI.InputOutputCFG
         // to the base even when this page does nothing further with it.
         base.SetControlValue(controlInfo);
 
-        // Family and lock handling run only once the window handle exists. A DriveFamily value
-        // that arrives earlier leaves isStandardFamily unchanged; OnHandleCreated then applies
+        // Lock handling runs only once the window handle exists. A DriveFamily value that
+        // arrives earlier is still stored in isStandardFamily; OnHandleCreated then applies
         // whatever the field holds at that moment.
-        if (this.IsHandleCreated)
+        if (this.IsHandleCreated || (controlInfo != null && controlInfo.Id == "DriveFamily"))
         {
             // A null value is ignored here and has no effect on visibility or locking.
             if (controlInfo == null || controlInfo.Value == null)
