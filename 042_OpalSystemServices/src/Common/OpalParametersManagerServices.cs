@@ -1011,7 +1011,7 @@ namespace OpalSystemServices.Common
                 {
                     // The signature update is only sent to a connected drive. It runs before any
                     // changes are applied.
-                    if (DriveSignatureParam.Contains(item.Id) && IsOnline())
+                    if (DriveSignatureParam.Contains(item.Parent?.Id) && IsOnline())
                     {
                         OpalPmPort.UpdateSignValue();
                         break;
