@@ -289,8 +289,8 @@ namespace OpalSystemServices.Identification
                                         {
                                             // When no match was found, the caller's showUserChoice
                                             // decides whether the modify-topology dialog appears.
-                                            // When a match was found, the update runs without
-                                            // prompting.
+                                            // When a match was found, no dialog is shown and no
+                                            // update is reported.
                                             res = UpdateDynamicModule(showUserChoice, driveCompatData, ref dynamicTopologyUpdateRequired);
                                         }
                                         else
@@ -847,11 +847,11 @@ namespace OpalSystemServices.Identification
             }
             // The drive slots A, B and C are taken from the card types at offsets Card 2, Card 4
             // and Option 3, not from the topology info.
-            driveTopologyInfo.SlotA = driveCompatData[(int)EdpOffset.Card_2_Card_Type].ToString();
-            driveTopologyInfo.SlotB = driveCompatData[(int)EdpOffset.Card_4_Card_Type].ToString();
-            driveTopologyInfo.SlotC = driveCompatData[(int)EdpOffset.Card_Option_3_Card_Type].ToString();
+            driveTopologyInfo.SlotA = driveCompatData?[(int)EdpOffset.Card_2_Card_Type].ToString();
+            driveTopologyInfo.SlotB = driveCompatData?[(int)EdpOffset.Card_4_Card_Type].ToString();
+            driveTopologyInfo.SlotC = driveCompatData?[(int)EdpOffset.Card_Option_3_Card_Type].ToString();
 
-            bool retVal = true;
+            bool retVal = showUserChoice;
             
             {
 
