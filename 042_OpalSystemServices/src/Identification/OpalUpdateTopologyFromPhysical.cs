@@ -266,6 +266,7 @@ if (deviceBrick != null && deviceBrick.SynchronousServiceExists("EthernetRstpSup
 }
 }
 catch(Exception) {
+isOperationOk = false;
 }
 finally {
 	if (null != protocolsManager && null != protocolsManager.GetActiveProtocol()){
@@ -771,7 +772,7 @@ ushort[] panData = new ushort[8];
 byte[] panReceivedData = new byte[16];
 // Copies at most 16 bytes, then reads eight big-endian words into PAN0 to PAN7. For example, bytes
 // 0x12, 0x34 give 0x1234.
-Array.Copy(deviceNameResult.value, panReceivedData, deviceNameResult.length);
+Array.Copy(deviceNameResult.value, panReceivedData, Math.Min(deviceNameResult.length, panReceivedData.Length));
 
 int index = 0;
 for (int loopCounter = 0; loopCounter < 8; loopCounter++)
@@ -1225,6 +1226,7 @@ private bool GetCommunicationDetails()
 {
 //Get the parameter value according to option board Id
 object[]  communicationParameters = GetOptionBoardAddressParametersToRead();
+currentValues.Clear();
 
 //Read parameters in non-consecutive mode
 object[] retVal = protocolsManager.ExecuteCommunicationService(ReadParamsNonConsService, communicationParameters);
@@ -1381,7 +1383,7 @@ return parametersToBeRead.ToArray();
         string sercosIp = GetIp(ipAddressvalue[0], 1);
         string ethernetIp = GetIp(ipAddressvalue[1], 1);
         // Keys in currentValues are only ever added, never replaced. The first value stored for a
-        // key is kept for the life of this service instance, including across later updates.
+        // key is kept until the map is cleared at the start of the next communication read.
         if (!currentValues.ContainsKey(ATTRIBUTE_DRIVE_EMBEDDED_COMM_FIELDBUS_ADDRESS))
         {
           currentValues.Add(ATTRIBUTE_DRIVE_EMBEDDED_COMM_FIELDBUS_ADDRESS, sercosIp);
