@@ -179,8 +179,10 @@ namespace OpalSystemServices.ImportExport
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Diagnostics.Trace.TraceError(ex.ToString());
+                MessageBox.Show(ex.Message, CommonDtmShared.Common.Utilities.Warning_Title, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             return new object[] { };
         }
