@@ -335,12 +335,12 @@ namespace OpalSystemServices.ImportExport
                                 }
                             }
                         }
-                        if (dictionaryOfFileNameAndData != null && dictionaryOfFileNameAndData.ContainsKey("Custom/Conf0/CfgHmiParamUserMenuCustomVar.cfg"))
+                        if (_deviceBrick != null && dictionaryOfFileNameAndData != null && dictionaryOfFileNameAndData.ContainsKey("Custom/Conf0/CfgHmiParamUserMenuCustomVar.cfg"))
                         {
                             byte[] deviceNameData = dictionaryOfFileNameAndData["Custom/Conf0/CfgHmiParamUserMenuCustomVar.cfg"];
                             UpdateDeviceNameParameters(deviceNameData);
                         }
-                        if (dictionaryOfFileNameAndData != null && (dictionaryOfFileNameAndData.ContainsKey("Custom/Conf1/CfgCheckCompatNotFactVar.cfg")
+                        if (_deviceBrick != null && UtilityClass != null && dictionaryOfFileNameAndData != null && (dictionaryOfFileNameAndData.ContainsKey("Custom/Conf1/CfgCheckCompatNotFactVar.cfg")
                             || dictionaryOfFileNameAndData.ContainsKey("Custom/Conf2/CfgCheckCompatNotFactVar.cfg")
                             || dictionaryOfFileNameAndData.ContainsKey("Custom/Conf3/CfgCheckCompatNotFactVar.cfg")))
                         {
@@ -566,7 +566,12 @@ namespace OpalSystemServices.ImportExport
                             if (!dictionaryOfUploadedFilesAndData.ContainsKey(fileName))
                             {
                                 byte[] bb = new byte[e.UncompressedSize];
-                                s.Read(bb, 0, (int)e.UncompressedSize);
+                                int offset = 0;
+                                int read;
+                                while (offset < bb.Length && (read = s.Read(bb, offset, bb.Length - offset)) > 0)
+                                {
+                                    offset += read;
+                                }
                                 dictionaryOfUploadedFilesAndData.Add(fileName, bb);
                             }
                         }
