@@ -154,7 +154,7 @@ namespace OpalSystemServices.ImportExport
                             break;
                         }
 
-                        if (_deviceBrick.SynchronousServiceExists(ImportDataFromExcelService))
+                        if (readSucceeded && _deviceBrick.SynchronousServiceExists(ImportDataFromExcelService))
                         {
                             var syncRestore = _deviceBrick.ExecuteSynchronousDeviceService(ImportDataFromExcelService, new object[] { cmptConfigData });
                             if (syncRestore != null)
