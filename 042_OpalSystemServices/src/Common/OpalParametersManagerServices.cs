@@ -1024,9 +1024,7 @@ namespace OpalSystemServices.Common
                 foreach (var item in listOfModifiedAttributesBeforeApply)
                 {
 
-                    #region Modification L2MCDTM-94 Process Related Ethernet IP options auto status change
-
-                    //  L2MCDTM-94 Process Related Ethernet IP options auto status change
+                    #region Process related Ethernet IP options auto status change
 
                     if (IsDpacAndServiceExists())
                     {
@@ -1057,9 +1055,8 @@ namespace OpalSystemServices.Common
                         ActionRequestHandler.UpdateDeviceNameToEnvModel(item.AsString());
                     }
 
-                    #region Modification L2MCDTM_94 Process Related Ethernet IP options auto status change
+                    #region Process related Ethernet IP options auto status change
 
-                    //L2MCDTM-94 Process Related Ethernet IP options auto status change  
                     if (ethernetAdvCustomParamenter && OpalPmPort.GetEthernetAdvanceList != null && OpalPmPort.GetEthernetAdvanceList.Contains(item.Parent.Id))
                     {
                         item.ApplyChanges();
@@ -1228,9 +1225,8 @@ namespace OpalSystemServices.Common
                     //Reset Counter Configuration to default value
                     ResetDeviceConfigurationCounter();
                 }
-                #region Modification L2MCDTM_94 Process Related Ethernet IP options auto status change
+                #region Process related Ethernet IP options auto status change
 
-                //L2MCDTM-94 Process Related Ethernet IP options auto status change  
                 var listofParametersAfterAction = GetListOfModifiedParameters();
                 // ModifiedCV is cleared only if apply left no modified parameter and the mode is
                 // not direct.
@@ -1780,9 +1776,8 @@ namespace OpalSystemServices.Common
 
                 var listofParametersAfterAction = GetListOfModifiedParameters();
 
-                #region Modification L2MCDTM_94 Process Related Ethernet IP options auto status change
+                #region Process related Ethernet IP options auto status change
 
-                //L2MCDTM-94 Process Related Ethernet IP options auto status change  
                 if (dtmMode != DIRECT_MODE)
                 {
                     UpdateModifiedCvPropertyOfAttribute(listofParametersAfterAction, listofParametersBeforeAction);
