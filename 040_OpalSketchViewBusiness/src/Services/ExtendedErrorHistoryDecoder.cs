@@ -545,12 +545,12 @@ namespace OpalSketchViewBusiness.Services
             }
         }
 
-        private short GetBytesToShort(byte higherByte, byte lowerByte)
+        private short GetBytesToShort(byte lowerByte, byte higherByte)
         {
             // BitConverter follows the machine's byte order. On little-endian hardware the first
             // argument is the low byte, so (0x01, 0x02) gives 0x0201, which is 513. The result is
             // signed, so bytes above 0x7FFF come out negative.
-            return BitConverter.ToInt16(new byte[] { higherByte, lowerByte }, 0);
+            return BitConverter.ToInt16(new byte[] { lowerByte, higherByte }, 0);
         }
         #endregion
         #endregion

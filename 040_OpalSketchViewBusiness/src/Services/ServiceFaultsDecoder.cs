@@ -166,9 +166,9 @@ namespace OpalSketchViewBusiness.Services
             return string.Empty;
         }
 
-        private short GetBytesToShort(byte higherByte, byte lowerByte)
+        private short GetBytesToShort(byte lowerByte, byte higherByte)
         {
-            return BitConverter.ToInt16(new byte[] { higherByte, lowerByte }, 0);
+            return BitConverter.ToInt16(new byte[] { lowerByte, higherByte }, 0);
         }
 
         /// <summary>
