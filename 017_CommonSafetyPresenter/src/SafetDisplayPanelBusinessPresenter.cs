@@ -13,6 +13,7 @@ using ParametersManager.Valorizations.Parameters;
 using System;
 using System.Collections.Generic;
 using System.Collections;
+using System.Linq;
 using UIMessagesLibrary.UISpecificMessages;
 
 namespace CommonSafetyPresenter
@@ -138,11 +139,10 @@ namespace CommonSafetyPresenter
         {
             IList<string> retValue = new List<string>();
             object[] output = null;
-            if (DeviceBrick != null && !DeviceBrick.ParentDevice.ProtocolsManager.IsInTimeout())
+            if (DeviceBrick != null && safetyErrorParamsAddress.Count > 0 && !DeviceBrick.ParentDevice.ProtocolsManager.IsInTimeout())
             {
-                // The read always passes exactly ten addresses, so the group must supply at least
-                // ten parameters or indexing throws.
-                output = DeviceBrick.ParentDevice.ProtocolsManager.ExecuteCommunicationService("ReadParamsNonCons", new object[] { safetyErrorParamsAddress[0], safetyErrorParamsAddress[1], safetyErrorParamsAddress[2], safetyErrorParamsAddress[3], safetyErrorParamsAddress[4], safetyErrorParamsAddress[5], safetyErrorParamsAddress[6], safetyErrorParamsAddress[7], safetyErrorParamsAddress[8], safetyErrorParamsAddress[9] });
+                // The read passes the address of each parameter of the group, one result each.
+                output = DeviceBrick.ParentDevice.ProtocolsManager.ExecuteCommunicationService("ReadParamsNonCons", safetyErrorParamsAddress.Cast<object>().ToArray());
                 // The service returns a success flag followed by the result array; anything else
                 // yields an empty list.
                 if (output != null && output.Length == 2 && output[0] is bool && (bool)output[0])
@@ -151,8 +151,8 @@ namespace CommonSafetyPresenter
                     if (result != null)
                     {
                         var values = new object[safetyErrorParams.Count];
-                        // Indexes results by parameter count, so the group may hold no more
-                        // parameters than the drive returns.
+                        // Indexes results by parameter count: the drive returns one result for
+                        // each address read.
                         for (int index = 0; index < values.Length; index++)
                         {
                             values[index] = result[index].value;

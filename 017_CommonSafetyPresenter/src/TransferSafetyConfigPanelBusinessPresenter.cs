@@ -91,13 +91,13 @@ namespace CommonSafetyPresenter
                 safetyModuleUtilityClass.GetSafetyConfigurationStatus(deviceBrick, ref sftyAccessStatus, ref sftyPasswordOld, ref sftyConfigStatus, ref safetyStatusSynchronized);
 
                 object[] attributeValue = new object[2];
-                attributeValue[0] = "111111";
+                attributeValue[0] = CommonDtmShared.Properties.Settings.Default.SafetyPassword;
                 attributeValue[1] = string.Empty;
                 // The configure step precedes the password write and unlock; the status reads
                 // between steps refresh the by-ref values.
                 safetyModuleUtilityClass.ConfigureSafetyConfigurtion(_systemBrick, attributeValue);
 
-                byte[] encryptedPassword = ProtectionUtilities.GetEncrypetedPassword("111111");
+                byte[] encryptedPassword = ProtectionUtilities.GetEncrypetedPassword(CommonDtmShared.Properties.Settings.Default.SafetyPassword);
                 if (encryptedPassword != null)
                 {
                     var tmpPasswordBuffer = new byte[8];
@@ -135,16 +135,16 @@ namespace CommonSafetyPresenter
                     // has no delay between reads.
                     remainingTimeOut = 10000 - (Environment.TickCount - startTickCount);
                 } while (sftyConfigStatus != (ushort)3 && remainingTimeOut > 0);
+                // Validation and confirmation run only once the status reached 3; otherwise
+                // Result stays false.
                 if (sftyConfigStatus == (ushort)3)
                 {
                     success = true;
+                    safetyModuleUtilityClass.ValidateSafetyConfigurtion(_systemBrick, sftyPasswordOld, sftyAccessStatus);
+                    safetyModuleUtilityClass.GetSafetyConfigurationStatus(deviceBrick, ref sftyAccessStatus, ref sftyPasswordOld, ref sftyConfigStatus, ref safetyStatusSynchronized);
+                    safetyModuleUtilityClass.ConfirmSafetyConfigurtion(_systemBrick, sftyPasswordOld);
+                    safetyModuleUtilityClass.GetSafetyConfigurationStatus(deviceBrick, ref sftyAccessStatus, ref sftyPasswordOld, ref sftyConfigStatus, ref safetyStatusSynchronized);
                 }
-                // Validation and confirmation always run, even when the status never reached 3 and
-                // Result will be false.
-                safetyModuleUtilityClass.ValidateSafetyConfigurtion(_systemBrick, sftyPasswordOld, sftyAccessStatus);
-                safetyModuleUtilityClass.GetSafetyConfigurationStatus(deviceBrick, ref sftyAccessStatus, ref sftyPasswordOld, ref sftyConfigStatus, ref safetyStatusSynchronized);
-                safetyModuleUtilityClass.ConfirmSafetyConfigurtion(_systemBrick, sftyPasswordOld);
-                safetyModuleUtilityClass.GetSafetyConfigurationStatus(deviceBrick, ref sftyAccessStatus, ref sftyPasswordOld, ref sftyConfigStatus, ref safetyStatusSynchronized);
 
             }
             performActionResponse.Result = success;

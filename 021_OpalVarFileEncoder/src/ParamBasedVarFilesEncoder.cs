@@ -145,8 +145,7 @@ namespace OpalVarFileEncoder
                                         {
                                             // String fields are read at their full declared width,
                                             // whatever the current value's length. Numeric fields
-                                            // keep the width of the current value, so a field
-                                            // wider than the stored value throws in the copy loop.
+                                            // keep the width of the current value.
                                             actualBytes = new byte[byteSizeOfAttribute];
                                         }
                                         else
@@ -154,17 +153,23 @@ namespace OpalVarFileEncoder
                                             actualBytes = new byte[attributeBytes.Length];
                                         }
 
+                                        // A big-endian numeric field ends at the value's low-order
+                                        // end: a narrower field is preceded by zeros, and the high
+                                        // bytes of a wider one beyond the value's width are left
+                                        // out, as GetBytesOfAttribute writes them.
+                                        int offset = actualBytes.Length - byteSizeOfAttribute;
+
                                         // copy bytes from currentFileData to actualBytes starting at bytePositionOfAttribute with byteSizeOfAttribute
                                         for (int actualBytesIndex = bytePositionOfAttribute, currentFileDataIndex = 0; actualBytesIndex < currentFileData.Length && currentFileDataIndex < byteSizeOfAttribute; actualBytesIndex++, currentFileDataIndex++)
                                         {
-                                            actualBytes[currentFileDataIndex] = currentFileData[actualBytesIndex];
+                                            if (currentFileDataIndex + offset >= 0)
+                                                actualBytes[currentFileDataIndex + offset] = currentFileData[actualBytesIndex];
                                         }
 
-                                        // Only numeric fields whose stored width equals the field
-                                        // size are reversed: the block holds them big-endian, and
-                                        // BitConverter reads them in machine order, so on a
-                                        // little-endian host the bytes must be flipped first.
-                                        if (attributeBytes.Length == byteSizeOfAttribute && !(attribute.DataType is StringType) && BitConverter.IsLittleEndian)
+                                        // Numeric fields are reversed: the block holds them
+                                        // big-endian, and BitConverter reads them in machine order,
+                                        // so on a little-endian host the bytes must be flipped first.
+                                        if (!(attribute.DataType is StringType) && BitConverter.IsLittleEndian)
                                         {
                                             Array.Reverse(actualBytes);
                                         }

@@ -42,8 +42,8 @@ namespace OpalChangeModeType
         public override bool BeforeRun(params object[] arguments)
         {
             // Looked up on every run and released in AfterRun, so ExecuteFunction depends on
-            // BeforeRun having run first.
-            this.functionManager = this.systemDevice.Kernel.ElementsProvider.GetElement<FunctionsManagerBrick>("OPAL#FunctionModule#FunctionModule.DD.UserFunctions");
+            // BeforeRun having run first. Without a system device it stays null.
+            this.functionManager = this.systemDevice?.Kernel.ElementsProvider.GetElement<FunctionsManagerBrick>("OPAL#FunctionModule#FunctionModule.DD.UserFunctions");
             return base.BeforeRun(arguments);
         }
 

@@ -54,6 +54,18 @@ namespace OpalDtm.Tests.DeviceServices
         }
 
         [Fact]
+        public void AMonitoredParameterWithoutAnAddressIsNotRead()
+        {
+            var host = Host();
+            var model = (IModel)host.Element(DriveModel.TrimEnd('|'));
+            model.GetGroup("OperateMonitoringCurrentParameters").AddParameter(model.GetConfiguration("RAM").GetParameter("CO1G"));
+            host.Step("OperateMonitoringService");
+
+            Assert.Equal("12", host.Text(Ram + "PRM#MonitoredCurrent|ATB#Value"));
+            Assert.Equal("0", host.Text(Ram + "PRM#CO1G|ATB#Value"));
+        }
+
+        [Fact]
         public void AnIoThatTheModelDoesNotHoldIsPassedOver()
         {
             // Id 99 has no parameter; R1 (70) follows it.

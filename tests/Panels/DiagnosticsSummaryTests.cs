@@ -34,6 +34,12 @@ namespace OpalDtm.Tests.Panels
             Assert.Equal("Current threshold reached [CTA]   13/03/24   14:31", Row(panel, "ucLastAlarm"));
             host.Set(PanelHost.Ram + "AGS|ATB#Value", "18");
             Assert.Equal(new[] { "INACTIVE", "ACTIVE", "INACTIVE", "INACTIVE", "ACTIVE" }, Enumerable.Range(1, 5).Select(g => Row(panel, "ucAlarmGroup" + g)));
+
+            // A summary asked for again still sends one event a change.
+            host.GetInfo(Panel, "GetDiagnosticsSummary");
+            var events = host.Events(Panel);
+            host.Set(PanelHost.Ram + "AGS|ATB#Value", "1");
+            Assert.Single(events);
         }
 
         [Fact]

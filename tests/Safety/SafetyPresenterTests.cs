@@ -6,6 +6,9 @@ using CommonDtmShared.SafetyModule;
 using Drive;
 using Host;
 using OpalDtm.Tests.Panels;
+using ParametersManager.Valorizations.Groups;
+using ParametersManager.Valorizations.Model;
+using ParametersManager.Valorizations.Parameters;
 using UIMessagesLibrary.UISpecificMessages;
 using Xunit;
 
@@ -68,6 +71,9 @@ namespace OpalDtm.Tests.Safety
             Assert.Equal("75", Value(host, "SC01"));
             Set(host, Editor, "ControlValue", new SketchviewControlInfo { ParameterCode = "SC02", Value = "1200 rpm", ValueControlType = ValueControlType.TextBox });
             Assert.Equal("1200", Value(host, "SC02"));
+            // SC29 has no range: an UpDown edit of it is not written.
+            Set(host, Editor, "ControlValue", new SketchviewControlInfo { ParameterCode = "SC29", Value = "7", ValueControlType = ValueControlType.NumericUpDown });
+            Assert.Equal("5", Value(host, "SC29"));
         }
 
         [Fact]
@@ -94,6 +100,16 @@ namespace OpalDtm.Tests.Safety
         }
 
         [Fact]
+        public void ASafetyModuleWithFewerErrorWordsGivesEachOfThem()
+        {
+            DtmHost host = Shared.SafetyModuleTests.Host("<Parameter address='64400' value='7' /><Parameter address='64401' value='0' />");
+            IGroup errors = ((IModel)host.Element(PanelHost.Drive.TrimEnd('|'))).GetGroup("SafetyModuleErrors");
+            foreach (IParameter parameter in errors.GetParameters().Skip(2).ToList()) errors.RemoveParameter(parameter);
+
+            Assert.Equal(new[] { "7|7", "NOF|No error" }, (IList<string>)host.GetInfo("SafetyDisplayPanel", "GetSafetyErrorStatusCodes"));
+        }
+
+        [Fact]
         public void TheConfigurationIsSentToTheModuleWhichValidatesAndConfirmsIt()
         {
             DtmHost host = Shared.SafetyModuleTests.Host("<Safety status='1' crc1='0' crc2='0' locked='true' password='' />");
@@ -112,6 +128,22 @@ namespace OpalDtm.Tests.Safety
             Assert.Equal(new object[] { SimulatedDrive.SafetyConfirmed, true, "111111" }, new object[] { host.Drive.SafetyStatus, host.Drive.SafetyLocked, host.Drive.SafetyPassword });
             Assert.Equal(BitConverter.ToUInt64(new byte[] { 0x31, 0x31, 0x31, 0x31, 0x31, 0x31, 0, 0 }, 0).ToString(),
                 host.Attribute(PanelHost.Drive + "CFG#SafetyModule|PRM#SFMPW|ATB#Value").AsString());
+        }
+
+        [Fact]
+        public void AConfigurationTheModuleDoesNotTakeIsNeitherValidatedNorConfirmed()
+        {
+            // The module is locked by another password: the file is refused and the status stays 1.
+            DtmHost host = Shared.SafetyModuleTests.Host("<Safety status='1' crc1='0' crc2='0' locked='true' password='222222' />");
+            var log = new List<string>();
+            host.Drive.Log += log.Add;
+            host.Set(TestHost.Synchronized, "YES");
+            const string Transfer = "TransferSafetyConfigPanel";
+
+            var response = (PerformActionRspExt)host.Request(Transfer, new PerformActionRqst(Transfer) { ActionId = "Download_SafetyConfiguration" });
+
+            Assert.Equal(false, response.Result);
+            Assert.DoesNotContain(log, line => line.Contains("safety request 0x03") || line.Contains("safety request 0x04"));
         }
 
         [Fact]

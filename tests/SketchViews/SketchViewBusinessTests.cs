@@ -127,6 +127,11 @@ namespace OpalDtm.Tests.SketchViews
             Assert.Equal(false, host.GetInfo("FdrOptionPanel", "PushRestoreAlwaysEnabled"));
             var restored = (PerformActionRspExt)host.Request("FdrOptionPanel", new PerformActionRqst("FdrOptionPanel") { ActionId = "RestoreConfiguration" });
             Assert.True(restored.Success);
+
+            // Released, the presenter no longer follows the firmware.
+            host.Gui().GetPanelData("FdrOptionPanel").Presenter.ReleasePresenter();
+            host.Set(FirmwareVersion, "V1.2IEXX");
+            Assert.Single(events);
         }
 
         [Fact]

@@ -157,8 +157,8 @@ namespace CommonSafetyPresenter.Common
             IAttribute minValue = GetAttributeOfParameterFromLinkedConf(parameterId, "MinValue");
             IAttribute maxValue = GetAttributeOfParameterFromLinkedConf(parameterId, "MaxValue");
 
-            // minValue and maxValue are not null-checked here, unlike in the step methods. The
-            // UpDown branch dereferences them.
+            // As in the step methods, an UpDown value is written only when the parameter has both
+            // a MinValue and a MaxValue.
             if (!String.IsNullOrEmpty(editValue) && value != null)
             {
                 string strippedValue;
@@ -184,10 +184,10 @@ namespace CommonSafetyPresenter.Common
                     long.TryParse(strippedValue, out currentLongValue);
 
                     long minLong;
-                    long.TryParse(minValue.AsObject().ToString(), out minLong);
+                    long.TryParse(minValue?.AsObject().ToString(), out minLong);
 
                     long maxLong;
-                    long.TryParse(maxValue.AsObject().ToString(), out maxLong);
+                    long.TryParse(maxValue?.AsObject().ToString(), out maxLong);
 
                     // The scaling works on the edited text without its unit.
                     var valueToBePersisted = GetRawValueFromEditModeValue(strippedValue, parameterId);
@@ -198,7 +198,7 @@ namespace CommonSafetyPresenter.Common
                     // The range check compares the raw, persisted value with the raw min and max.
                     // For example, an entry of 2.5 at a 0,1 scale becomes 25 and is checked
                     // against a raw range of 0 to 100.
-                    if (valueConverted >= minLong && valueConverted <= maxLong)
+                    if (minValue != null && maxValue != null && valueConverted >= minLong && valueConverted <= maxLong)
                     {
                         // Out-of-range entries are dropped silently. The returned display value
                         // then shows the unchanged stored value.

@@ -84,5 +84,14 @@ namespace CommonDtmShared.Properties {
                 this["CODC"] = value;
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("111111")]
+        public string SafetyPassword {
+            get {
+                return ((string)(this["SafetyPassword"]));
+            }
+        }
     }
 }

@@ -80,7 +80,7 @@ namespace CommonDtmShared.SafetyModule
             bool status = false;
             // The return value means only that the request was accepted; the polling below never
             // changes it to false.
-            resultAction = systemBrick.ProtocolManager.ExecuteCommunicationService("SafetyLockUnlock", new object[] { "111111" });
+            resultAction = systemBrick.ProtocolManager.ExecuteCommunicationService("SafetyLockUnlock", new object[] { Properties.Settings.Default.SafetyPassword });
             if ((resultAction != null) && (resultAction.Length == 2))
             {
                 if ((bool)resultAction[0])

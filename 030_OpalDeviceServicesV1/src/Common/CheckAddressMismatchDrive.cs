@@ -140,9 +140,8 @@ namespace OpalDeviceServicesV1.Common
                                     result = input[0] as string;
                                 }
 
-                                // Only the exact answer "DTM" rewrites the connection; any other
-                                // answer leaves it unchanged and, in this branch, still returns
-                                // true.
+                                // Only the exact answer "DTM" rewrites the connection; an empty
+                                // answer (cancel) returns false, any other leaves it unchanged.
                                 if ("DTM".Equals(result))
                                 {
                                     var stringBuilder = new StringBuilder();
@@ -165,6 +164,10 @@ namespace OpalDeviceServicesV1.Common
                                     }
 
                                     UpdateAddressInfoToFdt(dtmAddress.ToString());
+                                }
+                                else if (string.Empty.Equals(result))
+                                {
+                                    checkResult = false;
                                 }
                             }
                         }

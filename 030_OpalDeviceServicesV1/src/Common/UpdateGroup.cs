@@ -302,11 +302,9 @@ namespace OpalDeviceServicesV1.Common
                     {
                         var attribute = param.GetAttribute("mbAddress") as UInt16Attribute;
 
-                        // The address variable keeps its last value when a parameter has no
-                        // "mbAddress" attribute. Such a parameter is then added under the previous
-                        // parameter's address.
-                        if (attribute != null)
-                            address = attribute;
+                        // A parameter with no "mbAddress" attribute has no address and is not
+                        // added.
+                        address = attribute;
 
                         if (address != null)
                         {

@@ -114,8 +114,7 @@ namespace OpalDrivePanelPresenters.Diagnostics
 
         public override bool ReleasePresenter()
         {
-            // Handlers are removed for every collected attribute. Duplicate subscriptions from
-            // repeated reads remain attached.
+            // Handlers are removed for every collected attribute.
             if (attributes != null)
             {
                 foreach (var attr in attributes)
@@ -224,9 +223,7 @@ namespace OpalDrivePanelPresenters.Diagnostics
 
             };
 
-            // Each read subscribes the attribute to ValueChanged again. Calling this repeatedly
-            // adds duplicate handlers, even though the attributes list itself stays free of
-            // duplicates.
+            // Each read subscribes the attribute to ValueChanged once, however often this runs.
             foreach (string param in paramLst)
             {
                 ReadParameterValueAttribute(param);
@@ -394,6 +391,8 @@ namespace OpalDrivePanelPresenters.Diagnostics
 
                     if (paramValueAttribute != null)
                     {
+                        // Removed first, so a repeated read leaves one subscription.
+                        paramValueAttribute.ValueChanged -= AttributeOnValueChanged;
                         paramValueAttribute.ValueChanged += AttributeOnValueChanged;
                         if (attributes != null && !attributes.Contains(paramValueAttribute))
                         {
