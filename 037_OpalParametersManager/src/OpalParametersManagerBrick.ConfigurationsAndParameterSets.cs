@@ -161,8 +161,8 @@ namespace OpalParametersManager
         {
             try
             {
-                // If any step throws, the exception is swallowed. Consistency then stays disabled
-                // and RestoreConfigurationInProgress stays true.
+                // If any step throws, consistency is enabled again, RestoreConfigurationInProgress
+                // is cleared and the exception goes on to the caller, as in CopyConfiguration.
                 this.RestoreConfigurationInProgress = true;
                 this.DisableConsistency();
 
@@ -186,6 +186,9 @@ namespace OpalParametersManager
             }
             catch (Exception)
             {
+                this.EnableConsistency();
+                this.RestoreConfigurationInProgress = false;
+                throw;
             }
         }
 

@@ -156,7 +156,8 @@ namespace OpalDtm.Tests.Connection
         [Fact]
         public void UploadDecodesEachFileOfTheDrivesPackageIntoTheModelAndTakesItsCounters()
         {
-            var host = TestHost.Start(Drive(Package(new Dictionary<string, byte[]> { { "Modules/Conf/1/ADV/IPCL/Config.sig", new byte[] { 0xAA, 0xBB } } })));
+            SimulatedDrive drive = Drive(Package(new Dictionary<string, byte[]> { { "Modules/Conf/1/ADV/IPCL/Config.sig", new byte[] { 0xAA, 0xBB } } }));
+            var host = TestHost.Start(drive);
 
             Assert.Equal(new object[] { true }, host.Run("Drive", "UploadDevice"));
 
@@ -168,6 +169,12 @@ namespace OpalDtm.Tests.Connection
             Assert.Equal(new[] { 2, 3, 5 }, new int[] { state.ConfigResetCounter, state.ConfigLoadedCounter, state.ConfigSavedCounter });
             Assert.Equal("01-02-03-04", state.ConfigSignature);
             Assert.Equal("AA-BB", state.EmbeddedEthSignature);
+
+            // Uploaded again with no package on the drive, nothing of the first upload is written again.
+            Value(host, "CO1G").ChangeFrom(null, 0);
+            drive.Files.Remove(DrivePath);
+            Assert.Equal(new object[] { false }, host.Run("Drive", "UploadDevice"));
+            Assert.Equal((ushort)0, Value(host, "CO1G").AsObject());
         }
 
         [Fact]
@@ -180,6 +187,13 @@ namespace OpalDtm.Tests.Connection
 
             host.Run("Drive", "UploadDevice");
 
+            Assert.Equal((ushort)0, Value(host, "CO1G").AsObject());
+
+            // A package whose Conf.pck cannot be read (its first data byte changed) is a failed upload.
+            byte[] broken = Package();
+            broken[30 + System.BitConverter.ToUInt16(broken, 26) + System.BitConverter.ToUInt16(broken, 28)] ^= 0xFF;
+            host = TestHost.Start(Drive(broken));
+            Assert.Equal(new object[] { false }, host.Run("Drive", "UploadDevice"));
             Assert.Equal((ushort)0, Value(host, "CO1G").AsObject());
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using CommonDtmShared.Common;
 using CommonDtmShared.SafetyModule;
@@ -58,9 +59,9 @@ namespace OpalDtm.Tests.Safety
             Assert.Equal("2.5 s", controls["sc01"].Value);
             dynamic editor = host.Gui().GetPanelData(Editor).Presenter;
 
-            Assert.Equal("26", editor.GetIncrementedEditModeValue("SC01", "2.5 s"));
+            Assert.Equal("2.6", editor.GetIncrementedEditModeValue("SC01", "2.5"));
             Assert.Equal("2.6 s", editor.GetDisplayModeValue("SC01", "Value"));
-            Assert.Equal("25", editor.GetDecrementedEditModeValue("SC01", "2.6 s"));
+            Assert.Equal("2.5", editor.GetDecrementedEditModeValue("SC01", "2.6"));
             host.Set(SafetyParameters + "SC01|ATB#Value", "100");
             Assert.Equal("10.0 s", editor.GetIncrementedEditModeValue("SC01", "10.0 s"));
             Assert.Equal("100", Value(host, "SC01"));
@@ -69,6 +70,18 @@ namespace OpalDtm.Tests.Safety
             Assert.Equal("75", Value(host, "SC01"));
             Set(host, Editor, "ControlValue", new SketchviewControlInfo { ParameterCode = "SC01", Value = "12 s", ValueControlType = ValueControlType.NumericUpDown });
             Assert.Equal("75", Value(host, "SC01"));
+            // Where the decimal separator is a comma, the control's "3.5" is still 3.5.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Set(host, Editor, "ControlValue", new SketchviewControlInfo { ParameterCode = "SC01", Value = "3.5 s", ValueControlType = ValueControlType.NumericUpDown });
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Equal("35", Value(host, "SC01"));
             Set(host, Editor, "ControlValue", new SketchviewControlInfo { ParameterCode = "SC02", Value = "1200 rpm", ValueControlType = ValueControlType.TextBox });
             Assert.Equal("1200", Value(host, "SC02"));
             // SC29 has no range: an UpDown edit of it is not written.

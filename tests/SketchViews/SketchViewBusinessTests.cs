@@ -121,6 +121,7 @@ namespace OpalDtm.Tests.SketchViews
 
             // Firmware V1.1IEXX: the restore button goes, and the check is the option board's FDR file (status 2: success).
             var events = host.Events("FdrOptionPanel");
+            var optionEvents = host.Events("OptionFdrPanel");
             drive.Parameters[64433] = 7;
             host.Set(FirmwareVersion, "V1.1IEXX");
             Assert.Equal(false, ((HMIEventMessage)events.Single()).EventData);
@@ -130,8 +131,10 @@ namespace OpalDtm.Tests.SketchViews
 
             // Released, the presenter no longer follows the firmware.
             host.Gui().GetPanelData("FdrOptionPanel").Presenter.ReleasePresenter();
+            host.Gui().GetPanelData("OptionFdrPanel").Presenter.ReleasePresenter();
             host.Set(FirmwareVersion, "V1.2IEXX");
             Assert.Single(events);
+            Assert.Single(optionEvents);
         }
 
         [Fact]
@@ -188,9 +191,9 @@ namespace OpalDtm.Tests.SketchViews
             Assert.Equal(new[] { "Fault context EP", "7", "3" }, new[] { ep.Label, ep.Value, ep.Value2ms });
             Assert.Equal("Drive state at the fault", overheating.contextParameterAndValuesDict["HS"].Label);
 
-            // Indices 0, 1 and 5 are no run: only 0 to 2 are looked for, and a record without fault is left out.
+            // Indices 0, 1 and 5 are no run: each is taken, highest first, and a record without fault is left out.
             faults = DecodeHistory(host, Record(16, 0), Record(0, 1), Record(9, 5));
-            Assert.Equal(new[] { 0 }, faults.Select(f => f.ErrorIndex));
+            Assert.Equal(new[] { 5, 0 }, faults.Select(f => f.ErrorIndex));
         }
 
         private static List<ExtendedErrorHistory> DecodeHistory(DtmHost host, params byte[][] records)

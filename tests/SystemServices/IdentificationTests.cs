@@ -92,6 +92,11 @@ namespace OpalDtm.Tests.SystemServices
             Assert.Equal("19529", host.Value(Ram + "PRM#PAN0|ATB#Value"));
             // Ethernet card 1.15 on a drive of VGP 11: the new RSTP.
             Assert.Equal("NEW", host.Value(SupportRstp));
+            Assert.Equal("380...480V/ThreePhase", host.Value(Current + "Drive_Supply Voltage"));
+
+            host = Online(SystemDrive(reference: "OPAL3"));
+            host.Run("System", "UpdateTopologyFromPhysical");
+            Assert.Equal("200...240V/SinglePhase", host.Value(Current + "Drive_Supply Voltage"));
         }
 
         [Fact]

@@ -92,8 +92,10 @@ namespace CommonSafetyPresenter.Common
                 if (newValueLong <= maxLong)
                 {
                     newValue = newValueLong.ToString(CultureInfo.InvariantCulture);
-                    // The raw value is written to the model, not a scaled display value.
+                    // The raw value is written to the model, not a scaled display value. The
+                    // control gets it back scaled, as it is displayed, without its unit.
                     value.ChangeFrom(this, newValue);
+                    newValue = CommonDtmShared.Common.Utilities.GetValueWithoutUnit(GetDisplayModeValue(parameterId, "Value"));
                 }
             }
 
@@ -134,6 +136,7 @@ namespace CommonSafetyPresenter.Common
                 {
                     newValue = newValueLong.ToString(CultureInfo.InvariantCulture);
                     value.ChangeFrom(this, newValue);
+                    newValue = CommonDtmShared.Common.Utilities.GetValueWithoutUnit(GetDisplayModeValue(parameterId, "Value"));
                 }
             }
 
@@ -193,7 +196,7 @@ namespace CommonSafetyPresenter.Common
                     var valueToBePersisted = GetRawValueFromEditModeValue(strippedValue, parameterId);
 
                     decimal valueConverted;
-                    decimal.TryParse(valueToBePersisted, out valueConverted);
+                    decimal.TryParse(valueToBePersisted, NumberStyles.Number, CultureInfo.InvariantCulture, out valueConverted);
 
                     // The range check compares the raw, persisted value with the raw min and max.
                     // For example, an entry of 2.5 at a 0,1 scale becomes 25 and is checked
@@ -232,7 +235,7 @@ namespace CommonSafetyPresenter.Common
 
             decimal value;
 
-            if (!String.IsNullOrEmpty(displayValue) && decimalPoint != null && decimal.TryParse(displayValue, out value))
+            if (!String.IsNullOrEmpty(displayValue) && decimalPoint != null && decimal.TryParse(displayValue, NumberStyles.Number, CultureInfo.InvariantCulture, out value))
             {
                 var valueToBePersisted = decimalPoint.PersistedValueAsString();
 

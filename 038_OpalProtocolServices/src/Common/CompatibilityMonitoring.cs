@@ -79,6 +79,7 @@ namespace OpalProtocolServices.Common
         private Thread waitThread = null;
         private const string _DRIVE_INCONSISTENT = "DRIVE_INCONSISTENT";
         private const string _DEVICE_INCONSISTENT = "DEVICE_INCONSISTENT";
+        private const int StateChangeTimeout = 30000;
         private const string VGPPath = "MDL#Topology|CFG#System_Current|CFG#Drive_Current|PRM#Drive_Identification|ATB#Drive_VGP";
         #endregion
 
@@ -503,8 +504,8 @@ namespace OpalProtocolServices.Common
                         this.SetCommandState(ATTRIBUTE_COMMAND_RUN_ALLOWED, false);
                         this.SetCommandState(ATTRIBUTE_COMMAND_RUNCOMAND_ENABALED, false);
 
-                        // Blocks the calling thread until the running state reads false. No
-                        // timeout is applied.
+                        // Blocks the calling thread until the running state reads false, for at
+                        // most StateChangeTimeout.
                         result = this.WaitTheStateChange(false, ATTRIBUTE_COMMAND_RUN_STATE);
                         if (result)
                         {
@@ -548,7 +549,7 @@ namespace OpalProtocolServices.Common
         /// </summary>
         /// <param name="waitingValue">Expected value of the attribute.</param>
         /// <param name="attributePath">Path of the command state attribute.</param>
-        /// <returns>true once the state is reached.</returns>
+        /// <returns>true once the state is reached, false when it is not reached in time.</returns>
         private bool WaitTheStateChange(bool waitingValue, string attributePath)
         {
             // The timer first fires after 1000 ms and then every 250 ms. It runs on a thread-pool
@@ -556,13 +557,12 @@ namespace OpalProtocolServices.Common
             AutoResetEvent autoEvent = new AutoResetEvent(false);
             StatusChecker statusChecker = new StatusChecker(waitingValue, attributePath, this.rootDevice);
             Timer stateTimer = new Timer(statusChecker.CheckStatus, autoEvent, 1000, 250);
-            // Waits with no limit. If the attribute never reaches the value, this call never
-            // returns.
-            autoEvent.WaitOne();
-            // The timer is disposed only after the event is signalled, so polling continues until
-            // the state is reached.
+            // Waits at most StateChangeTimeout, so a failed command or a lost link does not block
+            // the caller for ever.
+            bool reached = autoEvent.WaitOne(StateChangeTimeout);
+            // The timer is disposed once the wait ends, so polling stops then.
             stateTimer.Dispose();
-            return true;
+            return reached;
         }
 
         /// <summary>

@@ -609,8 +609,12 @@ namespace OpalProtocolServices.Upload
         /// <returns></returns>
         private bool LoadFromDevice()
         {
-            // Reset first, so any early return or exception leaves the upload reported as failed.
+            // Reset first, so any early return or exception leaves the upload reported as failed,
+            // and nothing from an earlier upload on this instance (its decoded files, a declined
+            // safety dialog) carries over.
             uploadSuccessed = false;
+            dictionaryOfFileNameAndData = null;
+            _continueWithSafetyTransfer = true;
             progressValue = 1;
             UploadSafetyDisplayParameters();
             bool isValidationCancelled;
@@ -702,7 +706,8 @@ namespace OpalProtocolServices.Upload
 
                     // The safety dialog is shown only when the drive reports a safety module and
                     // the project already holds a safety password. Declining clears
-                    // _continueWithSafetyTransfer, which keeps the safety files out of the model.
+                    // _continueWithSafetyTransfer, which keeps this upload's safety files out of the
+                    // model.
                     if (_isSafetyModulePresent && _dtmHasSafety)
                     {
                         if (dictionaryOfFileNamesAndTheirVersion.ContainsKey("CfgSafetyConfigurationVar"))
@@ -958,12 +963,12 @@ namespace OpalProtocolServices.Upload
 
         private string GetMoreInformationMessage(string stackTrace, string failedArea)
         {
-            // This iterates the decoded dictionary, which is null if the failure happened before
+            // The decoded files are listed; there are none when the failure happened before
             // decoding.
             string moreInformationMsg = failedReadingFilePath ? Properties.Resources.ErrorReadingFilePath : Properties.Resources.ErrorReadingFile;
 
             //Adding Uploaded File Name and Data in the More Information Message.
-            foreach (KeyValuePair<string, byte[]> keyValuePair in dictionaryOfFileNameAndData)
+            foreach (KeyValuePair<string, byte[]> keyValuePair in dictionaryOfFileNameAndData ?? new Dictionary<string, byte[]>())
             {
                 moreInformationMsg += keyValuePair.Key + "\n";
             }
@@ -1257,28 +1262,33 @@ namespace OpalProtocolServices.Upload
             Thread progressThread = new Thread(NotifyUploadProgressStatus);
             progressThread.Start(readArgs);
 
-            IParameter o1ctParameter = deviceParameterModel.GetConfiguration("RAM").GetParameter("O1CT");
-            IAttribute o1ctProtocolAttribute = o1ctParameter.GetAttribute("Value");
-            if (o1ctProtocolAttribute != null)
+            try
             {
-                o1ctValue = o1ctProtocolAttribute.AsString();
+                IParameter o1ctParameter = deviceParameterModel.GetConfiguration("RAM").GetParameter("O1CT");
+                IAttribute o1ctProtocolAttribute = o1ctParameter.GetAttribute("Value");
+                if (o1ctProtocolAttribute != null)
+                {
+                    o1ctValue = o1ctProtocolAttribute.AsString();
+                }
+
+                // The flag is cleared before the transfer and set after it, even when the lookup or
+                // the transfer throws. Setting it is the only thing that ends the progress thread.
+                uploadFileExecutionCompleted = false;
+
+                if (!protocolsManager.IsInTimeout())
+                {
+                    readFileResultParams = protocolsManager.ExecuteCommunicationService("UploadFile", readArgs);
+                }
+                else
+                {
+                    // user interruption detected!
+                    abortedDinbecFS = true;
+                }
             }
-
-            // The flag is cleared before the transfer and set after it. Setting it is the only
-            // thing that ends the progress thread.
-            uploadFileExecutionCompleted = false;
-
-            if (!protocolsManager.IsInTimeout())
+            finally
             {
-                readFileResultParams = protocolsManager.ExecuteCommunicationService("UploadFile", readArgs);
+                uploadFileExecutionCompleted = true;
             }
-            else
-            {
-                // user interruption detected!
-                abortedDinbecFS = true;
-            }
-
-            uploadFileExecutionCompleted = true;
 
             // The service result is read as [status, bytes, message]. Bytes are taken only when
             // the status parses as true; otherwise the message is kept for display.
@@ -1566,9 +1576,9 @@ namespace OpalProtocolServices.Upload
                         }
                         catch (Exception)
                         {
-                            // A failure while reading one entry abandons the rest of the archive.
-                            // Entries read so far stay in the dictionary.
-                            return;
+                            // A failure while reading one entry abandons the archive and is
+                            // reported by the catch in LoadFromDevice as a failed upload.
+                            throw;
                         }
                     }
                    }

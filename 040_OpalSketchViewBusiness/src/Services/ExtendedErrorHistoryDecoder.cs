@@ -422,16 +422,14 @@ namespace OpalSketchViewBusiness.Services
             }
             else
             {
-                // For a non-contiguous range, only indices min..min+count-1 are tried. For
-                // example, indices {0, 1, 5} try 2, 1 and 0, so index 5 is dropped. Missing or
-                // duplicate indices are skipped through the catch.
-                maxErrorIndex = minErrorIndex + extendedErrorData.Count() - 1;
-
-                for (int i = 0; i < extendedErrorData.Count(); i++)
+                // For a non-contiguous range, each index present is tried from the highest down.
+                // For example, indices {0, 1, 5} give 5, 1 and 0. Duplicate indices are skipped
+                // through the catch.
+                foreach (int errorIndex in extendedErrorData.Select(p => p.ErrorIndex).Distinct().OrderByDescending(index => index))
                 {
                     try
                     {
-                        ExtendedErrorHistory error = extendedErrorData.Single(p => p.ErrorIndex == maxErrorIndex);
+                        ExtendedErrorHistory error = extendedErrorData.Single(p => p.ErrorIndex == errorIndex);
                         // Only this branch removes "NOF" records.
                         if (error != null && !error.Code.Equals("NOF"))
                         {
@@ -439,8 +437,6 @@ namespace OpalSketchViewBusiness.Services
                         }
                     }
                     catch (Exception) { }
-
-                    maxErrorIndex--;
                 }
             }
 

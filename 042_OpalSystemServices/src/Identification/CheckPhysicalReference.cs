@@ -101,8 +101,8 @@ namespace OpalSystemServices.Identification
 
         /// <summary>
         /// Returns false only when the drive firmware is not in the supported list and the user
-        /// does not answer YES to the upward-compatibility dialog. A failed read or an unexpected
-        /// reply shape passes.
+        /// does not answer YES to the upward-compatibility dialog. A failed read, an unexpected
+        /// reply shape or an empty supported list passes.
         /// </summary>
         private bool TestFirmware()
         {
@@ -129,15 +129,15 @@ namespace OpalSystemServices.Identification
                     driveFirmwareVersion = BuildFirmwareVersion(version);
                     string targetVersion = string.Empty;
                     if (attribute != null
-                        && listFirmwareVersion != null)
+                        && listFirmwareVersion != null && listFirmwareVersion.Count > 0)
                     {
                         // The default string sort puts the highest version last by character
                         // order, not by numeric value. For example, "V9.1IEXX" sorts after
                         // "V10.1IEXX".
                         listFirmwareVersion.Sort();
-                        // With no function manager, no dialog can be shown and an unsupported
-                        // version is accepted.
-                        if (!listFirmwareVersion.Contains(driveFirmwareVersion) && this.systemDevice.FunctionManager is not null)
+                        // With no system device or function manager, no dialog can be shown and an
+                        // unsupported version is accepted.
+                        if (!listFirmwareVersion.Contains(driveFirmwareVersion) && this.systemDevice?.FunctionManager is not null)
                         {
                             targetVersion = listFirmwareVersion[listFirmwareVersion.Count - 1];
                             object[] resultUpDialog = this.systemDevice.FunctionManager.DisplayComplexDialogBoxNoBorder("UpwardCompatibility",Resources.MessageDriveFirmware, driveFirmwareVersion, targetVersion);

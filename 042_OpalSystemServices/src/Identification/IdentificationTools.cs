@@ -471,7 +471,7 @@ namespace OpalSystemServices.Identification
                         {
                             supportedFirmwareList.Sort();
                             driveTopologyInfo.FWToUpdate = driveFirmwareVersion;
-                            if (!supportedFirmwareList.Contains(driveFirmwareVersion))
+                            if (!supportedFirmwareList.Contains(driveFirmwareVersion) && supportedFirmwareList.Count > 0)
                             {
                                 driveFirmwareVersion = supportedFirmwareList[supportedFirmwareList.Count - 1];
                             }
@@ -954,7 +954,7 @@ namespace OpalSystemServices.Identification
                             }
                             else
                             {
-                                topologyModelReference.ChangeFrom(this, refInfo.SinglePhase + ThreePhase);  
+                                topologyModelReference.ChangeFrom(this, refInfo.SinglePhase + SinglePhase);  
                             }
                         }
 
@@ -1026,6 +1026,7 @@ namespace OpalSystemServices.Identification
         private const string Size45EthernetHardware = "Size 4-5: Ethernet";
         private const string StandardFamily = "Standard";
         private const string ThreePhase = "/ThreePhase";
+        private const string SinglePhase = "/SinglePhase";
 
         //Reference of drive
         private const string REFERENCE_PATH = "MDL#Topology|CFG#System_Temp|CFG#Drive_Temp|PRM#Drive_Identification|ATB#Drive_Reference";

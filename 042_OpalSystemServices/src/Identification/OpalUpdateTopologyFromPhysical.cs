@@ -646,7 +646,7 @@ UpdateInformationToProject(ATTRIBUTE_DRIVE_SUPPLY_VOLTAGE, referenceInfo.ThreePh
 }
 else
 {
-UpdateInformationToProject(ATTRIBUTE_DRIVE_SUPPLY_VOLTAGE, referenceInfo.SinglePhase + "/ThreePhase");
+UpdateInformationToProject(ATTRIBUTE_DRIVE_SUPPLY_VOLTAGE, referenceInfo.SinglePhase + "/SinglePhase");
 }
 
 //Updating Power details to topology model

@@ -60,6 +60,16 @@ namespace OpalSketchViewBusiness.ParameterList.Ethernet
             return result;
         }
 
+        public override bool ReleasePresenter()
+        {
+            // InitializePresenter subscribes again.
+            if (_fwVersionAttribute != null)
+            {
+                _fwVersionAttribute.ValueChanged -= FwAttribute_ValueChanged;
+            }
+            return base.ReleasePresenter();
+        }
+
         private void FwAttribute_ValueChanged(object sender, IAttribute attribute)
         {
             _driveFirmware = _fwVersionAttribute.AsString();
